@@ -1,0 +1,39 @@
+using UnityEngine;
+using DG.Tweening;
+using Foundation.DebugService;
+using Foundation.Ref;
+using Brasanix.Cam;
+using Brasanix.Service;
+using Brasanix.Management;
+using A = Foundation.Audio.AudioManager;
+
+namespace Brasanix
+{
+    public class PatrolBehavior : MonoBehaviour
+    {
+        [SerializeField]
+        public Vector3 Destination;
+        
+        /// <summary>
+        /// The inspector limits the duration to 1 to 7 seconds.
+        /// </summary>
+        [Range(1f, 7f), SerializeField]
+        private float duration;
+        [SerializeField]
+        private Ease ease;
+        [SerializeField]
+        private LoopType loopType;
+
+        /// <summary>
+        /// Kept so the tween can be reached again when the object is destroyed.
+        /// </summary>
+        private Tweener tween;
+
+        private void Awake()
+        {
+        }
+        private void OnDestroy()
+        {
+        }
+    }
+}

@@ -1,0 +1,61 @@
+using UnityEngine;
+using UnityEngine.UI;
+using DG.Tweening;
+using System;
+using UnityEngine.EventSystems;
+
+namespace Brasanix
+{
+    partial class SceneShield : MonoBehaviour
+    {
+        [SerializeField] private Image image;
+        [SerializeField] private RectTransform rectTransform;
+        private Tweener tween;
+
+        public RectTransform RectTransform { get => rectTransform; set => rectTransform = value; }
+
+        private void Awake()
+        {
+            HideIfNotAlphaZero();
+        }
+
+        /// <summary>
+        /// Kills only a tween that is still playing, so a new fade never fights an older one over
+        /// the image alpha.
+        /// </summary>
+        private void StopTween()
+        {
+            if (tween != null && tween.IsPlaying())
+            {
+                tween.Kill();
+            }
+        }
+
+        public void Show()
+        {
+        }
+
+        public void Show(float opacity = 0.7f, Action onComplete = null)
+        {
+            Color color = image.color;
+            color.a = 0;
+            StopTween();
+            // Fades from the current alpha over 0.2 seconds; onComplete runs only if the fade
+            // finishes, not when a later Show or Hide kills it.
+            tween = image.DOFade(opacity, 0.2f).OnComplete(() =>
+            {
+                onComplete?.Invoke();
+            });
+        }
+
+        public void Hide()
+        {
+            Color color = image.color;
+            color.a = 0;
+            StopTween();
+            // Uses the same 0.2-second duration as Show, so interrupting either fade gives a
+            // matching reversal.
+            tween = image.DOFade(0, 0.2f);
+        }
+    }
+}

@@ -1,0 +1,50 @@
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Brasanix
+{
+    public class UISlider : MonoBehaviour
+    {
+        [SerializeField] private Text txtName;
+        [SerializeField] private Slider slider;
+        [SerializeField] private Text txtNumb;
+        float minValue;
+        float maxValue;
+        Action<float> onValueChanged;
+        float _curvalue;
+
+        public float value => _curvalue;
+
+        private void Awake()
+        {
+            // Every change to the slider rewrites the number text, including changes made by Init
+            // and SetValue.
+            slider.onValueChanged.AddListener(UpdateValue);
+        }
+
+        private void UpdateValue(float val)
+        {
+            txtNumb.text = "" + val;
+        }
+
+        public void Init(string name, float value, float min, float max, Action<float> onValueChanged)
+        {
+            this.onValueChanged = onValueChanged;
+            this.minValue = min;
+            this.maxValue = max;
+            this.txtName.text = name;
+            // The range is set before the value so the slider clamps into the new range. For
+            // example, value 5 with range 0 to 1 shows 1.
+            this.slider.minValue = min;
+            this.slider.maxValue = max;
+            this.slider.value = value;
+            _curvalue = value;
+        }
+
+        public void SetValue(float val)
+        {
+            slider.value = val;
+        }
+    }
+}

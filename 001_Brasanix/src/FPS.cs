@@ -1,0 +1,30 @@
+using System.CodeDom.Compiler;
+using System.Diagnostics.CodeAnalysis;
+using System.Runtime.CompilerServices;
+using DG.Tweening;
+using Firebase.Analytics;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using UnityEngine.Video;
+
+/// <summary>
+/// Frame-rate readout written to fpsText; time, seconds and frames are fields, so they keep their
+/// values between frames.
+/// </summary>
+public class FPS : MonoBehaviour
+{
+    [SerializeField]
+    private Text fpsText;
+    private float time;
+    private float seconds;
+    private int frames;
+
+    private void Awake()
+    {
+    }
+    private void Update()
+    {
+    }
+}

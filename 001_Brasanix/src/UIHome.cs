@@ -1,0 +1,131 @@
+using DG.Tweening;
+using UnityEngine;
+using UnityEngine.UI;
+
+internal class UIHome : Brasanix.Scene
+{
+    [SerializeField]
+    private CanvasGroup canvasGroup;
+
+    [SerializeField]
+    private Text levelText;
+
+    [SerializeField]
+    private GameObject settingsGO;
+
+    [SerializeField]
+    private Button shopButton;
+
+    [SerializeField]
+    private GameObject notification;
+
+    [SerializeField]
+    private Animator shopButtonAnim;
+
+    private bool active;
+
+    private void OnEnable()
+    {
+        // Resets to 1 because the Start toggle in Update pauses the game by setting the time scale
+        // to 0.
+        Time.timeScale = 1.0f;
+        AudioManager.Play("UIButton");
+
+        active = true;
+
+        // StageIndex is zero-based, so index 0 shows "Level 1".
+        levelText.text = "Level " + (DataManager.PlayerData.StageIndex + 1);
+        // The animation and the badge use the same check, so the alert appears only while a new
+        // item is available.
+        shopButtonAnim.enabled = ShopManager.IsNewItemAvailable();
+        notification.SetActive(ShopManager.IsNewItemAvailable());
+    }
+
+    public override void AnimateIn()
+    {
+        settingsGO.SetActive(false);
+
+        CanvasController.instance.RayBlockerActive = false;
+
+        PlayerController.instance.InitInGame();
+
+        ScreenController.instance.RequestHarmonized();
+
+        ScreenController.instance.Blur(false);
+
+        AudioManager.PlayLoop("InGameBGM");
+
+        // The screen stays visible for 0.25 s, then fades for 0.2 s. Raycasts are turned off only
+        // once it is hidden, so taps during the fade still reach the home buttons.
+        canvasGroup.DOFade(0, 0.2f).From(1).SetDelay(0.25f).OnComplete(
+            delegate
+            {
+                canvasGroup.blocksRaycasts = false;
+
+                CanvasController.instance.RayBlockerActive = false;
+
+                LevelController.instance.Play();
+            }
+        );
+    }
+
+    public override void AnimateOut()
+    {
+        TutorialHand.instance.Disable();
+
+        // Fades back in fully before handing over to the transition screen.
+        canvasGroup.DOFade(1, 0.2f).From(0).OnComplete(
+            delegate
+            {
+                base.Manager.Show<TransitionScreen>(null);
+            }
+        );
+    }
+
+    private void Update()
+    {
+        if (active && Input.GetButtonDown("Start"))
+        {
+            settingsGO.SetActive(!settingsGO.activeSelf);
+
+            // Opening settings with Start freezes game time, and closing it resumes.
+            Time.timeScale = settingsGO.activeSelf ? 0.0f : 1.0f;
+        }
+    }
+
+    public void Rate()
+    {
+        AudioManager.Play("UIButton");
+        Application.OpenURL("https://play.google.com/store/apps/details?id=com.qualato.chickarush");
+    }
+
+    public void Shop()
+    {
+        AudioManager.Play("UIButton");
+        base.Manager.Show<UIShop>(null);
+    }
+
+    public void Academy()
+    {
+        AudioManager.Play("UIButton");
+        base.Manager.Show<UIAcademy>(null);
+    }
+
+    public void Settings()
+    {
+        AudioManager.Play("UIButton");
+        settingsGO.SetActive(!settingsGO.activeSelf);
+    }
+
+    public override void OnBackButtonPressed()
+    {
+        if (settingsGO.activeSelf)
+        {
+            Settings();
+        }
+        else
+        {
+            Debug.Log("hello");
+        }
+    }
+}

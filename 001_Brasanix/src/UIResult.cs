@@ -1,0 +1,118 @@
+using DG.Tweening;
+using MoreMountains.NiceVibrations;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class UIResult : Brasanix.Scene
+{
+    [SerializeField]
+    private Text nextLevelText;
+
+    [SerializeField]
+    private Text resultText;
+
+    [SerializeField]
+    private GameObject loadingGO;
+
+    [SerializeField]
+    private Button nextButton;
+
+    [SerializeField]
+    private Button restartButton;
+
+    [SerializeField]
+    private CanvasGroup canvasGroup;
+
+    [SerializeField]
+    private Image fill;
+
+    private bool finished;
+
+    private bool won;
+
+    public override void Init(object data)
+    {
+        loadingGO.SetActive(false);
+
+        finished = false;
+
+        // data must be a boxed bool. Any other type throws at this cast.
+        won = (bool)data;
+
+        // On a loss, a FinishedWaypoint of zero or less shows the walls hint, and any higher value
+        // shows the corners hint.
+        resultText.text = won
+            ? "YOU WON!"
+            : (PlayerController.instance.FinishedWaypoint <= 0
+                ? "WATCH OUT FOR THE WALLS!"
+                : "WATCH OUT FOR THE CORNERS!");
+
+        AudioManager.Play(won ? "Win" : "Fail");
+
+        canvasGroup.alpha = 0;
+
+        fill.fillAmount = 0;
+
+        nextLevelText.text = "Level " + (DataManager.PlayerData.StageIndex + 1);
+    }
+
+    public override void AnimateIn()
+    {
+        MMVibrationManager.Haptic(HapticTypes.HeavyImpact);
+
+        if (won)
+        {
+            ConfettiParticle.instance.Play();
+        }
+
+        // Blocks input until the fade ends and the right button is shown.
+        CanvasController.instance.RayBlockerActive = true;
+
+        UIManager.instance.CloseScreens();
+
+        if (won)
+        {
+            // The duration grows with level length, at 1.8 s per unit, so a length of 10 takes 18
+            // s.
+            fill.DOFillAmount(PlayerController.instance.Position / LevelController.instance.Level.Length,
+                LevelController.instance.Level.Length * 1.8f);
+        }
+
+        ScreenController.instance.Blur(true);
+
+        canvasGroup.DOFade(1, 0.3f).OnComplete(
+            delegate
+            {
+                nextButton.gameObject.SetActive(won);
+                restartButton.gameObject.SetActive(!won);
+
+                CanvasController.instance.RayBlockerActive = false;
+
+                UIManager.instance.Find<UICoinsSlot>()
+                    .RefreshUI();
+
+                // Saving and analytics run once per AnimateIn, after the fade completes.
+                DataManager.Save();
+
+                GAManager.LevelComplete(LevelController.instance.Level.LevelIndex, LevelController.instance.Level.BananaValue, won);
+            }
+        );
+    }
+
+    public override void AnimateOut()
+    {
+        ScreenController.instance.Blur(false);
+
+        canvasGroup.DOFade(0, 0.15f).OnComplete(delegate { base.Manager.Hide<UIResult>(); });
+    }
+
+    public void Next()
+    {
+        // Stops the fill tween so it does not keep running after leaving.
+        fill.DOKill();
+
+        finished = true;
+
+        base.Manager.Show<TransitionScreen>(null);
+    }
+}
