@@ -8,27 +8,45 @@ public static class BrasanixUtils
 	/// </summary>
 	public static T GetRandomElement<T>(this IEnumerable<T> list)
 	{
-		return default(T);
+		var items = new List<T>(list);
+		return items.Count == 0 ? default(T) : items[Random.Range(0, items.Count)];
 	}
 	
 	public static List<T> GetRandomElements<T>(this IEnumerable<T> list, int elementsCount)
 	{
-		return default(List<T>);
+		// Partial Fisher-Yates shuffle: the first elementsCount picks are distinct positions.
+		var items = new List<T>(list);
+		elementsCount = Mathf.Min(elementsCount, items.Count);
+		for (int i = 0; i < elementsCount; i++)
+		{
+			int j = Random.Range(i, items.Count);
+			(items[i], items[j]) = (items[j], items[i]);
+		}
+		return items.GetRange(0, elementsCount);
 	}
 	
 	public static bool IsNullOrEmpty<T>(this IEnumerable<T> enumerable)
 	{
-		return default(bool);
+		return enumerable == null || !enumerable.GetEnumerator().MoveNext();
 	}
 	
 	public static int AddOrEditKeyFrame(this AnimationCurve curve, Keyframe key)
 	{
-		return default(int);
+		var keys = curve.keys;
+		for (int i = 0; i < keys.Length; i++)
+		{
+			if (keys[i].time == key.time)
+				return curve.MoveKey(i, key);
+		}
+		return curve.AddKey(key);
 	}
 	
+	/// <summary>
+	/// Percent runs from 0 to 100.
+	/// </summary>
 	public static bool RandomPercentage(float percent)
 	{
-		return default(bool);
+		return Random.Range(0f, 100f) < percent;
 	}
 	
 	/// <summary>
@@ -36,11 +54,11 @@ public static class BrasanixUtils
 	/// </summary>
 	public static double ToRadians(this double val)
 	{
-		return default(double);
+		return val * System.Math.PI / 180;
 	}
 	
 	public static float ToRadians(this float val)
 	{
-		return default(float);
+		return val * Mathf.Deg2Rad;
 	}
 }

@@ -1,5 +1,4 @@
 using System.Runtime.CompilerServices;
-using EasyButtons;
 using UnityEngine;
 
 namespace Brasanix

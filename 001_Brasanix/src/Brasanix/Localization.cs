@@ -60,8 +60,8 @@ namespace Brasanix
             if (dict.TryGetValue(key, out string[] content))
             {
                 var v = content[(int)language];
-                if (v == "N/A" && language != Language.ENGLISH)
-                    v = content[(int)Language.ENGLISH];
+                if (v == "N/A" && language != Language.English)
+                    v = content[(int)Language.English];
                 return v;
             }
             return "\"" + key + "\"";
@@ -76,8 +76,8 @@ namespace Brasanix
             Language language;
             switch (systemLanguage)
             {
-                case SystemLanguage.Korean: language = Language.KOREAN; break;
-                default: language = Language.ENGLISH; break;
+                case SystemLanguage.Korean: language = Language.Korean; break;
+                default: language = Language.English; break;
             }
             SetLanguage(language);
         }

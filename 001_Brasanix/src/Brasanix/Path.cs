@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Foundation;
-using A = Foundation.Audio.AudioManager;
 
 namespace Brasanix
 {

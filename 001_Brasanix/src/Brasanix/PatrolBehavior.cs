@@ -1,11 +1,5 @@
 using UnityEngine;
 using DG.Tweening;
-using Foundation.DebugService;
-using Foundation.Ref;
-using Brasanix.Cam;
-using Brasanix.Service;
-using Brasanix.Management;
-using A = Foundation.Audio.AudioManager;
 
 namespace Brasanix
 {

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
 using System;
-using UnityEngine.EventSystems;
 
 namespace Brasanix
 {
@@ -33,6 +32,13 @@ namespace Brasanix
 
         public void Show()
         {
+            Show(0.7f);
+        }
+
+        private void HideIfNotAlphaZero()
+        {
+            if (image.color.a != 0)
+                Hide();
         }
 
         public void Show(float opacity = 0.7f, Action onComplete = null)

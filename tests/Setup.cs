@@ -1,0 +1,19 @@
+using System.IO;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+    /// <summary>Each test starts on a fresh engine and an empty data folder.</summary>
+    public abstract class EngineTest
+    {
+        protected readonly string DataDir = Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName());
+
+        protected EngineTest()
+        {
+            UnityEngine.Engine.Reset();
+            UnityEngine.Engine.DataPath = DataDir;
+        }
+    }
+}
