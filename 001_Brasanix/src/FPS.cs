@@ -23,8 +23,15 @@ public class FPS : MonoBehaviour
 
     private void Awake()
     {
+        time = Time.realtimeSinceStartup;
     }
     private void Update()
     {
+        frames++;
+        seconds = Time.realtimeSinceStartup - time;
+        if (seconds < 1f) return;
+        fpsText.text = $"{frames / seconds:0} FPS";
+        time = Time.realtimeSinceStartup;
+        frames = 0;
     }
 }

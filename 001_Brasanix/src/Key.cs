@@ -13,8 +13,12 @@ public class Key : MonoBehaviour
 
     private void OnTriggerEnter(Collider other)
     {
+        if (!collected) Collect();
     }
     private void Collect()
     {
+        collected = true;
+        animator.SetTrigger("Collect");
+        effect.SetActive(true);
     }
 }

@@ -10,5 +10,6 @@ public class Rotate : MonoBehaviour
 
     private void Update()
     {
+        transform.Rotate(speed * Time.deltaTime);
     }
 }

@@ -11,5 +11,7 @@ public class RotateX : MonoBehaviour
 
     private void Update()
     {
+        angle = (angle + speed * Time.deltaTime) % 360f;
+        transform.localRotation = Quaternion.Euler(angle, 0f, 0f);
     }
 }

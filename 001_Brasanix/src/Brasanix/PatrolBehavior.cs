@@ -25,9 +25,11 @@ namespace Brasanix
 
         private void Awake()
         {
+            tween = transform.DOLocalMove(Destination, duration).SetEase(ease).SetLoops(-1, loopType);
         }
         private void OnDestroy()
         {
+            tween.Kill();
         }
     }
 }

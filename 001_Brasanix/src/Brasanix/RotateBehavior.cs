@@ -31,9 +31,12 @@ namespace Brasanix
 
         private void Awake()
         {
+            tween = DOTween.To(z => transform.localRotation = Quaternion.Euler(0f, 0f, z), from, to, duration)
+                .SetEase(ease).SetLoops(-1, loopType);
         }
         private void OnDestroy()
         {
+            tween.Kill();
         }
     }
 }
