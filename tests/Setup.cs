@@ -14,6 +14,7 @@ namespace Tests
         {
             UnityEngine.Engine.Reset();
             UnityEngine.Engine.DataPath = DataDir;
+            AdNetwork.Fill = true;
         }
     }
 }

@@ -61,4 +61,11 @@ public static class BrasanixUtils
 	{
 		return val * Mathf.Deg2Rad;
 	}
+	
+	public static void JustPlay(this AudioSource source, AudioClip clip, float volume)
+	{
+		source.clip = clip;
+		source.volume = volume;
+		source.Play();
+	}
 }

@@ -7,5 +7,6 @@ public class GAMopubIntegration
 {
     public static void ListenForImpressions(Action<string> callback)
     {
+        AdNetwork.ImpressionTracked = callback;
     }
 }

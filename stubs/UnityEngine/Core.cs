@@ -540,7 +540,9 @@ namespace UnityEngine
             var full = System.IO.Path.Combine(Root, path);
             var dir = System.IO.Path.GetDirectoryName(full);
             var file = Directory.Exists(dir) ? Directory.GetFiles(dir, System.IO.Path.GetFileName(full) + ".*").FirstOrDefault() : null;
-            return file == null ? null : new TextAsset(File.ReadAllBytes(file)) { name = System.IO.Path.GetFileName(path) } as T;
+            // Missing sound is a blank placeholder.
+            if (file == null) return typeof(T) == typeof(AudioClip) ? new AudioClip { name = System.IO.Path.GetFileName(path) } as T : null;
+            return new TextAsset(File.ReadAllBytes(file)) { name = System.IO.Path.GetFileName(path) } as T;
         }
     }
 

@@ -10,6 +10,8 @@ namespace Brasanix
 		// Token: 0x040001CB RID: 459
 		Failed,
 		// Token: 0x040001CC RID: 460
-		Watched
+		Watched,
+		Revise,
+		SkipFrosting
 	}
 }

@@ -1,0 +1,16 @@
+// Stand-in for the ad network's SDK: an ad shows at once and reports it watched, and tracks an impression; Fill = false
+// (or AD_FILL=0 in the environment) turns fill off, so no ad is loaded and none shows.
+using System;
+
+public static class AdNetwork
+{
+    public static bool Fill = Environment.GetEnvironmentVariable("AD_FILL") != "0";
+    public static Action<string> ImpressionTracked;
+
+    public static bool Show(string format, string placement)
+    {
+        if (Fill)
+            ImpressionTracked?.Invoke($"{{\"adunit_format\":\"{format}\",\"placement\":\"{placement}\"}}");
+        return Fill;
+    }
+}
