@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using UnityEngine.Networking;
 
 namespace Brasanix
 {
@@ -23,8 +25,13 @@ namespace Brasanix
         /// Always false here, so an item is never treated as built in.
         /// </summary>
         public bool Embbeded { get { return false; } }
+        /// <summary>
+        /// The media counts as in place when its file and the version file naming this item's version are there.
+        /// </summary>
         public void Init()
         {
+            VersionFile = MiniXPromoManager.Directory + file + ".version";
+            Available = File.Exists(MiniXPromoManager.Directory + file) && File.Exists(VersionFile) && File.ReadAllText(VersionFile) == version.ToString();
         }
 
         /// <summary>
@@ -34,7 +41,18 @@ namespace Brasanix
 
         public System.Collections.IEnumerator Download(Action<bool> onComplete = null)
         {
-            return null;
+            using (var request = UnityWebRequest.Get(videoUrl))
+            {
+                yield return request.SendWebRequest();
+                if (request.result == UnityWebRequest.Result.Success)
+                {
+                    Directory.CreateDirectory(MiniXPromoManager.Directory);
+                    File.WriteAllBytes(MiniXPromoManager.Directory + file, request.downloadHandler.data);
+                    File.WriteAllText(VersionFile, version.ToString());
+                    Available = true;
+                }
+                onComplete?.Invoke(Available);
+            }
         }
     }
 }

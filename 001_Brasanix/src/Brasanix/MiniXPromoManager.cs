@@ -1,6 +1,8 @@
 using UnityEngine;
+using UnityEngine.Networking;
 using UnityEngine.Video;
 using System.Collections;
+using System.IO;
 
 namespace Brasanix
 {
@@ -58,49 +60,86 @@ namespace Brasanix
 
         public void Init(string url, int version)
         {
+            int localVersion = PlayerPrefs.GetInt(MINI_XPROMO_CONFIG_VERSION, 0);
+            if (version > localVersion && version > MINI_XPROMO_EMBEDDED_CONFIG_VERSION)
+                StartCoroutine(DownloadConfig(url, version, localVersion));
+            else
+                LoadLocal(localVersion);
         }
 
         private System.Collections.IEnumerator DownloadConfig(string url, int version, int localVersion)
         {
-            return null;
+            using (var request = UnityWebRequest.Get(url))
+            {
+                yield return request.SendWebRequest();
+                if (request.result != UnityWebRequest.Result.Success)
+                {
+                    Debug.LogWarning("MiniXPromo config: " + request.error);
+                    LoadLocal(localVersion);
+                    yield break;
+                }
+                CleanUpLocal();
+                System.IO.Directory.CreateDirectory(Directory);
+                File.WriteAllText(ConfigFile, request.downloadHandler.text);
+                PlayerPrefs.SetInt(MINI_XPROMO_CONFIG_VERSION, version);
+                Load(request.downloadHandler.text);
+            }
         }
 
+        /// <summary>
+        /// Drops the old config and media before a newer config is kept.
+        /// </summary>
         private void CleanUpLocal()
         {
+            if (System.IO.Directory.Exists(Directory))
+                System.IO.Directory.Delete(Directory, true);
         }
 
         private void LoadLocal(int localVersion)
         {
+            if (localVersion > MINI_XPROMO_EMBEDDED_CONFIG_VERSION && File.Exists(ConfigFile))
+                Load(File.ReadAllText(ConfigFile));
+            else
+                Load(Resources.Load<TextAsset>(MINI_XPROMO_EMBEDED_CONFIG_FILE).text);
         }
 
-        private bool Available
-        {
-            get
-            {
-                bool a;
-                a = default(bool);
-                return a;
-            }
-        }
+        /// <summary>
+        /// Whether any item's media is in place, so a search for a showable one ends.
+        /// </summary>
+        private bool Available { get { return xpromoList != null && xpromoList.items.Exists(i => i.Available); } }
 
         public void Rotate()
         {
+            if (Available && rotateState != RotateState.Finding)
+                StartCoroutine(NextItem());
         }
 
         private void Load(string json)
         {
+            xpromoList = JsonUtility.FromJson<MiniXPromoList>(json);
+            foreach (var item in xpromoList.items)
+            {
+                item.Init();
+                if (!item.Available)
+                    StartCoroutine(item.Download());
+            }
         }
 
         private bool CheckShowable()
         {
-            bool a;
-            a = default(bool);
-            return a;
+            return xpromoList.items[iActive].Available;
         }
 
         private IEnumerator NextItem()
         {
-            yield return null;
+            rotateState = RotateState.Finding;
+            do
+            {
+                iActive = (iActive + 1) % xpromoList.items.Count;
+                yield return null;
+            } while (!CheckShowable());
+            showableOne = xpromoList.items[iActive];
+            rotateState = RotateState.Found;
         }
 
         private void LoadEmbedded()
@@ -110,15 +149,7 @@ namespace Brasanix
         }
 
         public MiniXPromoItem ShowableOne { get { return showableOne; } }
-        public bool VideoPrepared
-        {
-            get
-            {
-                bool a;
-                a = default(bool);
-                return a;
-            }
-        }
+        public bool VideoPrepared { get { return videoState == VideoState.Prepared; } }
         /// <summary>
         /// The item actually on screen, which can differ from ShowableOne while rotation goes on.
         /// </summary>
@@ -126,6 +157,8 @@ namespace Brasanix
 
         public void PrepareVideo()
         {
+            if (showableOne != null && videoState == VideoState.None)
+                StartCoroutine(PreparePlayer());
         }
 
         private enum VideoState
@@ -135,15 +168,27 @@ namespace Brasanix
 
         private IEnumerator PreparePlayer()
         {
-            yield break;
+            videoState = VideoState.Preparing;
+            ShowingOne = showableOne;
+            videoPlayer.source = VideoSource.Url;
+            videoPlayer.url = Directory + ShowingOne.file;
+            videoPlayer.Prepare();
+            float until = Time.unscaledTime + PREPARE_TIMEOUT;
+            while (!videoPlayer.isPrepared && Time.unscaledTime < until)
+                yield return null;
+            videoState = videoPlayer.isPrepared ? VideoState.Prepared : VideoState.None;
         }
 
         public void PlayVideo()
         {
+            if (VideoPrepared)
+                videoPlayer.Play();
         }
 
         public void StopVideo()
         {
+            videoPlayer.Stop();
+            videoState = VideoState.None;
         }
     }
 }

@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
@@ -22,17 +23,42 @@ namespace Brasanix
         /// </summary>
         public bool Play()
         {
-            return false;
+            MiniXPromoItem item = MiniXPromoManager.I.ShowableOne;
+            if (item == null)
+                return false;
+            title.text = item.title;
+            incentiveText.text = item.incentiveText;
+            popup.gameObject.SetActive(true);
+            MiniXPromoManager.I.PrepareVideo();
+            StartCoroutine(PlayWhenPrepared());
+            return true;
+        }
+
+        private IEnumerator PlayWhenPrepared()
+        {
+            float until = Time.unscaledTime + PREPARE_TIMEOUT;
+            while (!MiniXPromoManager.I.VideoPrepared && Time.unscaledTime < until)
+                yield return null;
+            if (!MiniXPromoManager.I.VideoPrepared)
+            {
+                Stop();
+                yield break;
+            }
+            rawImage.texture = MiniXPromoManager.I.VideoPlayer.texture;
+            MiniXPromoManager.I.PlayVideo();
         }
 
         public void Stop()
         {
+            popup.gameObject.SetActive(false);
+            MiniXPromoManager.I.StopVideo();
         }
 
-        public bool Playing { get { return false; } }
+        public bool Playing { get { return popup.gameObject.activeSelf; } }
 
         public void Click()
         {
+            Application.OpenURL(MiniXPromoManager.I.ShowingOne.storeUrl);
         }
 
     }

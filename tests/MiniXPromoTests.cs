@@ -1,0 +1,87 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Brasanix;
+using Example;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    public class MiniXPromoTests : EngineTest
+    {
+        // Writes a config whose items' media are files in a temp folder (null: a media url that fails) and returns its url.
+        private string Serve(params string[] media)
+        {
+            var dir = Directory.CreateDirectory(DataDir + "-server").FullName;
+            var items = media.Select((m, i) =>
+            {
+                var path = Path.Combine(dir, "v" + i);
+                if (m != null) File.WriteAllText(path, m);
+                return $"{{\"id\":\"g{i}\",\"storeUrl\":\"market://g{i}\",\"file\":\"g{i}.mp4\",\"videoUrl\":\"{new Uri(path).AbsoluteUri}\",\"title\":\"Game {i}\",\"version\":1}}";
+            });
+            File.WriteAllText(Path.Combine(dir, "config.json"), "{\"items\":[" + string.Join(",", items) + "]}");
+            return new Uri(Path.Combine(dir, "config.json")).AbsoluteUri;
+        }
+
+        private static MiniXPromoItem Rotated()
+        {
+            MiniXPromoManager.I.Rotate();
+            Engine.Step(5);
+            return MiniXPromoManager.I.ShowableOne;
+        }
+
+        [Fact]
+        public void ConfigIsDownloadedKeptAndReused()
+        {
+            var url = Serve("video0", "video1");
+            MiniXPromoManager.I.Init(url, 3);
+            Engine.Step(2);
+            var local = MiniXPromoManager.Directory;
+            Assert.Equal(3, PlayerPrefs.GetInt("MiniXPromoConfigVersion"));
+            Assert.Contains("Game 1", File.ReadAllText(local + "Config.json"));
+            Assert.Equal("video1", File.ReadAllText(local + "g1.mp4"));
+
+            // Same version again, the server now listing nothing and holding no media: the local copy serves.
+            Directory.Delete(DataDir + "-server", true);
+            Serve();
+            Engine.Reset();
+            MiniXPromoManager.I.Init(url, 3);
+            Assert.Equal("Game 1", Rotated().title);
+        }
+
+        [Fact]
+        public void BrokenDownloadFallsBackToEmbedded()
+        {
+            MiniXPromoManager.I.Init("file:///nowhere/config.json", 3);
+            Engine.Step(2);
+            Assert.Equal(0, PlayerPrefs.GetInt("MiniXPromoConfigVersion"));
+            Assert.False(File.Exists(MiniXPromoManager.Directory + "Config.json"));
+            var list = (MiniXPromoList)typeof(MiniXPromoManager).GetField("xpromoList", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(MiniXPromoManager.I);
+            Assert.Equal(2, list.items.Count);
+            Assert.All(list.items, i => Assert.False(i.Available));
+            Assert.Null(Rotated());
+        }
+
+        [Fact]
+        public void RotateSkipsUnshowableAndViewPlaysClicksStops()
+        {
+            MiniXPromoManager.I.Init(Serve("video0", null, "video2"), 3);
+            Engine.Step(2);
+            Assert.Equal("Game 2", Rotated().title);
+            Assert.Equal("Game 0", Rotated().title);
+
+            var view = Scenes.Make<MiniXPromoView>("MiniXPromo");
+            Assert.True(view.Play());
+            Engine.Step(5);
+            Assert.Contains("Game 0", Host.Describe());
+            Assert.True(MiniXPromoManager.I.VideoPlayer.isPlaying);
+            view.Click();
+            Assert.Equal("market://g0", Assert.Single(Application.OpenedUrls));
+            view.Stop();
+            Assert.False(view.Playing);
+            Assert.False(MiniXPromoManager.I.VideoPlayer.isPlaying);
+        }
+    }
+}
