@@ -27,6 +27,17 @@ namespace Brasanix
             facebookEvents.Enqueue(facebookEvent);
         }
 
+        // The other trackers' calls (level, first-time, action, shop and chest events), each logged as an event.
+        public const string first_time_win = "first_time_win", replay = "replay", win_first = "win_first", replay_win = "replay_win", lose = "lose";
+        public static void SendKey() => I.LogEvent("level_key", "level", Profile.CurrentLevelNumber.ToString());
+        public static void SendAdjust(string token) => I.LogEvent(token);
+        public static void firstTime(string step) => I.LogEvent("first_time", "step", step);
+        public static void SendAction(string action) => I.LogEvent("action", "name", action);
+        public static void LevelComplete(int level, float score, bool won) => I.LogEvent(won ? "level_complete" : "level_fail", "level", level.ToString());
+        public void ChangedSkinTo(int index) => LogEvent("skin_changed", "skin", index.ToString());
+        public void ClickedRandomSkinUnlock() => LogEvent("random_skin_unlock");
+        public void ChestOpened(int count, RewardItem reward) => LogEvent("chest_opened", "count", count.ToString());
+
         /// <summary>
         /// Each queue handles only its head, at most one event per frame. An event is eligible once
         /// GetElapsedSeconds reports more than 0.5 s.
@@ -55,7 +66,7 @@ namespace Brasanix
                 }
                 else
                 {
-                    Messaging.Instance.Send(MessagingEvent.FIREBASE_ANALYTICS_PROPERTIES_CHECK, "Eorror");
+                    EventManager.I.Add(EVENT_TYPE.FIREBASE_ANALYTICS_PROPERTIES_CHECK, "Eorror");
                 }
             }
 

@@ -18,9 +18,14 @@ namespace Brasanix
             return (T)model;
         }
 
+        /// <summary>The player's saved data.</summary>
+        public Profile Data => Profile.I;
+
         public void Load()
         {
             Localization.I.Init(Application.systemLanguage);
+            _ = Data;
+            _ = Analytics.I;
             Scene.Open<UIGlobal>();
         }
     }

@@ -1,30 +1,30 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 
 namespace Brasanix
 {
     /// <summary>
     /// Class for loading and storing user profiles.
-    /// All the local user data are stored and encrypted in local files.
+    /// All the local user data are stored in a local file (not encrypted: PASSPHASE is a placeholder).
     /// </summary>
     internal class Profile : Singleton<Profile>
     {
         private UserData data;
-
-        private bool vip;
 
         /// <summary>VIP status of player</summary>
         public bool VIP
         {
             get
             {
-                return vip;
+                return data.vip;
             }
             set
             {
-                vip = value;
+                data.vip = value;
                 modifed = true;
+                EventManager.I.Add(EVENT_TYPE.VIP_CHANGED, value);
             }
         }
 
@@ -86,6 +86,7 @@ namespace Brasanix
                 if (data.level != value)
                 {
                     data.level = value;
+                    modifed = true;
                 }
             }
         }
@@ -102,6 +103,7 @@ namespace Brasanix
                 if (data.rwLevel != value)
                 {
                     data.rwLevel = value;
+                    modifed = true;
                 }
             }
         }
@@ -118,6 +120,7 @@ namespace Brasanix
                 if (data.buyCount != value)
                 {
                     data.buyCount = value;
+                    modifed = true;
                 }
             }
         }
@@ -211,7 +214,7 @@ namespace Brasanix
         {
             get
             {
-                return QC.GetModel<CharacterSkinModel>().Query().Count - 1;
+                return Game.GetModel<CharacterSkinModel>().Query().Count - 1;
             }
         }
 
@@ -244,7 +247,57 @@ namespace Brasanix
         {
             public string name;
             public bool upgraded;
+            public string id => name;
+            /// <summary>How many pastries the box holds.</summary>
+            public int CurrentCount = 1;
+            public List<Component> pastries = new List<Component>();
         }
+
+        [Serializable]
+        public class DeckData
+        {
+            public bool CanProduce = true;
+            public int CurrentLayer;
+        }
+
+        private static UserData D => I.data;
+
+        // The level progress that Gameplay and GameplayScene read and write, saved with the user data.
+        public static int LevelNumber { get => D.levelNumber; set { D.levelNumber = value; I.modifed = true; } }
+        public static int DefaultLevelNumber { get => D.defaultLevelNumber; set { D.defaultLevelNumber = value; I.modifed = true; } }
+        public static int SpecialLevelNumber { get => I.Level; set => I.Level = value; }
+        public static int CurrentLevelNumber => I.Level;
+        /// <summary>The last level beaten; setting it adds it to BeatenLevels.</summary>
+        public static int LevelBeaten
+        {
+            get => D.levelBeaten;
+            set
+            {
+                D.levelBeaten = value;
+                if (!D.beatenLevels.Contains(value))
+                    D.beatenLevels.Add(value);
+                I.modifed = true;
+            }
+        }
+        public static List<int> BeatenLevels => D.beatenLevels;
+        public static int LastLevel { get => D.lastLevel; set { D.lastLevel = value; I.modifed = true; } }
+        public static int TutorialStep { get => D.tutorialStep; set { D.tutorialStep = value; I.modifed = true; } }
+        public static int BuffLevelNumber { get => D.buffLevelNumber; set { D.buffLevelNumber = value; I.modifed = true; } }
+        public static int PastryLevelNumber { get => D.pastryLevelNumber; set { D.pastryLevelNumber = value; I.modifed = true; } }
+        public static int PastryLevel { get => D.pastryLevel; set { D.pastryLevel = value; I.modifed = true; } }
+        /// <summary>Coins of the level being played.</summary>
+        public static int Coin { get => D.coin; set { D.coin = value; I.modifed = true; } }
+        public static int Key { get => I.KeyAmount; set => I.KeyAmount = value; }
+        public static int RemendedKey { get => D.remendedKey; set { D.remendedKey = value; I.modifed = true; } }
+        public static int CakeSpawn { get => D.cakeSpawn; set { D.cakeSpawn = value; I.modifed = true; } }
+        public static List<string> UnlockedItems => D.unlockedItems;
+        public static DeckData Deck => D.deck;
+
+        public bool IsRated { get => data.isRated; set { data.isRated = value; modifed = true; } }
+        public bool IsRateDialogShown { get => data.isRateDialogShown; set { data.isRateDialogShown = value; modifed = true; } }
+        /// <summary>The attribution's media source, once it has been reported.</summary>
+        public string UserAf { get => data.userAf; set { data.userAf = value; modifed = true; } }
+        public int SausageFeed => data.sausageFeed;
 
         [Serializable]
         private class UserData
@@ -258,10 +311,33 @@ namespace Brasanix
             public int keyAmount;
             public List<BoxItem> boxes;
             public int buyCount;
+            public bool vip;
+            public int levelNumber;
+            // 1 plays the levels in order (GameplayScene's start-over sets it too).
+            public int defaultLevelNumber = 1;
+            public int levelBeaten;
+            public List<int> beatenLevels = new List<int>();
+            public int lastLevel;
+            public int tutorialStep;
+            public int buffLevelNumber;
+            public int pastryLevelNumber;
+            public int pastryLevel;
+            public int coin;
+            public int remendedKey;
+            public int cakeSpawn;
+            public List<string> unlockedItems = new List<string>();
+            public DeckData deck = new DeckData();
+            public bool isRated;
+            public bool isRateDialogShown;
+            public string userAf;
+            public int sausageFeed;
         }
 
         private void LoadLocal()
         {
+            var path = Application.persistentDataPath + SAVE_FILE;
+            if (File.Exists(path))
+                data = JsonUtility.FromJson<UserData>(File.ReadAllText(path));
             if (data == null)
             {
                 data = new UserData()
@@ -326,6 +402,7 @@ namespace Brasanix
         private void SaveLocal()
         {
             modifed = false;
+            File.WriteAllText(Application.persistentDataPath + SAVE_FILE, JsonUtility.ToJson(data));
         }
     }
 }

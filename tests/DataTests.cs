@@ -1,0 +1,111 @@
+using System.Linq;
+using Brasanix;
+using Example;
+using Firebase;
+using Firebase.Analytics;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    public class DataTests : EngineTest
+    {
+        private void Start()
+        {
+            PlayerPrefs.SetInt("PolicyDate", 1);
+            Host.Start(DataDir);
+        }
+
+        [Fact]
+        public void ProgressKeptAcrossRestart()
+        {
+            Start();
+            Profile.I.CoinAmount = 120;
+            Profile.Key = 3;
+            Profile.SpecialLevelNumber = 7;
+            Profile.LevelBeaten = 6;
+            Engine.Step();
+            Start();
+            Assert.Equal((120, 3, 7, 7), (Profile.I.CoinAmount, Profile.I.KeyAmount, Profile.I.Level, Profile.CurrentLevelNumber));
+            Assert.Equal(new[] { 6 }, Profile.BeatenLevels);
+        }
+
+        [Fact]
+        public void SkinsOwnedAddedAndRandomized()
+        {
+            Start();
+            var all = Game.GetModel<CharacterSkinModel>().Query();
+            Assert.Equal(all[0], Profile.I.CharacterSkin);
+            Profile.I.AddCharacterSkin(all[1].name);
+            Profile.I.AddCharacterSkin(all[1].name);
+            Assert.True(Profile.I.CharacterSkinOwned(all[1].name));
+            Assert.Equal(new[] { all[1] }, Profile.I.GetAvailableSkins());
+            Assert.Equal(10, Profile.I.CharacterPrice);
+            var picked = Profile.I.RandomizeRewardedSkin();
+            Assert.Contains(picked, all);
+            Assert.False(Profile.I.CharacterSkinOwned(picked.name));
+            foreach (var s in all) Profile.I.AddCharacterSkin(s.name);
+            Assert.Null(Profile.I.RandomizeRewardedSkin());
+            Profile.I.CharacterSkinName = all[2].name;
+            Assert.Equal(all[2], Profile.I.CharacterSkin);
+        }
+
+        [Fact]
+        public void BoxesUnlockedAndUpgraded()
+        {
+            Start();
+            var box = Profile.I.UnlockBox("gold");
+            Assert.Same(box, Profile.I.UnlockBox("gold"));
+            Profile.I.UpgradeBox(box);
+            Profile.I.UnlockBox("silver");
+            Engine.Step();
+            Start();
+            Assert.Equal(new[] { ("gold", true), ("silver", false) }, Profile.I.OwnedBoxes.Select(b => (b.name, b.upgraded)));
+        }
+
+        [Fact]
+        public void VipRaisedAndKept()
+        {
+            Start();
+            object seen = null;
+            EventManager.I.AddListener(EVENT_TYPE.VIP_CHANGED, d => seen = d);
+            Profile.I.VIP = true;
+            Assert.Equal(true, seen);
+            Engine.Step();
+            Start();
+            Assert.True(Profile.I.VIP);
+        }
+
+        [Fact]
+        public void EventsReachFirebaseAfterHalfASecondOneAFrame()
+        {
+            Start();
+            FirebaseAnalytics.Events.Clear();
+            Analytics.I.LogEvent("a");
+            Analytics.I.LogEvent("b", "p", "v");
+            var frames = 0;
+            for (; frames < 60 && FirebaseAnalytics.Events.Count == 0; frames++) Engine.Step();
+            Assert.InRange(frames, 30, 31);
+            Assert.Equal(new[] { ("a", (string)null, (string)null) }, FirebaseAnalytics.Events);
+            Engine.Step();
+            Assert.Equal(("b", "p", "v"), FirebaseAnalytics.Events[1]);
+        }
+
+        [Fact]
+        public void EventsStayQueuedWhileFirebaseUnavailable()
+        {
+            Start();
+            FirebaseAnalytics.Events.Clear();
+            var checks = 0;
+            EventManager.I.AddListener(EVENT_TYPE.FIREBASE_ANALYTICS_PROPERTIES_CHECK, d => checks++);
+            FirebaseApp.Status = DependencyStatus.UnavailableOther;
+            Analytics.SendAction("x");
+            Engine.Step(40);
+            FirebaseApp.Status = DependencyStatus.Available;
+            Assert.Empty(FirebaseAnalytics.Events);
+            Assert.Equal(40, checks);
+            Engine.Step();
+            Assert.Equal(("action", "name", "x"), FirebaseAnalytics.Events.Single());
+        }
+    }
+}
