@@ -68,4 +68,13 @@ public static class BrasanixUtils
 		source.volume = volume;
 		source.Play();
 	}
+
+	/// <summary>
+	/// Gives the transform's object a mesh filter and a mesh renderer.
+	/// </summary>
+	public static void CreateMeshRendererObject(Transform transform, out MeshFilter filter, out MeshRenderer renderer)
+	{
+		filter = transform.gameObject.AddComponent<MeshFilter>();
+		renderer = transform.gameObject.AddComponent<MeshRenderer>();
+	}
 }

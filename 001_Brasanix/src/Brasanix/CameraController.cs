@@ -3,11 +3,36 @@ using UnityEngine;
 
 namespace Brasanix
 {
+	public enum CameraMode
+	{
+		Default,
+		Random
+	}
+
 	public class CameraController : MonoBehaviour
 	{
 		private Tweener shakeTween;
 
 		private Sequence cameraAnimation;
+
+		private Vector3 defaultPosition;
+
+		public CameraMode Mode { get; set; }
+
+		private void Awake()
+		{
+			defaultPosition = transform.position;
+		}
+
+		/// <summary>
+		/// Goes back to where the camera started, looking at the cake at the origin; in Random mode
+		/// that place is first turned up to 30 degrees either way about the vertical axis.
+		/// </summary>
+		public void ZoomToDefault()
+		{
+			var turn = Quaternion.Euler(0, Mode == CameraMode.Random ? Random.Range(-30f, 30f) : 0f, 0);
+			Move(turn * defaultPosition, Vector3.zero, 0.5f);
+		}
 
 		public void Shake()
 		{

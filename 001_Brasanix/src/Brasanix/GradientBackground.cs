@@ -111,7 +111,7 @@ namespace Brasanix
             // Reset passes no transform, so that call only makes sure both components exist.
             if (_transform != null)
             {
-                BrasanixUtility.CreateMeshRendererObject( bgObj.transform, out MeshFilter filter, out MeshRenderer renderer);
+                BrasanixUtils.CreateMeshRendererObject( bgObj.transform, out MeshFilter filter, out MeshRenderer renderer);
                 shader = Shader.Find("UI/Hidden/GradientShader");
                 renderer.sharedMaterial = new Material(shader);
             }

@@ -10,8 +10,8 @@ namespace Brasanix
         protected UIProgress uiProgress;
 
         /// <summary>
-        /// TotalLength, FinishedLength and CurrentPathLength are plain stored values with no
-        /// checks, so the caller must keep them consistent.
+        /// TotalLength, FinishedLength and CurrentPathLength are stored with no checks, so the
+        /// caller must keep them consistent; setting CurrentPathLength shows the progress.
         /// </summary>
         public float TotalLength { get; set; }
         public float FinishedLength { get; set; }
@@ -19,7 +19,7 @@ namespace Brasanix
         public float CurrentPathLength
         {
             get { return currentPathLength; }
-            set { currentPathLength = value; }
+            set { currentPathLength = value; uiProgress.Progress = (FinishedLength + value) / TotalLength; }
         }
     }
 }
