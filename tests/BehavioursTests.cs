@@ -57,6 +57,7 @@ namespace Tests
                 player.transform.position = Vector3.zero;
                 Engine.Step();
                 Assert.Equal(i == 0, effect.activeSelf);
+                Assert.Equal(1, Profile.I.KeyAmount);
                 Assert.True((bool)Get<Animator>(key, "animator").values["Collect"]);
                 effect.SetActive(false);
                 player.transform.position = new Vector3(5, 0, 0);

@@ -20,5 +20,6 @@ public class Key : MonoBehaviour
         collected = true;
         animator.SetTrigger("Collect");
         effect.SetActive(true);
+        Brasanix.Profile.I.KeyAmount++;
     }
 }
