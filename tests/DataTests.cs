@@ -1,9 +1,14 @@
+using System.IO;
 using System.Linq;
+using System.Threading;
+using AppsFlyerSDK;
 using Brasanix;
 using Example;
 using Firebase;
 using Firebase.Analytics;
+using Firebase.RemoteConfig;
 using UnityEngine;
+using UnityEngine.Purchasing;
 using Xunit;
 
 namespace Tests
@@ -106,6 +111,81 @@ namespace Tests
             Assert.Equal(40, checks);
             Engine.Step();
             Assert.Equal(("action", "name", "x"), FirebaseAnalytics.Events.Single());
+        }
+
+        [Fact]
+        public void RemoteValuesLandInConfig()
+        {
+            var file = Path.Combine(Application.persistentDataPath, "remote.json");
+            File.WriteAllText(file, "{\"initialized\":true,\"games_for_rating\":3,\"interstitial_capping_time\":30.5,\"banner_enabled\":\"true\",\"ironsource_id_android\":\"null\"}");
+            FirebaseRemoteConfig.FilePath = file;
+            Start();
+            // The fetch continuation runs on a worker thread; NewLevelDesign is the last value it sets.
+            Assert.True(SpinWait.SpinUntil(() => Config.I.NewLevelDesign, 5000));
+            Assert.Equal((3, 30.5f, true, Config.IS_DEFAULT_ID), (Config.I.GamesForRating, Config.I.InterstitialCappingTime, Config.I.BannerEnabled, Config.I.IronSourceId));
+            File.WriteAllText(file, "{}");
+            FirebaseRemoteConfig.DefaultInstance.FetchAndActivateAsync().Wait();
+            FirebaseRemoteConfig.FilePath = null;
+        }
+
+        [Fact]
+        public void PurchaseComesBackUnpaid()
+        {
+            Start();
+            Assert.Contains("com.brasanix.sausage.dunk.noads True", UnityEngine.Debug.Messages);
+            IAP.I.PurchaseVip();
+            Assert.False(IAP.I.Purchasing);
+            Assert.False(Profile.I.VIP);
+        }
+
+        [Fact]
+        public void PurchaseBeforeInitOrWhileOneRunsDoesNothing()
+        {
+            FakeStore.NextPurchaseSucceeds = true;
+            IAP.I.PurchaseVip();
+            IAP.I.Init();
+            typeof(IAP).GetProperty("Purchasing").SetValue(IAP.I, true);
+            IAP.I.PurchaseVip();
+            Assert.True(IAP.I.Purchasing);
+            Assert.True(FakeStore.NextPurchaseSucceeds);
+            FakeStore.NextPurchaseSucceeds = false;
+        }
+
+        [Fact]
+        public void RestoreOnlyOnAppleSetsVipFromReceipt()
+        {
+            Start();
+            FakeStore.NextPurchaseSucceeds = true;
+            IAP.I.PurchaseVip();
+            IAP.I.RestorePurchases();
+            Assert.False(Profile.I.VIP);
+            Application.platform = RuntimePlatform.IPhonePlayer;
+            IAP.I.RestorePurchases();
+            Application.platform = RuntimePlatform.Android;
+            Assert.True(Profile.I.VIP);
+        }
+
+        [Fact]
+        public void AttributionSetWhenBothDataAndCallbackAreIn()
+        {
+            FirebaseAnalytics.UserProperties.Clear();
+            var late = new GameObject().AddComponent<AppsFlyerTrackerCallbacks>();
+            Engine.Step();
+            late.OnKochavaAttribution();
+            Engine.Step();
+            Assert.Empty(FirebaseAnalytics.UserProperties);
+            AppsFlyer.Arrive("{\"source_media\":\"m\",\"source_campaign\":\"c\"}");
+            Assert.Empty(FirebaseAnalytics.UserProperties);
+            Engine.Step();
+            Assert.Equal(("m", "c", "m"), (FirebaseAnalytics.UserProperties["source_media"], FirebaseAnalytics.UserProperties["source_campaign"], Profile.I.UserAf));
+
+            var early = new GameObject().AddComponent<AppsFlyerTrackerCallbacks>();
+            Engine.Step();
+            AppsFlyer.Arrive("{\"source_media\":\"n\"}");
+            Engine.Step();
+            Assert.Equal("m", FirebaseAnalytics.UserProperties["source_media"]);
+            early.OnKochavaAttribution();
+            Assert.Equal("n", FirebaseAnalytics.UserProperties["source_media"]);
         }
     }
 }

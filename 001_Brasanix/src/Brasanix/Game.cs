@@ -26,6 +26,8 @@ namespace Brasanix
             Localization.I.Init(Application.systemLanguage);
             _ = Data;
             _ = Analytics.I;
+            Config.I.Init();
+            IAP.I.Init();
             Scene.Open<UIGlobal>();
         }
     }

@@ -162,7 +162,7 @@ namespace Brasanix
                 extension.RestoreTransactions((result) =>
                 {
                     Product product = storeController.products.WithID(NO_ADS_ID);
-                    Profile.QuerySingle().VIP = result && product != null && product.hasReceipt;
+                    Profile.I.VIP = result && product != null && product.hasReceipt;
                 });
             }
             else
