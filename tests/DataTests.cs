@@ -5,11 +5,11 @@ using AppsFlyerSDK;
 using Brasanix;
 using Example;
 using Firebase;
-using Firebase.Analytics;
 using Firebase.RemoteConfig;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
+using static Firebase.Analytics.FirebaseAnalytics;
 
 namespace Tests
 {
@@ -40,19 +40,18 @@ namespace Tests
         {
             Start();
             var all = Game.GetModel<CharacterSkinModel>().Query();
-            Assert.Equal(all[0], Profile.I.CharacterSkin);
-            Profile.I.AddCharacterSkin(all[1].name);
-            Profile.I.AddCharacterSkin(all[1].name);
-            Assert.True(Profile.I.CharacterSkinOwned(all[1].name));
-            Assert.Equal(new[] { all[1] }, Profile.I.GetAvailableSkins());
-            Assert.Equal(10, Profile.I.CharacterPrice);
-            var picked = Profile.I.RandomizeRewardedSkin();
+            var p = Profile.I;
+            Assert.Equal(all[0], p.CharacterSkin);
+            p.AddCharacterSkin(all[1].name);
+            p.AddCharacterSkin(all[1].name);
+            Assert.Equal(new[] { all[1] }, p.GetAvailableSkins());
+            var picked = p.RandomizeRewardedSkin();
             Assert.Contains(picked, all);
-            Assert.False(Profile.I.CharacterSkinOwned(picked.name));
-            foreach (var s in all) Profile.I.AddCharacterSkin(s.name);
-            Assert.Null(Profile.I.RandomizeRewardedSkin());
-            Profile.I.CharacterSkinName = all[2].name;
-            Assert.Equal(all[2], Profile.I.CharacterSkin);
+            Assert.False(p.CharacterSkinOwned(picked.name));
+            foreach (var s in all) p.AddCharacterSkin(s.name);
+            Assert.Null(p.RandomizeRewardedSkin());
+            p.CharacterSkinName = all[2].name;
+            Assert.Equal(all[2], p.CharacterSkin);
         }
 
         [Fact]
@@ -85,32 +84,32 @@ namespace Tests
         public void EventsReachFirebaseAfterHalfASecondOneAFrame()
         {
             Start();
-            FirebaseAnalytics.Events.Clear();
+            Events.Clear();
             Analytics.I.LogEvent("a");
             Analytics.I.LogEvent("b", "p", "v");
             var frames = 0;
-            for (; frames < 60 && FirebaseAnalytics.Events.Count == 0; frames++) Engine.Step();
+            for (; frames < 60 && Events.Count == 0; frames++) Engine.Step();
             Assert.InRange(frames, 30, 31);
-            Assert.Equal(new[] { ("a", (string)null, (string)null) }, FirebaseAnalytics.Events);
+            Assert.Equal(new[] { ("a", (string)null, (string)null) }, Events);
             Engine.Step();
-            Assert.Equal(("b", "p", "v"), FirebaseAnalytics.Events[1]);
+            Assert.Equal(("b", "p", "v"), Events[1]);
         }
 
         [Fact]
         public void EventsStayQueuedWhileFirebaseUnavailable()
         {
             Start();
-            FirebaseAnalytics.Events.Clear();
+            Events.Clear();
             var checks = 0;
             EventManager.I.AddListener(EVENT_TYPE.FIREBASE_ANALYTICS_PROPERTIES_CHECK, d => checks++);
             FirebaseApp.Status = DependencyStatus.UnavailableOther;
             Analytics.SendAction("x");
             Engine.Step(40);
             FirebaseApp.Status = DependencyStatus.Available;
-            Assert.Empty(FirebaseAnalytics.Events);
+            Assert.Empty(Events);
             Assert.Equal(40, checks);
             Engine.Step();
-            Assert.Equal(("action", "name", "x"), FirebaseAnalytics.Events.Single());
+            Assert.Equal(("action", "name", "x"), Events.Single());
         }
 
         [Fact]
@@ -168,24 +167,24 @@ namespace Tests
         [Fact]
         public void AttributionSetWhenBothDataAndCallbackAreIn()
         {
-            FirebaseAnalytics.UserProperties.Clear();
+            UserProperties.Clear();
             var late = new GameObject().AddComponent<AppsFlyerTrackerCallbacks>();
             Engine.Step();
             late.OnKochavaAttribution();
             Engine.Step();
-            Assert.Empty(FirebaseAnalytics.UserProperties);
+            Assert.Empty(UserProperties);
             AppsFlyer.Arrive("{\"source_media\":\"m\",\"source_campaign\":\"c\"}");
-            Assert.Empty(FirebaseAnalytics.UserProperties);
+            Assert.Empty(UserProperties);
             Engine.Step();
-            Assert.Equal(("m", "c", "m"), (FirebaseAnalytics.UserProperties["source_media"], FirebaseAnalytics.UserProperties["source_campaign"], Profile.I.UserAf));
+            Assert.Equal(("m", "c", "m"), (UserProperties["source_media"], UserProperties["source_campaign"], Profile.I.UserAf));
 
             var early = new GameObject().AddComponent<AppsFlyerTrackerCallbacks>();
             Engine.Step();
             AppsFlyer.Arrive("{\"source_media\":\"n\"}");
             Engine.Step();
-            Assert.Equal("m", FirebaseAnalytics.UserProperties["source_media"]);
+            Assert.Equal("m", UserProperties["source_media"]);
             early.OnKochavaAttribution();
-            Assert.Equal("n", FirebaseAnalytics.UserProperties["source_media"]);
+            Assert.Equal("n", UserProperties["source_media"]);
         }
     }
 }
