@@ -1,5 +1,8 @@
 using UnityEngine;
+using UnityEngine.UI;
 using System.Collections.Generic;
+using System.Linq;
+using DG.Tweening;
 
 public static class BrasanixUtils
 {
@@ -77,4 +80,65 @@ public static class BrasanixUtils
 		filter = transform.gameObject.AddComponent<MeshFilter>();
 		renderer = transform.gameObject.AddComponent<MeshRenderer>();
 	}
+
+	/// <summary>
+	/// The small helpers Gameplay chains: With passes a value on, adds an offset or filters a sequence.
+	/// </summary>
+	public static R With<T, R>(this T value, System.Func<T, R> f) => f(value);
+
+	public static int With(this int value, int offset) => value + offset;
+
+	public static IEnumerable<T> With<T>(this IEnumerable<T> items, System.Func<T, bool> keep) => items.Where(keep);
+
+	public static T Next<T>(this IEnumerable<T> items) => items.FirstOrDefault();
+
+	public static int Max(this int a, int b) => Mathf.Max(a, b);
+
+	public static int Round(this int value, float scale) => Mathf.RoundToInt(value * scale);
+
+	public static int ConvertToInt(this bool value) => value ? 1 : 0;
+
+	public static void Activate(this GameObject go) => go.SetActive(true);
+
+	public static void Deactivate(this GameObject go) => go.SetActive(false);
+
+	public static void Hide(this Transform t) => t.gameObject.SetActive(false);
+
+	public static Text Set(this Text text, string value)
+	{
+		text.text = value;
+		return text;
+	}
+
+	public static GameObject Find(this GameObject go, string name) => go.transform.Find(name).gameObject;
+
+	/// <summary>
+	/// The component of that type on the object, added when it has none.
+	/// </summary>
+	public static T AddAsk<T>(this GameObject go) where T : Component
+	{
+		var c = go.GetComponent<T>();
+		return c ? c : go.AddComponent<T>();
+	}
+
+	/// <summary>
+	/// A copy of the object under parent (none: at the root), as T: the object itself or its component.
+	/// </summary>
+	public static T Clone<T>(this GameObject original, GameObject parent, bool worldPositionStays) where T : Object
+	{
+		var copy = Object.Instantiate(original);
+		copy.transform.SetParent(parent ? parent.transform : null, worldPositionStays);
+		return copy as T ?? copy.GetComponent<T>();
+	}
+
+	/// <summary>
+	/// One sequence on the group: from alpha down to 0 after delay, a pause, then from 0 up to alpha after delay.
+	/// </summary>
+	public static Sequence FadeOut(this CanvasGroup group, float from, float duration, float delay) =>
+		DOTween.Sequence().SetTarget(group).Delay(delay).Append(group.DOFade(0, duration).From(from));
+
+	public static Sequence Delay(this Sequence sequence, float seconds) => sequence.AppendInterval(seconds);
+
+	public static Sequence FadeIn(this Sequence sequence, float to, float duration, float delay) =>
+		sequence.Delay(delay).Append(((CanvasGroup)sequence.target).DOFade(to, duration).From(0));
 }
