@@ -67,6 +67,11 @@ namespace Brasanix
 		[SerializeField]
 		private GameObject continueButton;
 
+		[SerializeField]
+		private GameObject backUI;
+
+		public void SetBackUI(bool show) => backUI.SetActive(show);
+
 		public int KeyAmount { get; set; }
 
 		public CakeBox CakeBox { get; private set; }
@@ -166,7 +171,7 @@ namespace Brasanix
 					.Round(0.8f), pastryLimit);
 			}
 			cameraController.ZoomToDefault();
-			var all = BuffManager.Ins.Only<AntiPastryBuff>();
+			var all = BuffManager.I.Only<AntiPastryBuff>();
 			var cakeInBox = 0;
 			// This loop runs until the box holds count pastries, so if pastries are never added to
 			// boxItem it does not end.
@@ -176,7 +181,7 @@ namespace Brasanix
 				// Only the last one or two slots, fewer when GetNotSaveBoxMemoryCount is higher,
 				// take the anti-pastry or buff-filtered path; the earlier slots take plain random
 				// pastries.
-				if (boxItem.pastries.Count >= count - 1 - BuffManager.Ins.GetNotSaveBoxMemoryCount())
+				if (boxItem.pastries.Count >= count - 1 - BuffManager.I.GetNotSaveBoxMemoryCount())
 				{
 					var pas = all
 						.With(a => Profile.CurrentLevelNumber <= 75 && (pastryByAutolevel || Profile.RemendedKey >= a.Count - 30) && LevelModel.ExpectedPass >= 50 && a.Count > 5)
@@ -198,7 +203,7 @@ namespace Brasanix
 						// draw, and the loop keeps drawing until one passes.
 						while (!PastryProducer.PassBuff(pastry))
 						{
-							PastryHouse.Ins.Put(pastry);
+							PastryHouse.I.Put(pastry);
 							pastry = PastryProducer.Instance.RandomNonAntiPastry();
 						}
 					}
@@ -222,14 +227,14 @@ namespace Brasanix
 			}
 			if (Profile.CurrentLevelNumber % 10 != 0)
 			{
-				TutorialManager.Ins.LoadAPastry(0.1f, false);
+				TutorialManager.I.LoadAPastry(0.1f, false);
 			}
 			// If the spawned count does not match the target, the box is emptied and Play is
 			// called again. There is no retry limit, so this keeps recursing while the mismatch
 			// lasts.
 			if (cakeInBox != boxItem.CurrentCount)
 			{
-				DebugManager.Ins.Log($"Error: spawn cake error--{cakeInBox}, {boxItem.CurrentCount}");
+				DebugManager.I.Log($"Error: spawn cake error--{cakeInBox}, {boxItem.CurrentCount}");
 				boxItem.pastries.Clear();
 				Play();
 				return;
@@ -267,9 +272,9 @@ namespace Brasanix
 			// Analytics events are sent only for levels up to 20.
 			if (Profile.CurrentLevelNumber <= 20)
 			{
-				txt.SendKey();
-				txt.SendAdjust(firstTimeWin ? txt.first_time_win : txt.replay);
-				txt.firstTime(firstTimeWin ? txt.win_first : txt.replay_win);
+				Analytics.SendKey();
+				Analytics.SendAdjust(firstTimeWin ? Analytics.first_time_win : Analytics.replay);
+				Analytics.firstTime(firstTimeWin ? Analytics.win_first : Analytics.replay_win);
 			}
 		}
 
@@ -278,8 +283,8 @@ namespace Brasanix
 			stateManager.Switch(loseState);
 			if (Profile.CurrentLevelNumber <= 20)
 			{
-				txt.SendKey();
-				txt.SendAdjust(txt.lose);
+				Analytics.SendKey();
+				Analytics.SendAdjust(Analytics.lose);
 			}
 		}
 
@@ -343,7 +348,7 @@ namespace Brasanix
 			PastryProducer.Instance.AntiPastryLimit = PastryProducer.Instance.MaxLayer / 5 * 6;
 			// An ObtainedLevel outside 0..3 throws. A level of 0 gives null, which hides the
 			// upgrade button and shows noUpgrade.
-			var state = BuffManager.Ins.ObtainedLevel.With(i => i switch
+			var state = BuffManager.I.ObtainedLevel.With(i => i switch
 			{
 				0 => null,
 				1 => upgradeBoxUI.Find("Canvas").Find("Item Parent").Find("Item 1"),
@@ -355,18 +360,18 @@ namespace Brasanix
 			noUpgrade.gameObject.SetActive(!state);
 			SetBackUI(true);
 			KeyAmount = Profile.Key;
-			BuffManager.Ins.ResetProxy();
+			BuffManager.I.ResetProxy();
 			keyGroup.BuffActived = Profile.RemendedKey >= LevelModel.ModifiedKey;
 			var defaultLevelNumber = Profile.DefaultLevelNumber;
 			if (defaultLevelNumber == 1)
 			{
 				// A DefaultLevelNumber of 1 picks the level by buff count. Any other value indexes
 				// the level list at value minus 2.
-				Level = LevelList.Ins.GetLevelf(BuffManager.Ins.BuffCount);
+				Level = LevelList.I.GetLevelf(BuffManager.I.BuffCount);
 			}
 			else
 			{
-				Level = LevelList.Ins.GetLevel(defaultLevelNumber - 2);
+				Level = LevelList.I.GetLevel(defaultLevelNumber - 2);
 			}
 			levelName.text = Level.LevelPrefix + (Profile.LevelNumber + 1);
 			UpdateType();
@@ -377,7 +382,7 @@ namespace Brasanix
 		{
 			var fx = winFx.Clone<GameObject>(default(GameObject), false);
 			fx.SetActive(true);
-			AudioManager.Ins.PlayWinSoundDelayed();
+			AudioManager.I.PlayWinSoundDelayed();
 			DOVirtual.DelayedCall(5, delegate
 			{
 				// The win effect copy is destroyed after 5 seconds. The call is tied to this
@@ -391,11 +396,11 @@ namespace Brasanix
 		public void Obstacle(Obstacle obstacle)
 		{
 			// When GetHard is 5, hitting a jelly obstacle is ignored entirely.
-			if (obstacle is Jelly && BuffManager.Ins.GetHard == 5)
+			if (obstacle is Jelly && BuffManager.I.GetHard == 5)
 			{
 				return;
 			}
-			if (obstacle is Frosting && BuffManager.Ins.GetHard == 6)
+			if (obstacle is Frosting && BuffManager.I.GetHard == 6)
 			{
 				void skipFrosting()
 				{
@@ -403,7 +408,7 @@ namespace Brasanix
 					DecorateBox();
 					Play();
 				}
-				AdsManager.Instance.ShowRewardedVideo(RewardedVideoState.SkipFrosting, delegate(RewardedVideoState state)
+				AdsManager.I.ShowRewardedVideo(RewardedVideoState.SkipFrosting, delegate(RewardedVideoState state)
 				{
 					// The frosting is skipped only when the ad reports SkipFrosting. Any other
 					// result leaves the game as it is.
@@ -421,7 +426,7 @@ namespace Brasanix
 					// The player loses on the sixth fail, when revives are off (Number[22] == 1),
 					// or when no revive ad is available. Otherwise the obstacle is cleared and
 					// play resumes after 2 seconds.
-					if (BuffManager.Ins.Number[22] == 1 || FailCount > 5 || !AdsManager.Instance.IsAvailable(RewardedVideoState.Revise))
+					if (BuffManager.I.Number[22] == 1 || FailCount > 5 || !AdsManager.I.IsAvailable(RewardedVideoState.Revise))
 					{
 						Lose();
 					}
@@ -429,8 +434,8 @@ namespace Brasanix
 					{
 						var fx = Instantiate(winFx);
 						fx.SetActive(true);
-						AudioManager.Ins.WinSource.Stop();
-						AudioManager.Ins.WinSource.JustPlay(AudioManager.Ins.OopsClip, 1);
+						AudioManager.I.WinSource.Stop();
+						AudioManager.I.WinSource.JustPlay(AudioManager.I.OopsClip, 1);
 						DOVirtual.DelayedCall(2, delegate
 						{
 							DestroyImmediate(fx);
@@ -440,8 +445,9 @@ namespace Brasanix
 						}).SetTarget(this);
 					}
 				}
-				// With Number[22] set to 1, no ad is shown and handleFail goes straight to Lose.
-				if (BuffManager.Ins.Number[22] == 1)
+				// With Number[22] set to 1 or no revive ad available, no ad is shown and handleFail goes
+				// straight to Lose.
+				if (BuffManager.I.Number[22] == 1 || !AdsManager.I.IsAvailable(RewardedVideoState.Revise))
 				{
 					handleFail();
 				}
@@ -451,7 +457,7 @@ namespace Brasanix
 					{
 						handleFail();
 					}
-					AdsManager.Instance.ShowRewardedVideo(RewardedVideoState.Revise, delegate(RewardedVideoState state)
+					AdsManager.I.ShowRewardedVideo(RewardedVideoState.Revise, delegate(RewardedVideoState state)
 					{
 						if (state == RewardedVideoState.Revise)
 						{

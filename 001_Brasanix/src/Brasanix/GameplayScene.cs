@@ -54,17 +54,17 @@ namespace Brasanix
 				{
 					// These placement names mark the obstacle tutorial levels, which fire the
 					// first-try-obstacle events.
-					if (results.Contains(Advertisement.PlacementName))
+					if (results.Contains(AdsManager.PlacementName))
 					{
-						YAD.SendAction("first_try_obstacle");
-						firstTimeObstacle.SendKey();
-						txt.firstTime("obstacle_done");
+						Analytics.SendAction("first_try_obstacle");
+						Analytics.SendKey();
+						Analytics.firstTime("obstacle_done");
 					}
-					else if (Advertisement.PlacementName == "buff_tut_done")
+					else if (AdsManager.PlacementName == "buff_tut_done")
 					{
-						YAD.SendAction("first_try_buff");
-						firstTimeBuff.SendKey();
-						txt.firstTime("first_try_buff");
+						Analytics.SendAction("first_try_buff");
+						Analytics.SendKey();
+						Analytics.firstTime("first_try_buff");
 					}
 				}
 			}
@@ -94,7 +94,7 @@ namespace Brasanix
 		public void Next()
 		{
 			Profile.TutorialStep = -1;
-			Advertisement.PlacementName = "End_of_Level";
+			AdsManager.PlacementName = "End_of_Level";
 			// A LevelNumber of -1 starts over at level 0 with the "Start" placement. The placement
 			// is set after Scene.Switch is called.
 			if (Profile.LevelNumber == -1)
@@ -103,13 +103,13 @@ namespace Brasanix
 				Profile.LastLevel = 0;
 				Profile.TutorialStep = -1;
 				Scene.Switch<GameplayScene>();
-				Advertisement.PlacementName = "Start";
+				AdsManager.PlacementName = "Start";
 				return;
 			}
 			if (Profile.LevelNumber == 2)
 			{
-				Advertisement.PlacementName = "tuto_2_done";
-				AdsManager.Instance.ShowInterstitial();
+				AdsManager.PlacementName = "tuto_2_done";
+				AdsManager.I.ShowInterstitial();
 			}
 			// Level 0 returns to the menu. Level 2 shows its interstitial first and then still
 			// goes on to the normal path.
@@ -117,22 +117,22 @@ namespace Brasanix
 			{
 				Profile.DefaultLevelNumber = 0;
 				Profile.TutorialStep = -1;
-				Scene.Switch<MenuScene>();
+				Scene.Switch<UIHome>();
 				return;
 			}
 			if (Profile.DefaultLevelNumber == 1)
 			{
 				if (Profile.PastryLevel >= 0)
 				{
-					if (TutorialManager.Ins.FirstAd)
+					if (TutorialManager.I.FirstAd)
 					{
-						Advertisement.PlacementName = "New_Pastry_Tut";
+						AdsManager.PlacementName = "New_Pastry_Tut";
 					}
 					else
 					{
-						Advertisement.PlacementName = "New_Pastry";
+						AdsManager.PlacementName = "New_Pastry";
 					}
-					AdsManager.Instance.ShowInterstitial();
+					AdsManager.I.ShowInterstitial();
 				}
 				Profile.SpecialLevelNumber++;
 				Scene.Switch<GameplayScene>();
@@ -144,8 +144,8 @@ namespace Brasanix
 				// (LevelBeaten+1)*15.
 				if (Profile.LevelNumber == (Profile.LevelBeaten + 1) * 15)
 				{
-					Advertisement.PlacementName = "Level_50";
-					IAPCore.Instance.PurchaseByName("DiscountNextLevels");
+					AdsManager.PlacementName = "Level_50";
+					IAP.I.Purchase("DiscountNextLevels");
 				}
 				Scene.Push<GameplayScene>();
 			}
@@ -175,7 +175,7 @@ namespace Brasanix
 				Profile.BuffLevelNumber = 0;
 				Profile.PastryLevelNumber = 0;
 				Profile.SpecialLevelNumber = LevelModel.Start;
-				Advertisement.PlacementName = "";
+				AdsManager.PlacementName = "";
 				Scene.Switch<GameplayScene>();
 			}
 		}
@@ -202,8 +202,8 @@ namespace Brasanix
 			if (takeHiResShot)
 			{
 				RenderTexture activeRenderTexture = RenderTexture.active;
-				// resWidth and resHeight are never set in this class, so they keep the int default
-				// of 0 unless assigned elsewhere.
+				resWidth = Screen.width;
+				resHeight = Screen.height;
 				RenderTexture renderTexture = new RenderTexture(resWidth, resHeight, 24);
 				gameplay.Camera.targetTexture = renderTexture;
 				Texture2D texture2D = new Texture2D(resWidth, resHeight, TextureFormat.ARGB32, false);
