@@ -28,6 +28,7 @@ namespace Brasanix
             _ = Analytics.I;
             Config.I.Init();
             IAP.I.Init();
+            gameObject.AddComponent<AppsFlyerTrackerCallbacks>();
             Scene.Open<UIGlobal>();
         }
     }
