@@ -34,6 +34,20 @@ namespace Tests
         }
 
         [Fact]
+        public void ImpressionsReachAnalyticsUnlessAdsAreIgnored()
+        {
+            Firebase.Analytics.FirebaseAnalytics.Events.Clear();
+            AdsManager.PlacementName = "End_of_Level";
+            AdsManager.I.ShowInterstitial();
+            AdsManager.I.IgnoreAds = true;
+            AdsManager.I.ShowInterstitial();
+            Rewarded(RewardedVideoState.Revise);
+            Engine.Step(60);
+            var e = Assert.Single(Firebase.Analytics.FirebaseAnalytics.Events, x => x.Name == "ad_impression");
+            Assert.Contains("End_of_Level", e.Value);
+        }
+
+        [Fact]
         public void SoundOffMutesAndPlaysNothing()
         {
             var sources = AudioManager.I.GetComponentsInChildren<AudioSource>(true);

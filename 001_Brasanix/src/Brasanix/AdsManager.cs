@@ -15,6 +15,11 @@ namespace Brasanix
 
         public bool IgnoreAds { get; set; }
 
+        private void Awake()
+        {
+            GAMopubIntegration.ListenForImpressions(data => Analytics.I.LogEvent("ad_impression", "data", data));
+        }
+
         public static bool IsRewardedLoaded(RewardedAdPlacement placement) => AdNetwork.Fill;
 
         public static bool IsInterstitialLoaded(InterstitialAdPlacement placement) => AdNetwork.Fill;
