@@ -1,8 +1,11 @@
 // The scene files' part: one builder per SceneID the game opens, making the screen's objects and setting what
 // matters; unset references are filled by the engine stand-in.
 using System;
+using System.Linq;
+using System.Reflection;
 using Brasanix;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Example
 {
@@ -11,6 +14,41 @@ namespace Example
         public static void Register()
         {
             Engine.RegisterScene(nameof(SceneID.GlobalUI), () => Make<UIGlobal>("UIGlobal"));
+            Engine.RegisterScene(nameof(SceneID.ChestRoom), () =>
+            {
+                var chests = new ChestItemView[9];
+                var room = Make<UIChestRoom>("UIChestRoom", r =>
+                {
+                    for (int i = 0; i < chests.Length; i++)
+                        chests[i] = Make<ChestItemView>("Chest" + i, c => Set(c, "coinText", Label("Coins", c.transform)));
+                    Set(r, "chestArray", chests);
+                    Set(r, "keyArray", Enumerable.Range(0, 3).Select(i => Hidden("Key" + i, r.transform)).ToArray());
+                    Set(r, "cointext", Label("BestCoins", r.transform));
+                });
+                // After the room's own objects, so that no chest starts at sibling 1 (where the room takes it for opened).
+                foreach (var c in chests)
+                    c.transform.SetParent(room.transform, false);
+            });
+        }
+
+        /// <summary>Sets a screen's private serialized field, as the scene file does.</summary>
+        public static void Set(object o, string field, object value) =>
+            o.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(o, value);
+
+        private static GameObject Hidden(string name, Transform parent)
+        {
+            var go = new GameObject(name);
+            go.SetActive(false);
+            go.transform.SetParent(parent, false);
+            return go;
+        }
+
+        /// <summary>A Text in a panel of its own (the screens show and hide a text's parent).</summary>
+        private static Text Label(string name, Transform parent)
+        {
+            var panel = new GameObject(name + "Panel");
+            panel.transform.SetParent(parent, false);
+            return Make<Text>(name, null, panel.transform);
         }
 
         /// <summary>Makes an object inactive, adds the component and lets the builder set it before it wakes.</summary>

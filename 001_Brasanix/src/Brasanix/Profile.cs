@@ -209,6 +209,23 @@ namespace Brasanix
             return data.characterSkins.Contains(characterSkin);
         }
 
+        /// <summary>The shop's selection: the index of the skin in use.</summary>
+        public static int SelectedIndex
+        {
+            get => I.CharacterSkin.index;
+            set => I.CharacterSkinName = Game.GetModel<CharacterSkinModel>().Query(value).name;
+        }
+
+        public static List<int> LockedSkinIndex => Game.GetModel<CharacterSkinModel>().Query().FindAll(s => !IsSkinUnlocked(s)).ConvertAll(s => s.index);
+
+        /// <summary>The first skin is the player's from the start.</summary>
+        public static bool IsSkinUnlocked(CharacterSkin skin) => skin.index == 0 || I.CharacterSkinOwned(skin.name);
+
+        public static void UnlockSkin(CharacterSkin skin) => I.AddCharacterSkin(skin.name);
+
+        /// <summary>The coins a rewarded chest or coin reward gives: a random unlock's price, at least 10.</summary>
+        public int GetBonusCoin() => Mathf.Max(CharacterPrice, 10);
+
         /// <summary>The amount of skins that are available.</summary>
         public int CharacterSkinAmount
         {

@@ -11,5 +11,24 @@ namespace Brasanix
 
 		// Token: 0x04000421 RID: 1057
 		public int diamond;
+
+		public RewardItem()
+		{
+		}
+
+		public RewardItem(CharacterSkin skin)
+		{
+			skinId = skin?.name;
+		}
+
+		public RewardItem(int coins)
+		{
+			diamond = coins;
+		}
+
+		/// <summary>The coins are the diamond figure, the skin is the one skinId names.</summary>
+		public int coinVal => diamond;
+
+		public CharacterSkin characterSkin => Game.GetModel<CharacterSkinModel>().Query(skinId);
 	}
 }

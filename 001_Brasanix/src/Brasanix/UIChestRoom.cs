@@ -108,7 +108,7 @@ namespace Brasanix
 
         private void OnEnable()
         {
-            SoundManager.Inst.PlayMusic(SoundManager.SOUND_TYPE.MUSIC_MAIN);
+            AudioManager.I.PlayMusic(AudioManager.SOUND_TYPE.MUSIC_MAIN);
 
             // Every time the room is shown it starts with three keys and no chests opened.
             keyAmount = 3;
@@ -176,12 +176,12 @@ namespace Brasanix
 
             // When IgnoreAds is set, chests skip the rewarded ad and grant the stored reward
             // straight away.
-            this.special1ads = SuperAdsManager.Instance.IgnoreAds;
+            this.special1ads = AdsManager.I.IgnoreAds;
         }
 
         public void OpenChest(ChestItemView chest)
         {
-            SoundManager.Inst.PlaySound(SoundManager.SOUND_TYPE.RANDOM_BOX_OPEN);
+            AudioManager.I.PlaySound(AudioManager.SOUND_TYPE.RANDOM_BOX_OPEN);
 
             chest.OpenEffect();
             this.openCount++;
@@ -190,28 +190,28 @@ namespace Brasanix
             if (this.openCount >= this.openCountToSpecial2)
             {
                 CollectRewardItem(this.rewardItem);
-                AnalyticsManager.Inst.ChestOpened(openCount, this.rewardItem);
+                Analytics.I.ChestOpened(openCount, this.rewardItem);
                 return;
             }
 
             if (!this.special1ads)
             {
-                UIScore.Instance.GetCoinRewardPopup((state) =>
+                UIGlobal.Instance.GetCoinRewardPopup((state) =>
                 {
                     if (state.complete)
                     {
                         // The reward is picked only after the ad completes, so a skipped ad grants
                         // nothing even though the chest already played its open effect.
-                        this.rewardItem = (this.openCount == this.openCountToSpecial1) ? new RewardItem(this.randomSkin) : new RewardItem(DataManager.Inst.GetBonusCoin());
+                        this.rewardItem = (this.openCount == this.openCountToSpecial1) ? new RewardItem(this.randomSkin) : new RewardItem(Profile.I.GetBonusCoin());
                         CollectRewardItem(this.rewardItem);
-                        AnalyticsManager.Inst.ChestOpened(openCount, this.rewardItem);
+                        Analytics.I.ChestOpened(openCount, this.rewardItem);
                     }
                 });
             }
             else
             {
                 CollectRewardItem(this.rewardItem);
-                AnalyticsManager.Inst.ChestOpened(openCount, this.rewardItem);
+                Analytics.I.ChestOpened(openCount, this.rewardItem);
             }
         }
 
@@ -234,7 +234,7 @@ namespace Brasanix
                 this.bestSkin.transform.localPosition = new Vector3(0, 300, 0);
 
                 this.bestSkin.transform.DOLocalMoveY(-120f, 0.8f);
-                GameManager.UnlockSkin(item.characterSkin);
+                Profile.UnlockSkin(item.characterSkin);
             }
 
             this.cointext.enabled = false;
@@ -314,7 +314,7 @@ namespace Brasanix
             // closes directly.
             if (anyChestOpen)
             {
-                if (AdPlacementPreloader.IsInterstitialLoaded(InterstitialAdPlacement.ChestPopupAtClose))
+                if (AdsManager.IsInterstitialLoaded(InterstitialAdPlacement.ChestPopupAtClose))
                 {
                     this.BeforeAdPopupClose();
                 }
@@ -327,6 +327,13 @@ namespace Brasanix
             {
                 this.BeforeAdPopupClose();
             }
+        }
+
+        /// <summary>Closes the room, then the interstitial shows.</summary>
+        private void BeforeAdPopupClose()
+        {
+            this.Close(null);
+            AdsManager.I.ShowInterstitial();
         }
 
         private void ChestWaveEffect()

@@ -69,7 +69,7 @@ namespace Brasanix
         {
             base.Init(data);
 
-            SoundManager.Inst.PlayMusic(SoundManager.SOUND_TYPE.MUSIC_MAIN);
+            AudioManager.I.PlayMusic(AudioManager.SOUND_TYPE.MUSIC_MAIN);
 
             scroll.content.anchoredPosition = new Vector2(0, 80);
 
@@ -79,16 +79,16 @@ namespace Brasanix
                 item.Init(ChangeSkin, UnlockRandom, WatchAd);
             }
 
-            // Selection is restored from GameManager.SelectedIndex, so that index must lie within
+            // Selection is restored from Profile.SelectedIndex, so that index must lie within
             // characterItems or this throws.
-            ChangeSkin(characterItems[GameManager.SelectedIndex]);
+            ChangeSkin(characterItems[Profile.SelectedIndex]);
             // Listeners are cleared before adding so repeated Init calls do not stack OnScroll
             // handlers.
             scroll.onValueChanged.RemoveAllListeners();
             scroll.onValueChanged.AddListener(OnScroll);
             RefreshUnlockButton();
 
-            EventManager.Instance.Add(EVENT_TYPE.OPEN_SHOP, new SelectSkinEventData(this.selectedSkin.CharacterSkin));
+            EventManager.I.Add(EVENT_TYPE.OPEN_SHOP, new SelectSkinEventData(this.selectedSkin.CharacterSkin));
 
             // Only moves the scroll when _page is above zero; otherwise the fixed y of 80 set
             // above stays with x at zero.
@@ -107,21 +107,21 @@ namespace Brasanix
         {
             // The last RANDOM_COUNT items act as the random-unlock slot; selecting one of them
             // shows the coin price rather than the ad button.
-            if (GameManager.SelectedIndex >= characterItems.Length - RewardHelper.RANDOM_COUNT)
+            if (Profile.SelectedIndex >= characterItems.Length - RewardHelper.RANDOM_COUNT)
             {
                 // The coin option shows only while at least RANDOM_COUNT skins are still locked;
                 // otherwise control falls through and the button is hidden.
-                if (GameManager.LockedSkinIndex.Count >= RewardHelper.RANDOM_COUNT)
+                if (Profile.LockedSkinIndex.Count >= RewardHelper.RANDOM_COUNT)
                 {
                     unlockRandomButton.gameObject.SetActive(true);
-                    unlockRandomButton.interactable = DataManager.Inst.Coins >= DataManager.Inst.GetMultipleSkinUnlockCoin();
-                    priceText.text = "" + DataManager.Inst.GetMultipleSkinUnlockCoin();
+                    unlockRandomButton.interactable = Profile.I.CoinAmount >= Profile.I.CharacterPrice;
+                    priceText.text = "" + Profile.I.CharacterPrice;
                     return;
                 }
             }
             else
             {
-                if (!GameManager.IsSkinUnlocked(characterItems[GameManager.SelectedIndex].CharacterSkin))
+                if (!Profile.IsSkinUnlocked(characterItems[Profile.SelectedIndex].CharacterSkin))
                 {
                     unlockRandomButton.gameObject.SetActive(true);
 
@@ -133,7 +133,7 @@ namespace Brasanix
 
                     // In the ad branch the button is enabled only once a rewarded ad for this
                     // placement has loaded, and it shows no price.
-                    unlockRandomButton.interactable = AdPlacementPreloader.IsRewardedLoaded(RewardedAdPlacement.ShopPopupGetCoinButton);
+                    unlockRandomButton.interactable = AdsManager.IsRewardedLoaded(RewardedAdPlacement.ShopPopupGetCoinButton);
                     priceText.text = string.Empty;
                     return;
                 }
@@ -144,7 +144,7 @@ namespace Brasanix
 
         public void ChangeSkin(ShopItemView newSelectedItem)
         {
-            SceneController.Instance.showDontShowAgain = false;
+            SceneController.I.showDontShowAgain = false;
 
             if (selectedSkin != null)
             {
@@ -165,10 +165,10 @@ namespace Brasanix
 
             // Reads the selected index before it is overwritten below, so previousSkin holds the
             // skin that was active before this change.
-            int playerCCS = GameManager.SelectedIndex;
+            int playerCCS = Profile.SelectedIndex;
             ShopItemView previousShopItem = characterItems[playerCCS];
             this.previousSkin = previousShopItem.CharacterSkin;
-            GameManager.SelectedIndex = this.selectedSkin.CharacterSkin.index;
+            Profile.SelectedIndex = this.selectedSkin.CharacterSkin.index;
 
             surface.skinRenderer.color = newActiveSkin.color;
 
@@ -181,8 +181,8 @@ namespace Brasanix
                 pastryBag.brushTipDataIndex = index1;
             }
 
-            AnalyticsManager.Inst.ChangedSkinTo(newActiveSkin.index);
-            EventManager.Instance.Add(EVENT_TYPE.OPEN_SHOP, new SelectSkinEventData(this.selectedSkin.CharacterSkin, setSkinAsActive: true));
+            Analytics.I.ChangedSkinTo(newActiveSkin.index);
+            EventManager.I.Add(EVENT_TYPE.OPEN_SHOP, new SelectSkinEventData(this.selectedSkin.CharacterSkin, setSkinAsActive: true));
 
             RefreshUnlockButton();
         }
@@ -257,26 +257,26 @@ namespace Brasanix
         private void OnEnable()
         {
             // Keeps the unlock button in step with coin changes while the shop is visible.
-            EventManager.Instance.AddListener(EVENT_TYPE.ADD_COIN, (data) => RefreshUnlockButton());
+            EventManager.I.AddListener(EVENT_TYPE.ADD_COIN, (data) => RefreshUnlockButton());
 
-            if (UIScore.Instance != null)
-                UIScore.Instance.Close();
+            if (UIGlobal.Instance != null)
+                UIGlobal.Instance.Close();
         }
 
         private void OnDisable()
         {
             // Removes every ADD_COIN listener for this event type, including the one added in
             // OnEnable.
-            EventManager.Instance.RemoveListener(EVENT_TYPE.ADD_COIN);
+            EventManager.I.RemoveListener(EVENT_TYPE.ADD_COIN);
 
-            if ((UIMenu.Instance != null) && (UIMenu.Instance.Opened))
-                UIMenu.Instance.Close();
+            if ((UIHome.Instance != null) && (UIHome.Instance.Opened))
+                UIHome.Instance.Close();
 
             if ((UIResult.Instance != null) && (UIResult.Instance.Opened))
                 UIResult.Instance.Close();
 
-            if ((UIScore.Instance != null) && (!UIScore.Instance.Opened))
-                UIScore.Instance.Open();
+            if ((UIGlobal.Instance != null) && (!UIGlobal.Instance.Opened))
+                UIGlobal.Instance.Open();
         }
 
         public override void AnimateIn()
@@ -311,7 +311,7 @@ namespace Brasanix
 
             // The map behind the shop is reopened at the start of the closing animation, not once
             // it finishes.
-            if (SceneController.Instance.LastScene is UIMap map)
+            if (SceneController.I.LastScene is UIHome map)
             {
                 map.Open(false);
             }
@@ -326,25 +326,25 @@ namespace Brasanix
                 // Reloading the main game waits until the close animation and close callback are
                 // done.
                 if (reloadOnClose)
-                    SceneController.Instance.LoadMainGame();
+                    SceneController.I.LoadMainGame();
             };
         }
 
         public void UnlockRandom()
         {
-            SoundManager.Inst.PlaySound(SoundManager.SOUND_TYPE.UNLOCK);
+            AudioManager.I.PlaySound(AudioManager.SOUND_TYPE.UNLOCK);
 
             // Selecting a normal item goes through the rewarded-ad path; only the random slot
             // spends coins.
-            if (GameManager.SelectedIndex < characterItems.Length - RewardHelper.RANDOM_COUNT)
+            if (Profile.SelectedIndex < characterItems.Length - RewardHelper.RANDOM_COUNT)
             {
                 WatchAd();
 
                 return;
             }
 
-            int price = DataManager.Inst.GetMultipleSkinUnlockCoin();
-            if (DataManager.Inst.Coins >= price)
+            int price = Profile.I.CharacterPrice;
+            if (Profile.I.CoinAmount >= price)
             {
                 int count = 0;
 
@@ -352,15 +352,15 @@ namespace Brasanix
                 {
                     // The same locked index can be drawn more than once within a round, because
                     // the list is read here, not trimmed.
-                    int randomIndex = URandom.Range(0, GameManager.LockedSkinIndex.Count);
-                    int characterSkinIndex = GameManager.LockedSkinIndex[randomIndex];
+                    int randomIndex = URandom.Range(0, Profile.LockedSkinIndex.Count);
+                    int characterSkinIndex = Profile.LockedSkinIndex[randomIndex];
 
                     foreach (ShopItemView shopItemView in characterItems)
                     {
                         if (shopItemView.CharacterSkin.index == characterSkinIndex)
                         {
                             shopItemView.Unlock(true);
-                            characterItems[GameManager.SelectedIndex].SetSelected(false);
+                            characterItems[Profile.SelectedIndex].SetSelected(false);
 
                             DG.Tweening.Sequence mySequence = DG.Tweening.DOTween.Sequence();
                             // count moves each later scroll target 10 units along, so several
@@ -372,7 +372,7 @@ namespace Brasanix
                             mySequence.onPlay += () =>
                             {
                                 shopItemView.Unlock();
-                                UIScore.Instance.AddCoins(-price, true);
+                                UIGlobal.Instance.AddCoins(-price, true);
                                 RefreshUnlockButton();
                                 surface.gameObject.SetActive(false);
                                 unlockRandomButton.interactable = false;
@@ -393,25 +393,25 @@ namespace Brasanix
 
                     // Stops early once no locked skins remain, since Range over an empty list
                     // would yield an invalid index.
-                    if (GameManager.LockedSkinIndex.Count <= 0)
+                    if (Profile.LockedSkinIndex.Count <= 0)
                         break;
                 }
             }
             else
             {
-                UIScore.Instance.GetCoinRewardPopup((data) =>
+                UIGlobal.Instance.GetCoinRewardPopup((data) =>
                 {
                     RefreshUnlockButton();
                 }, true);
             }
 
-            AnalyticsManager.Inst.ClickedRandomSkinUnlock();
-            EventManager.Instance.Add(EVENT_TYPE.OPEN_SHOP, new SelectSkinEventData(this.selectedSkin.CharacterSkin));
+            Analytics.I.ClickedRandomSkinUnlock();
+            EventManager.I.Add(EVENT_TYPE.OPEN_SHOP, new SelectSkinEventData(this.selectedSkin.CharacterSkin));
         }
 
         public void WatchAd()
         {
-            UIScore.Instance.GetCoinRewardPopup((state) =>
+            UIGlobal.Instance.GetCoinRewardPopup((state) =>
             {
                 if (state.complete)
                 {
@@ -419,16 +419,16 @@ namespace Brasanix
                     // below if the tween has not started yet.
                     ShopItemView unlockedItem = null;
 
-                    if (GameManager.SelectedIndex < characterItems.Length - RewardHelper.RANDOM_COUNT)
+                    if (Profile.SelectedIndex < characterItems.Length - RewardHelper.RANDOM_COUNT)
                     {
                         // Unlocks the first locked skin in list order, scrolling to it before
                         // selecting.
                         for (int i = 0; i < characterItems.Length; i++)
                         {
-                            if (!GameManager.IsSkinUnlocked(characterItems[i].CharacterSkin))
+                            if (!Profile.IsSkinUnlocked(characterItems[i].CharacterSkin))
                             {
 
-                                characterItems[GameManager.SelectedIndex].SetSelected(false);
+                                characterItems[Profile.SelectedIndex].SetSelected(false);
 
                                 DG.Tweening.Sequence mySequence = DG.Tweening.DOTween.Sequence();
                                 mySequence.Append((this.scroll.content.DOMoveX(-characterItems[i].transform.localPosition.x - characterItems[i].button.image.rectTransform.sizeDelta.x, 0.5f)));
@@ -463,7 +463,7 @@ namespace Brasanix
                         this.RefreshUnlockButton();
                     }
 
-                    EventManager.Instance.Add(EVENT_TYPE.OPEN_SHOP, new SelectSkinEventData(this.selectedSkin.CharacterSkin));
+                    EventManager.I.Add(EVENT_TYPE.OPEN_SHOP, new SelectSkinEventData(this.selectedSkin.CharacterSkin));
                 }
             });
         }
