@@ -1,3 +1,4 @@
+using Path = System.IO.Path;
 using System.IO;
 using System.Linq;
 using Brasanix;

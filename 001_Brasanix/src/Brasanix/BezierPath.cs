@@ -3,6 +3,21 @@ using System.Runtime.InteropServices;
 
 namespace Brasanix
 {
+    /// <summary>
+    /// The native library's point.
+    /// </summary>
+    public struct Vector2d { public double x, y; }
+
+    /// <summary>
+    /// The native library's commands: Line, Corner and Mirror are anchors, Control points lie between them.
+    /// </summary>
+    public enum SVGPointType { Unknown, Line, Corner, Control, Mirror }
+
+    public enum PointType { Line, BezierConnect, BezierCorner, BezierMirror }
+
+    [System.Serializable]
+    public struct PathPoint { public Vector2 position; public PointType type; }
+
     public class BezierPath : Path
     {
         [SerializeField] private Vector2d[] svgPoints;
@@ -10,6 +25,15 @@ namespace Brasanix
         private float time;
         private float lastTime;
         private float rate;
+        public PathPoint[] points;
+        public Vector2 Offset;
+        public float Scale = 1, Spacing, Speed = 1, StartFloat, Jitter;
+        public int Subdivisions = 1;
+        private struct Frame { public Vector3 position; }
+        private Frame startFrame, currentFrame;
+        private float startTime;
+        private Vector2 lastFrameDirection;
+        private int count => points.Length;
 
         /// <summary>
         /// Approximates arc length by summing 50 chord lengths in the path's own coordinates,
@@ -67,6 +91,9 @@ namespace Brasanix
             // to be computed before the first frame.
             rate = CalculateLength() * Scale * Radius;
             setSpacing(rate * Spacing);
+            // The stroke follows the flattened path, placed by Scale and Offset as a frame is.
+            base.Points = new Vector2[makePolyline(svgPoints, svgCommands, count, Offset.x, Offset.y, 0, Scale, Scale)];
+            getPolyline(base.Points);
             time = 0;
             lastTime = 0;
         }
@@ -178,8 +205,37 @@ namespace Brasanix
             }
         }
 
+        /// <summary>
+        /// Writes the point at fraction t of the SVG path's arc length, in its own coordinates, to output[0].
+        /// </summary>
+        private void PositionAtInternal(Vector3 position, float t, Vector3[] output)
+        {
+            setSpacing(0);
+            Vector2[] line = new Vector2[makePolyline(svgPoints, svgCommands, count, 0, 0, 0, 1, 1)];
+            getPolyline(line);
+            float left = 0;
+            for (int k = 1; k < line.Length; k++)
+                left += Vector2.Distance(line[k - 1], line[k]);
+            left *= Mathf.Clamp01(t);
+            int i = 1;
+            for (; i < line.Length - 1 && left > Vector2.Distance(line[i - 1], line[i]); i++)
+                left -= Vector2.Distance(line[i - 1], line[i]);
+            output[0] = Vector2.MoveTowards(line[i - 1], line[i], left);
+        }
+
+        /// <summary>
+        /// Turns toward target; false when it is where the path already stands.
+        /// </summary>
+        private bool LookAt(Vector2 target)
+        {
+            if (target == (Vector2)transform.position)
+                return false;
+            transform.LookAt(target);
+            return true;
+        }
+
         [DllImport("visuals_d", CallingConvention = CallingConvention.Cdecl)] private static extern void setSpacing(double spacing);
-        [DllImport("visuals_d", CallingConvention = CallingConvention.Cdecl)] private static extern void getPolyline(Vector2[] output);
+        [DllImport("visuals_d", CallingConvention = CallingConvention.Cdecl)] private static extern void getPolyline([Out] Vector2[] output);
         [DllImport("visuals_d", CallingConvention = CallingConvention.Cdecl)] private static extern int makePolyline(Vector2d[] points, uint[] commands, int count, float x, float y, float angle, float sx, float sy);
     }
 }

@@ -100,7 +100,7 @@ namespace Brasanix
 				}
 				// Explode first, then after 3 seconds fade Alpha to zero over half a second so the
 				// debris lingers before vanishing.
-				Timer.Schedule(this, 3f, () => DOTween.To(() => n.Alpha, delegate (float f) { n.Alpha = f; }, 0f, 0.5f));
+				DOVirtual.DelayedCall(3f, () => DOTween.To(() => n.Alpha, delegate (float f) { n.Alpha = f; }, 0f, 0.5f));
 			}
 		}
 

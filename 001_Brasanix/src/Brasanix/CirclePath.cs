@@ -4,12 +4,25 @@ namespace Brasanix
 {
 	public class CirclePath : Path
 	{
+		/// <summary>
+		/// A closed circle of Radius through CirclePoints points.
+		/// </summary>
+		protected override void InitInternal()
+		{
+			base.Points = new Vector2[Game.I.CirclePoints + 1];
+			for (int i = 0; i < base.Points.Length; i++)
+			{
+				float a = 2f * Mathf.PI * i / Game.I.CirclePoints;
+				base.Points[i] = new Vector2(Mathf.Cos(a), Mathf.Sin(a)) * Radius;
+			}
+		}
+
 		protected override void DoFrameInternal()
 		{
-			float num = base.iFrames / Game.Instance.CirclePoints;
+			float num = base.iFrames / Game.I.CirclePoints;
 			// With iFrames at half of CirclePoints, num is 0.5 and Max is (0.5 + LengthAt(0.5))
 			// times MaximumLength.
-			base.line.Max = (num + Link.LengthAt(Mathf.Min(num, 1f))) * Game.Instance.MaximumLength;
+			base.Line.Max = (num + Line.LengthAt(Mathf.Min(num, 1f))) * Game.I.MaximumLength;
 		}
 	}
 }

@@ -11,6 +11,12 @@ namespace Brasanix
     {
         private static readonly Dictionary<Type, object> models = new Dictionary<Type, object>();
 
+        /// <summary>
+        /// A circle path's point count, and how far its guideline reaches as it is drawn (CirclePath).
+        /// </summary>
+        public int CirclePoints = 64;
+        public float MaximumLength = 1;
+
         public static T GetModel<T>() where T : new()
         {
             if (!models.TryGetValue(typeof(T), out var model))

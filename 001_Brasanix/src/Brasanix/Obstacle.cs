@@ -17,5 +17,16 @@ namespace Brasanix
 		private global::UnityEngine.Color color;
 
 		private global::DG.Tweening.Tweener tweener;
+
+		public float Alpha
+		{
+			get { return meshRenderer.material.color.a; }
+			set { color = meshRenderer.material.color; color.a = value; meshRenderer.material.color = color; }
+		}
+
+		public void DisableTrigger()
+		{
+			collider.enabled = false;
+		}
 	}
 }

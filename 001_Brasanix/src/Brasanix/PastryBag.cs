@@ -4,6 +4,15 @@ using UnityEngine;
 
 namespace Brasanix
 {
+	/// <summary>
+	/// A bag's look: its brush tip sprites, one per skin index.
+	/// </summary>
+	[global::System.Serializable]
+	public class PastrySkin
+	{
+		public global::UnityEngine.Sprite[] brushTipSprites;
+	}
+
 	public class PastryBag : global::UnityEngine.MonoBehaviour
 	{
 		/// <summary>

@@ -28,11 +28,19 @@ namespace Brasanix
         /// </summary>
         protected int iPoint;
         protected float segTraveledDistance;
+        /// <summary>
+        /// Frames drawn since Init.
+        /// </summary>
+        protected float iFrames;
+        /// <summary>
+        /// A circle path's radius; it also scales a Bezier path's spacing.
+        /// </summary>
+        public float Radius = 1;
 
         /// <summary>
-        /// Finished has no setter, so nothing can assign it after construction.
+        /// Finished once the traveled distance reaches the length.
         /// </summary>
-        public bool Finished { get; }
+        public bool Finished => TraveledDistance >= Length;
         /// <summary>
         /// These mesh buffers are static, so every Path instance shares them; only one guideline
         /// should be built at a time.
@@ -54,33 +62,73 @@ namespace Brasanix
         public static bool Auto { get; set; }
         public GameObject Drawing { get; set; }
         public CakeSurface Surface { get; set; }
+        public Guideline Line => guideline;
         public void SetDecorator(Decorator decorator)
         {
+            this.decorator = decorator;
         }
-        public Decorator Decorator { get; }
+        public Decorator Decorator => decorator;
         public void Init(bool preview = false)
         {
+            iFrames = 0;
+            InitInternal();
+            Length = 0;
+            for (int i = 1; i < Points.Length; i++)
+                Length += Vector2.Distance(Points[i - 1], Points[i]);
+            InitGuideline();
+            SetTraveledDistance(0);
+            if (preview)
+                RefreshPreview();
         }
         internal void StartOver()
         {
+            iFrames = 0;
+            SetTraveledDistance(0);
         }
         public void BeginDecoration()
         {
+            if (Drawing)
+                Destroy(Drawing);
+            Drawing = decorator.StartDecoration(this);
+            PlaceDrawing(transform);
+            SetTraveledDistance(TraveledDistance);
         }
         public void EndDecoration()
         {
+            decorator.EndDecoration();
         }
         private void InitGuideline()
         {
+            guidelineWidth = GUIDELINE_WIDTH;
+            if (!guideline)
+                guideline = new GameObject("Guideline").AddComponent<Guideline>();
+            guideline.transform.SetParent(transform, false);
         }
+        /// <summary>
+        /// Lays the whole decoration at once, as a finished cake shows it.
+        /// </summary>
         public void RefreshPreview()
         {
+            BeginDecoration();
+            Paint(1f);
+        }
+        /// <summary>
+        /// Draws the path up to fraction t of its length.
+        /// </summary>
+        public void Paint(float t)
+        {
+            SetTraveledDistance(t * Length);
         }
         protected virtual void InitInternal()
         {
         }
         public void DoFrame()
         {
+            if (Finished || !Touched && !Auto)
+                return;
+            iFrames++;
+            SetTraveledDistance(TraveledDistance + Config.DrawSpeed * Time.deltaTime);
+            DoFrameInternal();
         }
         protected virtual void DoFrameInternal()
         {
@@ -90,30 +138,82 @@ namespace Brasanix
         /// </summary>
         public void FallBack(Obstacle obstacle)
         {
+            SetTraveledDistance(TraveledDistance - Config.FallbackDistance);
         }
+        /// <summary>
+        /// Moves to distance d (kept within the path), lays the decoration up to it and rebuilds the guideline
+        /// over what is left, up to the guideline's Max.
+        /// </summary>
         private void SetTraveledDistance(float d)
         {
+            TraveledDistance = Mathf.Clamp(d, 0, Length);
+            iPoint = 0;
+            segTraveledDistance = TraveledDistance;
+            float seg;
+            while (iPoint < Points.Length - 2 && segTraveledDistance > (seg = Vector2.Distance(Points[iPoint], Points[iPoint + 1])))
+            {
+                segTraveledDistance -= seg;
+                iPoint++;
+            }
+            CurrentPosition = Vector2.MoveTowards(Points[iPoint], Points[iPoint + 1], segTraveledDistance);
+            BeginDraw();
+            AppendGuideline(CurrentPosition, (Points[iPoint + 1] - Points[iPoint]).normalized, TraveledDistance, guidelineWidth);
+            float distance = TraveledDistance - segTraveledDistance;
+            for (int i = iPoint + 1; i < Points.Length && distance - TraveledDistance < guideline.Max; i++)
+            {
+                distance += Vector2.Distance(Points[i - 1], Points[i]);
+                AppendGuideline(Points[i], (Points[i] - Points[i - 1]).normalized, distance, guidelineWidth);
+            }
+            guideline.Length = Length - TraveledDistance;
+            EndDraw();
+            if (Drawing)
+                decorator.UpdateDecoration();
         }
         public void SetGuidelineColor(Color color)
         {
+            guideline.renderer.material.color = color;
         }
         public void PlaceDrawing(Transform t)
         {
+            Drawing.transform.SetParent(t, false);
         }
+        /// <summary>
+        /// Empties the shared vertex lists; EndDraw hands them to the guideline's meshes.
+        /// </summary>
         public void BeginDraw()
         {
+            vertices.Clear();
+            normals.Clear();
+            uvs.Clear();
+            indices.Clear();
         }
         public void EndDraw()
         {
+            guideline.UpdatePoints();
         }
+        /// <summary>
+        /// Adds a vertex d to the side of position on the surface plane (x, z); uv runs across and along the line.
+        /// </summary>
         private void AddGuidelineVertex(Vector2 position, Vector2 direction, float d, float distance)
         {
+            vertices.Add(new Vector3(position.x + direction.y * d, 0, position.y - direction.x * d));
+            normals.Add(Vector3.up);
+            uvs.Add(new Vector2(d > 0 ? 1 : 0, distance));
         }
         private void AppendGuidelineVertices(Vector2 position, Vector2 direction, float distance, float width)
         {
+            AddGuidelineVertex(position, direction, -width / 2, distance);
+            AddGuidelineVertex(position, direction, width / 2, distance);
         }
+        /// <summary>
+        /// Appends a pair of vertices and, after the first pair, the quad joining it to the one before.
+        /// </summary>
         private void AppendGuideline(Vector2 position, Vector2 direction, float distance, float width)
         {
+            int n = vertices.Count;
+            AppendGuidelineVertices(position, direction, distance, width);
+            if (n > 0)
+                indices.AddRange(new[] { n - 2, n - 1, n, n, n - 1, n + 1 });
         }
     }
 }
