@@ -3,8 +3,10 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using Brasanix;
 using Example;
+using Firebase.RemoteConfig;
 using UnityEngine;
 using Xunit;
 
@@ -33,23 +35,46 @@ namespace Tests
             return MiniXPromoManager.I.ShowableOne;
         }
 
-        [Fact]
-        public void ConfigIsDownloadedKeptAndReused()
+        // Starts the game with the promotion's remote values, from the given hour, and runs frames past their arrival.
+        private void StartGame(string url, int hour)
         {
-            var url = Serve("video0", "video1");
-            MiniXPromoManager.I.Init(url, 3);
+            var remote = Path.Combine(DataDir, "remote.json");
+            File.WriteAllText(remote, $"{{\"the_minix_banner_width\":1,\"the_minix_banner_height\":1,\"the_minix_banner_start_hour\":{hour},\"the_minix_config_version\":3,\"the_minix_config_url\":\"{url}\"}}");
+            FirebaseRemoteConfig.FilePath = remote;
+            Host.Start(DataDir);
+            Assert.True(SpinWait.SpinUntil(() => { Engine.Step(); return Config.I.MiniXPromoUrl == url; }, 5000));
             Engine.Step(2);
-            var local = MiniXPromoManager.Directory;
-            Assert.Equal(3, PlayerPrefs.GetInt("MiniXPromoConfigVersion"));
-            Assert.Contains("Game 1", File.ReadAllText(local + "Config.json"));
-            Assert.Equal("video1", File.ReadAllText(local + "g1.mp4"));
+        }
 
-            // Same version again, the server now listing nothing and holding no media: the local copy serves.
-            Directory.Delete(DataDir + "-server", true);
-            Serve();
-            Engine.Reset();
-            MiniXPromoManager.I.Init(url, 3);
-            Assert.Equal("Game 1", Rotated().title);
+        [Fact]
+        public void StartDownloadsKeepsAndReusesTheConfig()
+        {
+            Directory.CreateDirectory(DataDir);
+            File.WriteAllText(Path.Combine(DataDir, "PlayerPrefs.json"), "{\"PolicyDate\":1}");
+            var url = Serve("video0", "video1");
+            try
+            {
+                StartGame(url, 24);
+                Assert.False(Directory.Exists(MiniXPromoManager.Directory));
+
+                StartGame(url, 0);
+                var local = MiniXPromoManager.Directory;
+                Assert.Equal(3, PlayerPrefs.GetInt("MiniXPromoConfigVersion"));
+                Assert.Contains("Game 1", File.ReadAllText(local + "Config.json"));
+                Assert.Equal("video1", File.ReadAllText(local + "g1.mp4"));
+
+                // Same version again, the server now listing nothing and holding no media: the local copy serves.
+                Directory.Delete(DataDir + "-server", true);
+                Serve();
+                StartGame(url, 0);
+                Assert.Equal("Game 1", Rotated().title);
+            }
+            finally
+            {
+                File.WriteAllText(FirebaseRemoteConfig.FilePath, "{}");
+                FirebaseRemoteConfig.DefaultInstance.FetchAndActivateAsync().Wait();
+                FirebaseRemoteConfig.FilePath = null;
+            }
         }
 
         [Fact]

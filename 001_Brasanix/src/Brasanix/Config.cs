@@ -30,6 +30,8 @@ namespace Brasanix
         public int MiniXPromoWidth { get; private set; }
         public int MiniXPromoHeight { get; private set; }
         public int MiniXPromoStartHour { get; private set; }
+        public int MiniXPromoVersion { get; private set; }
+        public string MiniXPromoUrl { get; private set; }
         /// <summary>
         /// The promo counts as enabled only when both remote sizes are non-zero; a zero width or
         /// height turns it off.
@@ -105,6 +107,8 @@ namespace Brasanix
             MiniXPromoWidth = (int)firebaseRemoteConfig.Values["the_minix_banner_width"].LongValue;
             MiniXPromoHeight = (int)firebaseRemoteConfig.Values["the_minix_banner_height"].LongValue;
             MiniXPromoStartHour = (int)firebaseRemoteConfig.Values["the_minix_banner_start_hour"].LongValue;
+            MiniXPromoVersion = (int)firebaseRemoteConfig.Values["the_minix_config_version"].LongValue;
+            MiniXPromoUrl = firebaseRemoteConfig.Values["the_minix_config_url"].StringValue;
 
             DefaultMusic = firebaseRemoteConfig.Values["default_music"].BooleanValue;
             // The new level design follows the "initialized" flag, so both switch together from

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -33,9 +34,19 @@ namespace Brasanix
             _ = Data;
             _ = Analytics.I;
             Config.I.Init();
+            StartCoroutine(StartMiniXPromo());
             IAP.I.Init();
             gameObject.AddComponent<AppsFlyerTrackerCallbacks>();
             Scene.Open<UIGlobal>();
+        }
+
+        /// <summary>
+        /// Starts the mini cross-promotion once the remote config (its url set last) enables it and the day has reached its start hour.
+        /// </summary>
+        private IEnumerator StartMiniXPromo()
+        {
+            yield return new WaitUntil(() => Config.I.MiniXPromoUrl != null && Config.I.MiniXPromoEnabled && DateTime.Now.Hour >= Config.I.MiniXPromoStartHour);
+            MiniXPromoManager.I.Init(Config.I.MiniXPromoUrl, Config.I.MiniXPromoVersion);
         }
     }
 }
