@@ -23,8 +23,7 @@ namespace Brasanix
         private CakeRenderer cakeRenderer;
 
         /// <summary>
-        /// Disk and UpdateColors read cakeRenderer, which nothing here assigns, so it has to be set
-        /// before they are called.
+        /// Disk and UpdateColors read cakeRenderer, which Awake takes from below the cake.
         /// </summary>
         public MeshRenderer Disk => cakeRenderer.Disk;
         public float Size => size;
@@ -33,6 +32,11 @@ namespace Brasanix
 
         private void Awake()
         {
+            cakeRenderer = GetComponentInChildren<CakeRenderer>();
+            cakeRenderer.CakeMesh.sharedMesh = cakeMesh;
+            cakeRenderer.ShadowMesh.sharedMesh = shadowMesh;
+            cakeRenderer.MeshCollider.sharedMesh = colliderMesh;
+            UpdateColors();
         }
 
         /// <summary>

@@ -28,5 +28,26 @@ namespace Brasanix
 		{
 			collider.enabled = false;
 		}
+
+		/// <summary>
+		/// The obstacle stops reacting, fades out over half a second and is then destroyed.
+		/// </summary>
+		public void Destroy()
+		{
+			DisableTrigger();
+			tweener = global::DG.Tweening.DOTween.To(() => Alpha, a => Alpha = a, 0f, 0.5f);
+			tweener.OnComplete(() => Destroy(gameObject));
+		}
+
+		/// <summary>
+		/// The bag's tip entering the obstacle pushes the surface's current path back.
+		/// </summary>
+		private void OnTriggerEnter(global::UnityEngine.Collider other)
+		{
+			if (other.GetComponentInParent<global::Brasanix.PastryBag>())
+			{
+				GetComponentInParent<global::Brasanix.CakeSurface>().CurrentPath.FallBack(this);
+			}
+		}
 	}
 }

@@ -16,9 +16,18 @@ namespace Brasanix
 	public class PastryBag : global::UnityEngine.MonoBehaviour
 	{
 		/// <summary>
-		/// Skin can only be assigned from inside this class.
+		/// The tips of the first four skins.
+		/// </summary>
+		public static readonly global::Brasanix.PastrySkin DEFAULT_BRUSH_TIP = new global::Brasanix.PastrySkin { brushTipSprites = new global::UnityEngine.Sprite[4] };
+
+		/// <summary>
+		/// Skin can only be assigned from inside this class: Begin takes brushTipData.
 		/// </summary>
 		public global::Brasanix.PastrySkin Skin { get; private set; }
+
+		public global::Brasanix.PastrySkin brushTipData = DEFAULT_BRUSH_TIP;
+
+		public int brushTipDataIndex;
 
 		/// <summary>
 		/// These four references are assigned in the inspector; finished, anim and color are not
@@ -41,5 +50,48 @@ namespace Brasanix
 		private global::DG.Tweening.Sequence anim;
 
 		private global::UnityEngine.Color color;
+
+		/// <summary>
+		/// Takes up the tip picked last and comes back down, ready to draw.
+		/// </summary>
+		public void Begin()
+		{
+			Skin = brushTipData;
+			finished = false;
+			anim?.Kill();
+			bagTransform.localPosition = Vector3.zero;
+		}
+
+		/// <summary>
+		/// The tip goes to position; the icing fx plays while the touch is held.
+		/// </summary>
+		public void Follow(Vector3 position)
+		{
+			transform.position = position;
+			if (!Path.Touched || finished)
+				fx.Stop();
+			else if (!fx.isPlaying)
+				fx.Play();
+		}
+
+		/// <summary>
+		/// The fx stops and the bag lifts off the cake.
+		/// </summary>
+		public void Finish()
+		{
+			finished = true;
+			fx.Stop();
+			anim = DOTween.Sequence().Append(bagTransform.DOLocalMove(Vector3.up * 3f, 0.5f));
+		}
+
+		/// <summary>
+		/// A short squeeze with the tip picked last, as the shop shows it.
+		/// </summary>
+		public void PlaySample()
+		{
+			Begin();
+			fx.Play();
+			anim = DOTween.Sequence().Append(bagTransform.DOScale(new Vector3(1.2f, 0.8f, 1.2f), 0.25f)).Append(bagTransform.DOScale(Vector3.one, 0.25f)).AppendCallback(fx.Stop);
+		}
 	}
 }
