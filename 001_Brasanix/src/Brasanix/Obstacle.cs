@@ -1,3 +1,4 @@
+using DG.Tweening;
 using UnityEngine;
 
 namespace Brasanix
@@ -35,7 +36,7 @@ namespace Brasanix
 		public void Destroy()
 		{
 			DisableTrigger();
-			tweener = global::DG.Tweening.DOTween.To(() => Alpha, a => Alpha = a, 0f, 0.5f);
+			tweener = DOTween.To(() => Alpha, a => Alpha = a, 0f, 0.5f);
 			tweener.OnComplete(() => Destroy(gameObject));
 		}
 
