@@ -542,6 +542,11 @@ namespace UnityEngine
             var file = Directory.Exists(dir) ? Directory.GetFiles(dir, System.IO.Path.GetFileName(full) + ".*").FirstOrDefault() : null;
             // Missing sound is a blank placeholder.
             if (file == null) return typeof(T) == typeof(AudioClip) ? new AudioClip { name = System.IO.Path.GetFileName(path) } as T : null;
+            if (typeof(T) == typeof(GameObject) || typeof(T).IsSubclassOf(typeof(Component)))
+            {
+                var go = Prefabs.Load(full, File.ReadAllText(file));
+                return go as T ?? go.GetComponent<T>();
+            }
             return new TextAsset(File.ReadAllBytes(file)) { name = System.IO.Path.GetFileName(path) } as T;
         }
     }

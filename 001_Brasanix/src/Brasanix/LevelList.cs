@@ -1,0 +1,32 @@
+using UnityEngine;
+
+namespace Brasanix
+{
+    /// <summary>
+    /// The levels shipped with the game, the prefabs Resources/Levels/0, 1, ...; the one asked for is copied into the
+    /// scene in place of the last.
+    /// </summary>
+    public class LevelList : Singleton<LevelList>
+    {
+        private Level current;
+
+        private int count;
+
+        /// <summary>
+        /// Any index: the list repeats.
+        /// </summary>
+        public Level GetLevel(int i)
+        {
+            while (Resources.Load<TextAsset>("Levels/" + count))
+                count++;
+            if (current)
+                Destroy(current.gameObject);
+            return current = Instantiate(Resources.Load<Level>("Levels/" + (i % count + count) % count));
+        }
+
+        /// <summary>
+        /// The more buffs in force, the further on the level.
+        /// </summary>
+        public Level GetLevelf(int buffCount) => GetLevel(buffCount);
+    }
+}
