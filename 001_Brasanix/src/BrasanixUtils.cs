@@ -92,7 +92,10 @@ public static class BrasanixUtils
 
 	public static T Next<T>(this IEnumerable<T> items) => items.FirstOrDefault();
 
-	public static int Max(this int a, int b) => Mathf.Max(a, b);
+	/// <summary>
+	/// Taken on the boxed value, so that (8).Max can be passed on as a function.
+	/// </summary>
+	public static int Max(this System.IComparable<int> a, int b) => Mathf.Max((int)a, b);
 
 	public static int Round(this int value, float scale) => Mathf.RoundToInt(value * scale);
 

@@ -686,7 +686,7 @@ namespace UnityEngine
         internal static bool Serialized(FieldInfo f) => !f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField)));
 
         // Stands in for what a scene file would have assigned: unset serialized references get objects of their type.
-        static void Fill(Component c)
+        internal static void Fill(Component c)
         {
             if (fillDepth > 3 || c.GetType().Assembly == typeof(Object).Assembly) return;
             fillDepth++;

@@ -22,6 +22,8 @@ namespace UnityEngine
             var links = new List<Action>();
             go = Build(JsonDocument.Parse(json).RootElement, holder.transform, null, links);
             foreach (var link in links) link();
+            // As the editor saves a prefab, its unset references filled.
+            foreach (var c in go.GetComponentsInChildren<MonoBehaviour>(true)) Engine.Fill(c);
             return loaded[path] = go;
         }
 

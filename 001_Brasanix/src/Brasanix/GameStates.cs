@@ -38,6 +38,12 @@ namespace Brasanix
     {
         private void OnEnable()
         {
+            var level = Gameplay.Level;
+            level.Init();
+            level.Begin(Gameplay.PastryBag, Gameplay);
+            Gameplay.Light.transform.eulerAngles = Gameplay.LightRotation;
+            Gameplay.CameraController.Mode = CameraMode.Default;
+            Gameplay.CameraController.ZoomToDefault();
             Switch<BoxState>();
         }
     }
@@ -64,6 +70,10 @@ namespace Brasanix
         private void Update()
         {
             Path.Touched = Input.GetMouseButton(0);
+            var level = Gameplay.Level;
+            level.CurrentSurface.DoFrame();
+            if (level.CurrentSurface.Finished && !level.NextSurface())
+                Gameplay.Win();
         }
 
         private void OnDisable() => Path.Touched = false;
@@ -81,6 +91,7 @@ namespace Brasanix
         private void OnEnable()
         {
             Gameplay.ShowWinFx();
+            Gameplay.CakeBox.Animate(Gameplay.Level.Cake);
         }
     }
 

@@ -373,6 +373,7 @@ namespace Brasanix
 			{
 				Level = LevelList.I.GetLevel(defaultLevelNumber - 2);
 			}
+			CakeBox = Level.GetComponentInChildren<CakeBox>();
 			levelName.text = Level.LevelPrefix + (Profile.LevelNumber + 1);
 			UpdateType();
 			stateManager.Switch(initState);

@@ -167,4 +167,12 @@ namespace Brasanix
 
         public void CreateUpgradeItem(int i, int j, Transform parent) => Instantiate(item, parent).name = $"Item {i}-{j}";
     }
+
+    public class Jelly : Obstacle
+    {
+    }
+
+    public class Frosting : Obstacle
+    {
+    }
 }
