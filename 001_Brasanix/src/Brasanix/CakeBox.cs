@@ -13,6 +13,7 @@ namespace Brasanix
         [SerializeField] private CakeSurface surface;
         public CakeSurface Surface => surface;
         public PastryBag Pencil { get; private set; }
+        public CakeBoxUpgrade cakeBoxUpgrade;
 
         /// <summary>
         /// With no surfaces, the whole cake shrinks into the box and the box destroys itself.

@@ -47,7 +47,9 @@ namespace Brasanix
 		{
 			if (other.GetComponentInParent<global::Brasanix.PastryBag>())
 			{
-				GetComponentInParent<global::Brasanix.CakeSurface>().CurrentPath.FallBack(this);
+				var surface = GetComponentInParent<global::Brasanix.CakeSurface>();
+				surface.CurrentPath.FallBack(this);
+				(surface.ProgressListener as global::Brasanix.Gameplay)?.Obstacle(this);
 			}
 		}
 	}
