@@ -157,6 +157,8 @@ namespace Tests
             Start();
             FakeStore.NextPurchaseSucceeds = true;
             IAP.I.PurchaseVip();
+            Assert.True(Profile.I.VIP);
+            Profile.I.VIP = false;
             IAP.I.RestorePurchases();
             Assert.False(Profile.I.VIP);
             Application.platform = RuntimePlatform.IPhonePlayer;

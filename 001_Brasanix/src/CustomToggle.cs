@@ -14,5 +14,7 @@ public class CustomToggle : MonoBehaviour
 
     public void Set(bool enabled)
     {
+        on.SetActive(enabled);
+        off.SetActive(!enabled);
     }
 }

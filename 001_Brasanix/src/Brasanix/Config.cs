@@ -9,7 +9,8 @@ namespace Brasanix
     {
         public static float DrawSpeed;
         public static float FallbackDistance;
-        public static bool DrawVibrate;
+        /// <summary>The saved vibration setting, on until turned off.</summary>
+        public static bool DrawVibrate { get => PlayerPrefs.GetInt("Vibrate", 1) == 1; set => PlayerPrefs.SetInt("Vibrate", value ? 1 : 0); }
 
         public const string IS_CONFIG_NAME = "ironsource_id_android";
         public const string IS_DEFAULT_ID = "YOUR_IRONSOURCE_APP_KEY";
@@ -74,8 +75,6 @@ namespace Brasanix
             DrawSpeed = 0.25f;
 
             FallbackDistance = 500f;
-
-            DrawVibrate = true;
         }
 
         /// <summary>

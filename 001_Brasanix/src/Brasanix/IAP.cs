@@ -131,6 +131,8 @@ namespace Brasanix
         {
             var id = e.purchasedProduct.definition.id;
             var item = itemMap[id];
+            if (id == NO_ADS_ID)
+                Profile.I.VIP = true;
             Purchasing = false;
             return PurchaseProcessingResult.Complete;
         }

@@ -24,12 +24,21 @@ namespace Brasanix
         private bool vibrateCheck;
         private bool sfxCheck;
 
+        private const string FB_URL = "https://www.facebook.com/YOUR_PAGE";
+
         private void OnEnable()
         {
+            vibrateCheck = Config.DrawVibrate;
+            sfxCheck = AudioManager.SoundOn;
+            vibrateToggle.Set(vibrateCheck);
+            sfxToggle.Set(sfxCheck);
+            OnVipChanged(Profile.I.VIP);
+            EventManager.I.AddListener(EVENT_TYPE.VIP_CHANGED, OnVipChanged);
         }
 
         private void OnDisable()
         {
+            EventManager.I.RemoveListener(EVENT_TYPE.VIP_CHANGED);
         }
 
         /// <summary>
@@ -38,26 +47,36 @@ namespace Brasanix
         /// </summary>
         public void ToogleVibration()
         {
+            vibrateCheck = !vibrateCheck;
+            Config.DrawVibrate = vibrateCheck;
+            vibrateToggle.Set(vibrateCheck);
         }
 
         public void ToggleSfx()
         {
+            sfxCheck = !sfxCheck;
+            AudioManager.SoundOn = sfxCheck;
+            sfxToggle.Set(sfxCheck);
         }
 
         public void RemoveAds()
         {
+            IAP.I.PurchaseVip();
         }
 
         private void OnVipChanged(object data)
         {
+            noAdsButton.gameObject.SetActive(!(bool)data);
         }
 
         public void FB()
         {
+            Application.OpenURL(FB_URL);
         }
 
         public void Close()
         {
+            Close(null);
         }
     }
 }

@@ -23,14 +23,24 @@ namespace Brasanix
             slider.onValueChanged.AddListener(UpdateValue);
         }
 
+        /// <summary>
+        /// A new value is kept under the slider's id (its object's name) and handed to the callback.
+        /// </summary>
         private void UpdateValue(float val)
         {
             txtNumb.text = "" + val;
+            if (val == _curvalue)
+                return;
+            _curvalue = val;
+            PlayerPrefs.SetFloat(name, val);
+            onValueChanged?.Invoke(val);
         }
 
         public void Init(string name, float value, float min, float max, Action<float> onValueChanged)
         {
             this.onValueChanged = onValueChanged;
+            // Kept before the slider moves, so that showing the first value writes and calls nothing.
+            _curvalue = value;
             this.minValue = min;
             this.maxValue = max;
             this.txtName.text = name;
@@ -39,7 +49,6 @@ namespace Brasanix
             this.slider.minValue = min;
             this.slider.maxValue = max;
             this.slider.value = value;
-            _curvalue = value;
         }
 
         public void SetValue(float val)

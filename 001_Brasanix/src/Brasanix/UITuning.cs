@@ -23,6 +23,12 @@ namespace Brasanix
             btnLoad.onClick.AddListener(Load);
         }
 
+        private void Start()
+        {
+            AddNewTunningOption("DrawSpeed", Config.DrawSpeed, 0, 1, v => Config.DrawSpeed = v);
+            AddNewTunningOption("FallbackDistance", Config.FallbackDistance, 0, 1000, v => Config.FallbackDistance = v);
+        }
+
         private void AddNewTunningOption(string id, float value, float min, float max, System.Action<float> onValueChanged)
         {
             if (dictUISlider == null) dictUISlider = new Dictionary<string, UISlider>();
