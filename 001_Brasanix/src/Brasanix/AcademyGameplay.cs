@@ -58,11 +58,11 @@ namespace Brasanix
         /// </summary>
         public Level Level { get; private set; }
 
-        private DrawSurface currentSurface;
+        private CakeSurface currentSurface;
         /// <summary>
         /// Surfaces of the current level, decorated one at a time; iSurface points into this array.
         /// </summary>
-        private DrawSurface[] surfaces;
+        private CakeSurface[] surfaces;
         private int iSurface;
 
 
@@ -73,21 +73,53 @@ namespace Brasanix
                 return pastryBag;
             }
         }
+        /// <summary>
+        /// The bag lifts off, the win effect plays and the next button shows.
+        /// </summary>
         public void Win()
         {
+            pastryBag.Finish();
+            ShowWinFx();
+            nextButton.gameObject.SetActive(true);
         }
+        /// <summary>
+        /// The level again, its drawing gone.
+        /// </summary>
         public void Restart()
         {
+            Init();
         }
+        /// <summary>
+        /// Opens the level of Profile.LevelNumber at its first surface, set up as Gameplay's first state does.
+        /// </summary>
         public void Init()
         {
+            Level = LevelList.I.GetLevel(Profile.LevelNumber);
+            levelName.text = Level.LevelPrefix + (Profile.LevelNumber + 1);
+            Level.Init();
+            surfaces = Level.Cake.Surfaces;
+            currentSurface = surfaces[iSurface = 0];
+            pastryBag.Begin();
+            light.transform.eulerAngles = lightRotation;
+            cameraController.Mode = CameraMode.Default;
+            cameraController.ZoomToDefault();
+            HideCompleteButton();
+            nextButton.gameObject.SetActive(false);
         }
         public void ShowWinFx()
         {
+            var fx = winFx.Clone<GameObject>(default(GameObject), false);
+            fx.SetActive(true);
+            AudioManager.I.PlayWinSoundDelayed();
+            DOVirtual.DelayedCall(5, () => DestroyImmediate(fx)).SetTarget(this);
         }
 
+        /// <summary>
+        /// The next button opens the next level.
+        /// </summary>
         private void Start()
         {
+            nextButton.onClick.AddListener(() => { Profile.LevelNumber++; Restart(); });
         }
         /// <summary>
         /// Set only inside this class, so other code reads the scene's gameplay through it but
@@ -97,27 +129,53 @@ namespace Brasanix
 
         private void Awake()
         {
+            Instance = this;
         }
 
         private void OnDestroy()
         {
+            Instance = null;
         }
 
+        /// <summary>
+        /// While the touch is held the bag draws freely on the current surface; a release ends the stroke.
+        /// </summary>
         private void Update()
         {
+            Path.Touched = Input.GetMouseButton(0);
+            if (iSurface == surfaces.Length)
+                return;
+            if (!Path.Touched)
+            {
+                currentSurface.lastPoint = Vector3.zero;
+                return;
+            }
+            currentSurface.Draw();
+            pastryBag.Follow(currentSurface.lastPoint);
+            ShowCompleteButton();
         }
 
 
+        /// <summary>
+        /// The current surface is done: the next one is drawn on, or after the last the decoration is won.
+        /// </summary>
         public void CompleteDecoration()
         {
+            HideCompleteButton();
+            if (++iSurface < surfaces.Length)
+                currentSurface = surfaces[iSurface];
+            else
+                Win();
         }
 
         public void ShowCompleteButton()
         {
+            completeDecorationButton.SetActive(true);
         }
 
         public void HideCompleteButton()
         {
+            completeDecorationButton.SetActive(false);
         }
     }
 }

@@ -11,10 +11,12 @@ namespace Brasanix
         /// </summary>
         public override void Init(object data)
         {
+            AcademyGameplay.Instance.Init();
         }
 
         public override void OnBackButtonPressed()
         {
+            Scene.Switch<UIHome>();
         }
 
         /// <summary>
@@ -22,10 +24,28 @@ namespace Brasanix
         /// </summary>
         public void Restart(int i)
         {
+            Profile.LevelNumber = i;
+            Scene.Push<AcademyGameplayScene>();
         }
 
+        /// <summary>
+        /// Saves what the academy's camera sees, at the screen's size, as GameplayScene does.
+        /// </summary>
         public void TakeScreenShot()
         {
+            var camera = AcademyGameplay.Instance.Camera;
+            var active = RenderTexture.active;
+            var renderTexture = new RenderTexture(Screen.width, Screen.height, 24);
+            camera.targetTexture = renderTexture;
+            var texture = new Texture2D(Screen.width, Screen.height, TextureFormat.ARGB32, false);
+            camera.Render();
+            RenderTexture.active = renderTexture;
+            texture.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
+            camera.targetTexture = null;
+            RenderTexture.active = active;
+            Destroy(renderTexture);
+            System.IO.File.WriteAllBytes(GameplayScene.ScreenShotName(Screen.width, Screen.height), texture.EncodeToPNG());
+            Destroy(texture);
         }
     }
 }
