@@ -25,31 +25,10 @@ namespace UnityEngine
             {
                 if (Array.Exists(value, i => i < 0 || i >= v.Length)) { Debug.LogError("Failed setting triangles. Some indices are referencing out of bounds vertices."); return; }
                 t = (int[])value.Clone();
-                RecalculateBounds();
             }
         }
         public int vertexCount => v.Length;
-        public Bounds bounds { get; set; }
-        public void Clear() { v = new Vector3[0]; n = new Vector3[0]; u = new Vector2[0]; c = new Color[0]; t = new int[0]; bounds = default; }
         public void UploadMeshData(bool markNoLongerReadable) { }
-        public void RecalculateBounds()
-        {
-            if (v.Length == 0) { bounds = default; return; }
-            Vector3 lo = v[0], hi = v[0];
-            foreach (var p in v) { lo = Vector3.Min(lo, p); hi = Vector3.Max(hi, p); }
-            bounds = new Bounds((lo + hi) * 0.5f, hi - lo);
-        }
-        public void RecalculateNormals()
-        {
-            var s = new Vector3[v.Length];
-            for (int i = 0; i + 2 < t.Length; i += 3)
-            {
-                var f = Vector3.Cross(v[t[i + 1]] - v[t[i]], v[t[i + 2]] - v[t[i]]);
-                s[t[i]] += f; s[t[i + 1]] += f; s[t[i + 2]] += f;
-            }
-            for (int i = 0; i < s.Length; i++) s[i] = s[i].normalized;
-            n = s;
-        }
     }
 
     public class MeshFilter : Component
@@ -60,22 +39,20 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        Material[] mats = { new Material { name = "Default-Material" } };
+        Material mat = new Material { name = "Default-Material" };
         [NonSerialized] bool own;
         public bool enabled { get; set; } = true;
         public int sortingOrder { get; set; }
-        public Material sharedMaterial { get => mats.Length > 0 ? mats[0] : null; set => sharedMaterials = new[] { value }; }
-        public Material[] sharedMaterials { get => (Material[])mats.Clone(); set { mats = (Material[])value.Clone(); own = false; } }
-        public Material material { get { var m = materials; return m.Length > 0 ? m[0] : null; } set => sharedMaterial = value; }
-        public Material[] materials
+        public Material sharedMaterial { get => mat; set { mat = value; own = false; } }
+        public Material material
         {
             get
             {
-                if (!own) mats = Array.ConvertAll(mats, m => m ? new Material(m) { name = m.name + " (Instance)" } : m);
+                if (!own && mat) mat = new Material(mat) { name = mat.name + " (Instance)" };
                 own = true;
-                return (Material[])mats.Clone();
+                return mat;
             }
-            set => sharedMaterials = value;
+            set => sharedMaterial = value;
         }
     }
 
@@ -113,7 +90,7 @@ namespace UnityEngine
         public Vector2 mainTextureOffset { get; set; }
     }
 
-    public enum TextureFormat { RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+    public enum TextureFormat { RGB24 = 3, ARGB32 = 5 }
 
     public class Texture : Object
     {
@@ -125,16 +102,10 @@ namespace UnityEngine
     {
         readonly Color[] px;
         readonly TextureFormat format;
-        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
         {
             this.width = width; this.height = height; format = textureFormat; px = new Color[width * height];
         }
-        public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < width && y < height) px[y * width + x] = color; }
-        public Color GetPixel(int x, int y) => px[((y % height + height) % height) * width + (x % width + width) % width];
-        public void SetPixels(Color[] colors) => Array.Copy(colors, px, px.Length);
-        public Color[] GetPixels() => (Color[])px.Clone();
-        public void Apply() { }
 
         // The active render texture (or the screen) holds blank pixels: nothing is ever drawn into it.
         public void ReadPixels(Rect source, int destX, int destY)
@@ -201,9 +172,6 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect };
     }
 
     public class Camera : Behaviour
@@ -248,11 +216,7 @@ namespace UnityEngine
         }
     }
 
-    public class Light : Behaviour
-    {
-        public Color color { get; set; } = Color.white;
-        public float intensity { get; set; } = 1;
-    }
+    public class Light : Behaviour { }
 
     public class ParticleSystem : Component
     {
@@ -261,7 +225,6 @@ namespace UnityEngine
         public MainModule main => new MainModule { s = this };
         public void Play() { foreach (var p in GetComponentsInChildren<ParticleSystem>()) p.isPlaying = true; }
         public void Stop() { foreach (var p in GetComponentsInChildren<ParticleSystem>()) p.isPlaying = false; }
-        public void Clear() { }
 
         public struct MainModule
         {
@@ -275,26 +238,18 @@ namespace UnityEngine
             public MinMaxGradient(Gradient gradient) { color = Color.white; this.gradient = gradient; }
             public Color color { get; set; }
             public Gradient gradient { get; set; }
-            public static implicit operator MinMaxGradient(Color color) => new MinMaxGradient(color);
         }
     }
 
     public class Animator : Behaviour
     {
         [NonSerialized] internal readonly Dictionary<string, object> values = new Dictionary<string, object>();
-        internal string state;
-        public float speed { get; set; } = 1;
         public void SetTrigger(string name) => values[name] = true;
-        public void SetBool(string name, bool value) => values[name] = value;
-        public void SetInteger(string name, int value) => values[name] = value;
-        public void SetFloat(string name, float value) => values[name] = value;
-        public void Play(string stateName) => state = stateName;
     }
 
     public class CanvasGroup : Behaviour
     {
         public float alpha { get; set; } = 1;
-        public bool interactable { get; set; } = true;
         public bool blocksRaycasts { get; set; } = true;
     }
 
@@ -304,7 +259,6 @@ namespace UnityEngine
     {
         public RenderMode renderMode { get; set; }
         public Camera worldCamera { get; set; }
-        public int sortingOrder { get; set; }
     }
 
     public static class RectTransformUtility
@@ -333,7 +287,5 @@ namespace UnityEngine
         public bool isPlaying => clip && end >= 0 && (loop || Time.unscaledTime < end);
         public void Play() => end = clip ? Time.unscaledTime + clip.length : -1;
         public void Stop() => end = -1;
-        public void Pause() => end = -1;
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1) { }
     }
 }
