@@ -17,7 +17,6 @@ namespace UnityEngine.UI
     public class Text : MaskableGraphic
     {
         public string text { get; set; } = "";
-        public int fontSize { get; set; } = 14;
     }
 
     public class Image : MaskableGraphic
@@ -37,7 +36,7 @@ namespace UnityEngine.UI
         Graphic target;
         public bool interactable { get; set; } = true;
         // An unassigned target graphic is the object's own Graphic, else a new Image (as a button made in the editor has).
-        public Graphic targetGraphic
+        Graphic targetGraphic
         {
             get
             {
@@ -59,9 +58,7 @@ namespace UnityEngine.UI
     public class Toggle : Selectable
     {
         public class ToggleEvent : UnityEvent<bool> { }
-        bool on;
         [field: NonSerialized] public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
-        public bool isOn { get => on; set { if (on == value) return; on = value; onValueChanged.Invoke(on); } }
     }
 
     public class Slider : Selectable
@@ -91,11 +88,7 @@ namespace UnityEngine.UI
         Vector2? prev;
         public RectTransform content { get; set; }
         public RectTransform viewport { get; set; }
-        public bool horizontal { get; set; } = true;
-        public bool vertical { get; set; } = true;
         [field: NonSerialized] public ScrollRectEvent onValueChanged { get; set; } = new ScrollRectEvent();
-        public Vector2 normalizedPosition { get => new Vector2(Get(0), Get(1)); set { Set(value.x, 0); Set(value.y, 1); } }
-        public float horizontalNormalizedPosition { get => Get(0); set => Set(value, 0); }
         RectTransform View => viewport ? viewport : transform as RectTransform;
 
         // Content and view extents along an axis, in the view's space.
@@ -117,51 +110,18 @@ namespace UnityEngine.UI
             return (vMin - cMin) / (cSize - vSize);
         }
 
-        void Set(float n, int a)
-        {
-            if (!content) return;
-            Extents(a, out var cMin, out var cSize, out var vMin, out var vSize);
-            var p = content.anchoredPosition;
-            float old = a == 0 ? p.x : p.y, to = old + vMin - n * (cSize - vSize) - cMin;
-            if (Mathf.Abs(to - old) <= 0.01f) return;
-            if (a == 0) p.x = to; else p.y = to;
-            content.anchoredPosition = p;
-        }
-
         void LateUpdate()
         {
             if (!content) return;
-            if (prev.HasValue && prev.Value != content.anchoredPosition) onValueChanged.Invoke(normalizedPosition);
+            if (prev.HasValue && prev.Value != content.anchoredPosition) onValueChanged.Invoke(new Vector2(Get(0), Get(1)));
             prev = content.anchoredPosition;
         }
     }
 
     public class Dropdown : Selectable
     {
-        public class OptionData
-        {
-            public OptionData(string text) { this.text = text; }
-            public string text { get; set; }
-        }
-        public class DropdownEvent : UnityEvent<int> { }
-        int v;
-        List<OptionData> opts = new List<OptionData>();
-        public Text captionText { get; set; }
-        [field: NonSerialized] public DropdownEvent onValueChanged { get; set; } = new DropdownEvent();
-        public List<OptionData> options { get => opts; set { opts = value; RefreshShownValue(); } }
-        public int value
-        {
-            get => v;
-            set
-            {
-                if (value == v || opts.Count == 0) return;
-                v = Mathf.Clamp(value, 0, opts.Count - 1);
-                RefreshShownValue();
-                onValueChanged.Invoke(v);
-            }
-        }
-        public void AddOptions(List<string> options) { foreach (var s in options) opts.Add(new OptionData(s)); RefreshShownValue(); }
-        public void ClearOptions() { opts.Clear(); v = 0; RefreshShownValue(); }
-        public void RefreshShownValue() { if (captionText) captionText.text = opts.Count > 0 ? opts[Mathf.Clamp(v, 0, opts.Count - 1)].text ?? "" : ""; }
+        readonly List<string> opts = new List<string>();
+        public void AddOptions(List<string> options) => opts.AddRange(options);
+        public void ClearOptions() => opts.Clear();
     }
 }
