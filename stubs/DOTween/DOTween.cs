@@ -36,7 +36,7 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
     public enum Ease { Linear, OutQuad, OutCirc, OutBack }
-    public enum LoopType { Restart, Yoyo, Incremental }
+    public enum LoopType { Restart, Yoyo }
     public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
 
     public abstract class Tween
@@ -127,7 +127,7 @@ namespace DG.Tweening
     public class Tweener : Tween
     {
         internal Action startup;
-        internal Action<float, int> set;
+        internal Action<float> set;
         internal bool raw;
 
         internal Tweener() { ease = Ease.OutQuad; }
@@ -137,7 +137,7 @@ namespace DG.Tweening
         {
             if (target is Object o && !o) return true;
             float p = inverse ? duration - position : position;
-            set(raw ? p : Eval(ease, p, duration), loopType == LoopType.Incremental ? (isComplete ? completedLoops - 1 : completedLoops) : 0);
+            set(raw ? p : Eval(ease, p, duration));
             return false;
         }
     }
@@ -218,8 +218,6 @@ namespace DG.Tweening
         static readonly List<Tween> all = new List<Tween>();
         static DOTweenComponent runner;
 
-        static List<Tween> Live { get { if (!runner) all.Clear(); return all; } }
-
         internal static T Add<T>(T t, object target, float duration) where T : Tween
         {
             if (!runner)
@@ -237,7 +235,7 @@ namespace DG.Tweening
         {
             var t = new TweenerCore<T> { put = setter };
             t.startup = () => { if (!t.fromSet) t.start = getter(); };
-            t.set = (e, k) => setter(lerp(t.start, end, k + e));
+            t.set = e => setter(lerp(t.start, end, e));
             return Add(t, target, duration);
         }
 
@@ -254,15 +252,9 @@ namespace DG.Tweening
 
         public static int Kill(object targetOrId, bool complete = false)
         {
-            var hit = Live.Where(t => t.active && t.parent == null && ReferenceEquals(t.target, targetOrId)).ToList();
+            if (!runner) all.Clear();
+            var hit = all.Where(t => t.active && t.parent == null && ReferenceEquals(t.target, targetOrId)).ToList();
             foreach (var t in hit) t.Kill(complete);
-            return hit.Count;
-        }
-
-        public static int KillAll()
-        {
-            var hit = Live.Where(t => t.active && t.parent == null).ToList();
-            foreach (var t in hit) t.Kill();
             return hit.Count;
         }
 

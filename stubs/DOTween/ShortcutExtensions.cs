@@ -66,12 +66,11 @@ namespace DG.Tweening
                 }
                 else c = mode == RotateMode.FastBeyond360 ? e - s : e;
             };
-            t.set = (f, k) =>
+            t.set = f =>
             {
-                var b = s + c * k;
-                var q = mode == RotateMode.WorldAxisAdd ? Quaternion.Euler(c * f) * Quaternion.Euler(b)
-                    : mode == RotateMode.LocalAxisAdd ? Quaternion.Euler(b) * Quaternion.Euler(c * f)
-                    : Quaternion.Euler(b + c * f);
+                var q = mode == RotateMode.WorldAxisAdd ? Quaternion.Euler(c * f) * Quaternion.Euler(s)
+                    : mode == RotateMode.LocalAxisAdd ? Quaternion.Euler(s) * Quaternion.Euler(c * f)
+                    : Quaternion.Euler(s + c * f);
                 if (local) tr.localRotation = q; else tr.rotation = q;
             };
             return t;
@@ -102,7 +101,7 @@ namespace DG.Tweening
             Vector3 start = default;
             var t = DOTween.Add(new Tweener { raw = true }, target, duration);
             t.startup = () => start = target.localPosition;
-            t.set = (p, k) =>
+            t.set = p =>
             {
                 int i = 0;
                 float acc = 0;
