@@ -13,7 +13,13 @@ namespace Example
     {
         public static void Register()
         {
-            Engine.RegisterScene(nameof(SceneID.GlobalUI), () => Make<UIGlobal>("UIGlobal"));
+            Engine.RegisterScene(nameof(SceneID.GlobalUI), () => Make<UIGlobal>("UIGlobal", g => Make<SceneShield>("SceneShield", null, g.transform)));
+            Engine.RegisterScene(nameof(SceneID.Gameplay), () => Make<GameplayScene>("GameplayScene").GetComponentInChildren<PastryBag>().gameObject.AddComponent<BoxCollider>().size = Vector3.one * 0.01f);
+            Engine.RegisterScene(nameof(SceneID.Home), () => Make<UIHome>("UIHome"));
+            Engine.RegisterScene(nameof(SceneID.Result), () => Make<UIResult>("UIResult"));
+            Engine.RegisterScene(nameof(SceneID.Rate), () => Make<UIRate>("UIRate", r => Set(r, "buttons", Enumerable.Range(0, 5).Select(i => Hidden("Stars" + i, r.transform)).ToArray())));
+            Engine.RegisterScene(nameof(SceneID.Exit), () => Make<UIExit>("UIExit"));
+            Engine.RegisterScene(nameof(SceneID.AcademyGameplay), () => Make<AcademyGameplayScene>("AcademyGameplayScene", s => Make<AcademyGameplay>("AcademyGameplay", null, s.transform)));
             Engine.RegisterScene(nameof(SceneID.ChestRoom), () =>
             {
                 var chests = new ChestItemView[9];

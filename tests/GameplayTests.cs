@@ -10,6 +10,8 @@ namespace Tests
     {
         private Gameplay Level(int defaultLevelNumber = 2)
         {
+            Scenes.Register();
+            Scene.Open<UIGlobal>();
             Profile.DefaultLevelNumber = defaultLevelNumber;
             var g = Scenes.Make<Gameplay>("Gameplay");
             g.PastryBag.gameObject.AddComponent<BoxCollider>().size = Vector3.one * 0.01f;
@@ -38,6 +40,7 @@ namespace Tests
             g.Resume();
             for (int i = 0; i < 200 && !(State(g) is WinState); i++) Host.Do("wait 1");
             Assert.IsType<WinState>(State(g));
+            Assert.Contains("YOU WON!", Host.Describe());
             Assert.Equal(g.TotalLength, g.FinishedLength);
             Assert.Equal((1, 1), (Profile.SpecialLevelNumber, Profile.BeatenLevels.Count));
             g.Win();

@@ -1,3 +1,4 @@
+using Brasanix;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
@@ -33,25 +34,25 @@ internal class UIHome : Brasanix.Scene
 
         active = true;
 
-        // StageIndex is zero-based, so index 0 shows "Level 1".
-        levelText.text = "Level " + (DataManager.PlayerData.StageIndex + 1);
+        // The level is zero-based, so level 0 shows "Level 1".
+        levelText.text = "Level " + (Profile.I.Level + 1);
         // The animation and the badge use the same check, so the alert appears only while a new
         // item is available.
-        shopButtonAnim.enabled = ShopManager.IsNewItemAvailable();
-        notification.SetActive(ShopManager.IsNewItemAvailable());
+        shopButtonAnim.enabled = Game.GetModel<CharacterSkinModel>().IsNewItemAvailable();
+        notification.SetActive(Game.GetModel<CharacterSkinModel>().IsNewItemAvailable());
     }
 
     public override void AnimateIn()
     {
         settingsGO.SetActive(false);
 
-        CanvasController.instance.RayBlockerActive = false;
+        SceneShield.Instance.RayBlockerActive = false;
 
-        PlayerController.instance.InitInGame();
+        Gameplay.Instance.Init();
 
-        ScreenController.instance.RequestHarmonized();
+        SceneShield.Instance.RequestHarmonized();
 
-        ScreenController.instance.Blur(false);
+        SceneShield.Instance.Blur(false);
 
         AudioManager.PlayLoop("InGameBGM");
 
@@ -62,22 +63,22 @@ internal class UIHome : Brasanix.Scene
             {
                 canvasGroup.blocksRaycasts = false;
 
-                CanvasController.instance.RayBlockerActive = false;
+                SceneShield.Instance.RayBlockerActive = false;
 
-                LevelController.instance.Play();
+                Gameplay.Instance.Play();
             }
         );
     }
 
     public override void AnimateOut()
     {
-        TutorialHand.instance.Disable();
+        TutorialHand.I.Disable();
 
         // Fades back in fully before handing over to the transition screen.
         canvasGroup.DOFade(1, 0.2f).From(0).OnComplete(
             delegate
             {
-                base.Manager.Show<TransitionScreen>(null);
+                base.Manager.Show<GameplayScene>(null);
             }
         );
     }
@@ -108,7 +109,7 @@ internal class UIHome : Brasanix.Scene
     public void Academy()
     {
         AudioManager.Play("UIButton");
-        base.Manager.Show<UIAcademy>(null);
+        base.Manager.Show<AcademyGameplayScene>(null);
     }
 
     public void Settings()
@@ -125,7 +126,7 @@ internal class UIHome : Brasanix.Scene
         }
         else
         {
-            Debug.Log("hello");
+            Scene.Open<UIExit>();
         }
     }
 }

@@ -1,3 +1,4 @@
+using Brasanix;
 using DG.Tweening;
 using MoreMountains.NiceVibrations;
 using UnityEngine;
@@ -26,6 +27,9 @@ public class UIResult : Brasanix.Scene
     [SerializeField]
     private Image fill;
 
+    [SerializeField]
+    private ParticleSystem confetti;
+
     private bool finished;
 
     private bool won;
@@ -43,7 +47,7 @@ public class UIResult : Brasanix.Scene
         // shows the corners hint.
         resultText.text = won
             ? "YOU WON!"
-            : (PlayerController.instance.FinishedWaypoint <= 0
+            : (Gameplay.Instance.FinishedLength <= 0
                 ? "WATCH OUT FOR THE WALLS!"
                 : "WATCH OUT FOR THE CORNERS!");
 
@@ -53,7 +57,7 @@ public class UIResult : Brasanix.Scene
 
         fill.fillAmount = 0;
 
-        nextLevelText.text = "Level " + (DataManager.PlayerData.StageIndex + 1);
+        nextLevelText.text = "Level " + (Profile.I.Level + 1);
     }
 
     public override void AnimateIn()
@@ -62,23 +66,23 @@ public class UIResult : Brasanix.Scene
 
         if (won)
         {
-            ConfettiParticle.instance.Play();
+            confetti.Play();
         }
 
         // Blocks input until the fade ends and the right button is shown.
-        CanvasController.instance.RayBlockerActive = true;
+        SceneShield.Instance.RayBlockerActive = true;
 
-        UIManager.instance.CloseScreens();
+        Manager.CloseScreens();
 
         if (won)
         {
             // The duration grows with level length, at 1.8 s per unit, so a length of 10 takes 18
             // s.
-            fill.DOFillAmount(PlayerController.instance.Position / LevelController.instance.Level.Length,
-                LevelController.instance.Level.Length * 1.8f);
+            fill.DOFillAmount((Gameplay.Instance.FinishedLength + Gameplay.Instance.CurrentPathLength) / Gameplay.Instance.TotalLength,
+                Gameplay.Instance.TotalLength * 1.8f);
         }
 
-        ScreenController.instance.Blur(true);
+        SceneShield.Instance.Blur(true);
 
         canvasGroup.DOFade(1, 0.3f).OnComplete(
             delegate
@@ -86,22 +90,29 @@ public class UIResult : Brasanix.Scene
                 nextButton.gameObject.SetActive(won);
                 restartButton.gameObject.SetActive(!won);
 
-                CanvasController.instance.RayBlockerActive = false;
+                SceneShield.Instance.RayBlockerActive = false;
 
-                UIManager.instance.Find<UICoinsSlot>()
+                Manager.Find<UIGlobal>()
                     .RefreshUI();
 
                 // Saving and analytics run once per AnimateIn, after the fade completes.
-                DataManager.Save();
+                Profile.I.RequestSave();
 
-                GAManager.LevelComplete(LevelController.instance.Level.LevelIndex, LevelController.instance.Level.BananaValue, won);
+                Analytics.LevelComplete(Profile.LevelNumber, Profile.Coin, won);
+
+                // Every GamesForRating results the rate prompt opens, until the player has rated.
+                if (!Profile.I.IsRated && ++Profile.I.Games >= Config.I.GamesForRating)
+                {
+                    Profile.I.Games = 0;
+                    Open<UIRate>();
+                }
             }
         );
     }
 
     public override void AnimateOut()
     {
-        ScreenController.instance.Blur(false);
+        SceneShield.Instance.Blur(false);
 
         canvasGroup.DOFade(0, 0.15f).OnComplete(delegate { base.Manager.Hide<UIResult>(); });
     }
@@ -113,6 +124,7 @@ public class UIResult : Brasanix.Scene
 
         finished = true;
 
-        base.Manager.Show<TransitionScreen>(null);
+        Close();
+        base.Manager.Show<GameplayScene>(null);
     }
 }

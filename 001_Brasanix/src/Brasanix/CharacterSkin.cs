@@ -36,5 +36,8 @@ namespace Brasanix
         public CharacterSkin Query(string name) => skins.Find(s => s.name == name);
 
         public CharacterSkin Query(int index) => skins[index];
+
+        /// <summary>A locked skin is there and the coins reach the unlock price.</summary>
+        public bool IsNewItemAvailable() => skins.Exists(s => !Profile.IsSkinUnlocked(s)) && Profile.I.CoinAmount >= Profile.I.CharacterPrice;
     }
 }

@@ -59,4 +59,10 @@ namespace Brasanix
         public void LoadAPastry(float delay, bool ignoreTimeScale) =>
             DOVirtual.DelayedCall(delay, () => PastryProducer.Instance.produceRemain++, ignoreTimeScale);
     }
+
+    /// <summary>The tutorial's pointing hand; Disable hides it.</summary>
+    public class TutorialHand : Singleton<TutorialHand>
+    {
+        public void Disable() => gameObject.SetActive(false);
+    }
 }

@@ -37,6 +37,7 @@ namespace Brasanix
             StartCoroutine(StartMiniXPromo());
             IAP.I.Init();
             gameObject.AddComponent<AppsFlyerTrackerCallbacks>();
+            Scene.Open<GameplayScene>();
             Scene.Open<UIGlobal>();
         }
 

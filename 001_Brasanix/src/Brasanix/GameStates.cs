@@ -92,10 +92,12 @@ namespace Brasanix
         {
             Gameplay.ShowWinFx();
             Gameplay.CakeBox.Animate(Gameplay.Level.Cake);
+            Scene.Open<UIResult>(true);
         }
     }
 
     public class LoseState : GameState
     {
+        private void OnEnable() => Scene.Open<UIResult>(false);
     }
 }

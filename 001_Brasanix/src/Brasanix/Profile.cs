@@ -312,6 +312,8 @@ namespace Brasanix
 
         public bool IsRated { get => data.isRated; set { data.isRated = value; modifed = true; } }
         public bool IsRateDialogShown { get => data.isRateDialogShown; set { data.isRateDialogShown = value; modifed = true; } }
+        /// <summary>Results seen since the rate prompt last opened.</summary>
+        public int Games { get => data.games; set { data.games = value; modifed = true; } }
         /// <summary>The attribution's media source, once it has been reported.</summary>
         public string UserAf { get => data.userAf; set { data.userAf = value; modifed = true; } }
         public int SausageFeed => data.sausageFeed;
@@ -346,6 +348,7 @@ namespace Brasanix
             public DeckData deck = new DeckData();
             public bool isRated;
             public bool isRateDialogShown;
+            public int games;
             public string userAf;
             public int sausageFeed;
         }

@@ -83,6 +83,14 @@ namespace Brasanix
             return Show<T>(null);
         }
 
+        /// <summary>Hides the additive screens under the top one, the global overlay aside.</summary>
+        public void CloseScreens()
+        {
+            foreach (var s in opened.ToList())
+                if (s && s != Top && OpenType(IdOf(s.GetType())) == SceneOpenType.Additive && !(s is UIGlobal))
+                    Hide(s);
+        }
+
         private Scene Load(Type type)
         {
             var id = IdOf(type);

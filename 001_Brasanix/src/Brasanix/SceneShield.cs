@@ -13,8 +13,22 @@ namespace Brasanix
 
         public RectTransform RectTransform { get => rectTransform; set => rectTransform = value; }
 
+        public static SceneShield Instance { get; private set; }
+
+        /// <summary>Whether the shield stops touches reaching the screens under it.</summary>
+        public bool RayBlockerActive { get => image.raycastTarget; set => image.raycastTarget = value; }
+
+        /// <summary>Fits the shield to the screen.</summary>
+        public void RequestHarmonized() => rectTransform.sizeDelta = new Vector2(Screen.width, Screen.height);
+
+        public void Blur(bool on)
+        {
+            if (on) Show(); else Hide();
+        }
+
         private void Awake()
         {
+            Instance = this;
             HideIfNotAlphaZero();
         }
 

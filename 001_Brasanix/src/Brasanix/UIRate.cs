@@ -41,10 +41,10 @@ namespace Brasanix
         /// </summary>
         public void Rate(int count)
         {
-            Url.OpenPlayStore(FirebaseManager.Inst.GetBundleIdentifier());
+            Application.OpenURL("https://play.google.com/store/apps/details?id=" + Application.identifier);
             // Both flags are set so the prompt is not offered again after the store is opened.
-            DataManager.Inst.IsRated = true;
-            DataManager.Inst.IsRateDialogShown = true;
+            Profile.I.IsRated = true;
+            Profile.I.IsRateDialogShown = true;
 
             foreach (var button in buttons)
             {
