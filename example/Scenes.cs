@@ -19,7 +19,6 @@ namespace Example
             Engine.RegisterScene(nameof(SceneID.Result), () => Make<UIResult>("UIResult"));
             Engine.RegisterScene(nameof(SceneID.Rate), () => Make<UIRate>("UIRate", r => Set(r, "buttons", Enumerable.Range(0, 5).Select(i => Hidden("Stars" + i, r.transform)).ToArray())));
             Engine.RegisterScene(nameof(SceneID.Exit), () => Make<UIExit>("UIExit"));
-            Engine.RegisterScene(nameof(SceneID.AcademyGameplay), () => Make<AcademyGameplayScene>("AcademyGameplayScene", s => Make<AcademyGameplay>("AcademyGameplay", null, s.transform)));
             Engine.RegisterScene(nameof(SceneID.ChestRoom), () =>
             {
                 var chests = new ChestItemView[9];
@@ -34,6 +33,18 @@ namespace Example
                 // After the room's own objects, so that no chest starts at sibling 1 (where the room takes it for opened).
                 foreach (var c in chests)
                     c.transform.SetParent(room.transform, false);
+            });
+            Engine.RegisterScene(nameof(SceneID.AcademyGameplay), () =>
+            {
+                // The camera looks at the cake from above and in front, its controller on it.
+                var camera = Make<Camera>("Camera");
+                camera.transform.position = new Vector3(0, 1, -1);
+                Make<AcademyGameplay>("AcademyGameplay", g =>
+                {
+                    Set(g, "camera", camera);
+                    Set(g, "cameraController", camera.gameObject.AddComponent<CameraController>());
+                });
+                Make<AcademyGameplayScene>("AcademyGameplayScene");
             });
         }
 
