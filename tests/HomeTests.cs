@@ -38,12 +38,12 @@ namespace Tests
             Assert.True(Active(home, "notification"));
 
             Host.Do("button Start");
-            Assert.True(Active(home, "settingsGO") && Time.timeScale == 0);
+            Assert.True(Active(home, "UISettings") && Time.timeScale == 0);
             Host.Do("button Start");
-            Assert.True(!Active(home, "settingsGO") && Time.timeScale == 1);
+            Assert.True(!Active(home, "UISettings") && Time.timeScale == 1);
             home.Settings();
             Host.Do("key Escape");
-            Assert.False(Active(home, "settingsGO") || Open<UIExit>());
+            Assert.False(Active(home, "UISettings") || Open<UIExit>());
             Host.Do("key Escape");
             Host.Do("key Escape");
             Assert.True(Open<UIExit>());
