@@ -19,6 +19,7 @@ namespace Example
             Engine.RegisterScene(nameof(SceneID.Result), () => Make<UIResult>("UIResult"));
             Engine.RegisterScene(nameof(SceneID.Rate), () => Make<UIRate>("UIRate", r => Set(r, "buttons", Enumerable.Range(0, 5).Select(i => Hidden("Stars" + i, r.transform)).ToArray())));
             Engine.RegisterScene(nameof(SceneID.Exit), () => Make<UIExit>("UIExit"));
+            Engine.RegisterScene(nameof(SceneID.Shop), Shop);
             Engine.RegisterScene(nameof(SceneID.ChestRoom), () =>
             {
                 var chests = new ChestItemView[9];
@@ -47,6 +48,19 @@ namespace Example
                 Make<AcademyGameplayScene>("AcademyGameplayScene");
             });
         }
+
+        /// <summary>The shop: one item per skin along the scroll's content, 205 apart, and a dot for each.</summary>
+        private static void Shop() => Make<UIShop>("UIShop", s =>
+        {
+            var skins = Game.GetModel<CharacterSkinModel>().Query();
+            var scroll = Make<ScrollRect>("Scroll", null, s.transform);
+            scroll.viewport = Make<Image>("Viewport", null, scroll.transform).rectTransform;
+            scroll.content = Make<Image>("Content", null, scroll.viewport).rectTransform;
+            Set(s, "scroll", scroll);
+            Set(s, "characterItems", skins.Select(k => Make<ShopItemView>(k.name, v => { v.CharacterSkin = k; v.transform.localPosition = new Vector3(205 * k.index, 0); }, scroll.content)).ToArray());
+            Set(s, "dots", skins.Select(k => Make<Image>("Dot", null, s.transform)).ToArray());
+            Set(s, "unlockRandomButton", Make<Button>("UnlockRandom", b => b.gameObject.AddComponent<AdButtonInstructions>(), s.transform));
+        });
 
         /// <summary>Sets a screen's private serialized field, as the scene file does.</summary>
         public static void Set(object o, string field, object value) =>

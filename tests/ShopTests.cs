@@ -3,6 +3,7 @@ using System.Linq;
 using Brasanix;
 using Example;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Tests
@@ -12,14 +13,81 @@ namespace Tests
         private static T Get<T>(object o, string field) =>
             (T)o.GetType().GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(o);
 
+        private (UIShop, ShopItemView[]) OpenShop(int selected = 0, int coins = 0, params int[] owned)
+        {
+            PlayerPrefs.SetInt("PolicyDate", 1);
+            Host.Start(DataDir);
+            Profile.SelectedIndex = selected;
+            Profile.I.CoinAmount = coins;
+            foreach (var i in owned)
+                Profile.UnlockSkin(Game.GetModel<CharacterSkinModel>().Query(i));
+            Brasanix.Scene.Open<UIHome>();
+            Host.Do("press Shop");
+            var shop = SceneController.I.Find<UIShop>();
+            return (shop, Get<ShopItemView[]>(shop, "characterItems"));
+        }
+
+        private static bool Selected(ShopItemView item) => Get<GameObject>(item, "selection").activeSelf;
+
+        [Fact]
+        public void ShopOpensOnTheSelectedSkinAndScrollingSelectsTheItemNearestTheCentre()
+        {
+            var (shop, items) = OpenShop(2);
+            Assert.Equal(new[] { 2 }, items.Where(Selected).Select(i => i.CharacterSkin.index));
+            Get<ScrollRect>(shop, "scroll").content.anchoredPosition = new Vector2(-205 * 3 - 40, 80);
+            Engine.Step();
+            Assert.Equal(3, Profile.SelectedIndex);
+            Assert.Equal(new[] { 3 }, items.Where(Selected).Select(i => i.CharacterSkin.index));
+        }
+
+        [Fact]
+        public void LockedSkinOffersTheAdTheRandomSlotThePrice()
+        {
+            var (shop, items) = OpenShop(0, 5, 1);
+            var button = Get<Button>(shop, "unlockRandomButton");
+            Assert.False(button.gameObject.activeSelf);
+            items[2].button.onClick.Invoke();
+            Assert.True(button.gameObject.activeSelf && button.interactable);
+            Assert.Equal("", Get<Text>(shop, "priceText").text);
+            items[^1].button.onClick.Invoke();
+            Assert.Equal("10", Get<Text>(shop, "priceText").text);
+            Assert.False(button.interactable);
+        }
+
+        [Fact]
+        public void RandomUnlockTakesTheCoinsOrOpensTheCoinReward()
+        {
+            OpenShop(5, 0, 1);
+            Host.Do("press UnlockRandom");
+            Assert.Equal((10, 4), (Profile.I.CoinAmount, Profile.LockedSkinIndex.Count));
+            Host.Do("press UnlockRandom");
+            Host.Do("wait 60");
+            Assert.Equal((0, 3), (Profile.I.CoinAmount, Profile.LockedSkinIndex.Count));
+        }
+
+        [Fact]
+        public void WatchingTheAdUnlocksTheFirstLockedSkinAndCloseGoesBack()
+        {
+            var (shop, items) = OpenShop(3);
+            Host.Do("press UnlockRandom");
+            Host.Do("wait 60");
+            Assert.True(Profile.IsSkinUnlocked(items[1].CharacterSkin));
+            Assert.Equal((1, 4), (Profile.SelectedIndex, Profile.LockedSkinIndex.Count));
+            Host.Do("press Close");
+            Host.Do("wait 30");
+            Assert.True(!shop.Opened && UIHome.Instance.Opened);
+        }
+
         private UIChestRoom OpenRoom(bool ignoreAds = false)
         {
             PlayerPrefs.SetInt("PolicyDate", 1);
             Host.Start(DataDir);
             AdsManager.I.IgnoreAds = ignoreAds;
-            var room = Brasanix.Scene.Open<UIChestRoom>();
-            Engine.Step();
-            return room;
+            Profile.I.KeyAmount = 4;
+            Brasanix.Scene.Open<UIResult>(true);
+            Host.Do("press Next");
+            Assert.Equal(1, Profile.I.KeyAmount);
+            return SceneController.I.Find<UIChestRoom>();
         }
 
         [Fact]

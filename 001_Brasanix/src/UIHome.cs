@@ -25,6 +25,13 @@ internal class UIHome : Brasanix.Scene
 
     private bool active;
 
+    public static UIHome Instance { get; private set; }
+
+    private void Awake()
+    {
+        Instance = this;
+    }
+
     private void OnEnable()
     {
         // Resets to 1 because the Start toggle in Update pauses the game by setting the time scale

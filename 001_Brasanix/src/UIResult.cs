@@ -34,6 +34,13 @@ public class UIResult : Brasanix.Scene
 
     private bool won;
 
+    public static UIResult Instance { get; private set; }
+
+    private void Awake()
+    {
+        Instance = this;
+    }
+
     public override void Init(object data)
     {
         loadingGO.SetActive(false);
@@ -126,5 +133,12 @@ public class UIResult : Brasanix.Scene
 
         Close();
         base.Manager.Show<GameplayScene>(null);
+
+        // Three keys collected open the chest room over the next level.
+        if (Profile.I.KeyAmount >= 3)
+        {
+            Profile.I.KeyAmount -= 3;
+            Open<UIChestRoom>();
+        }
     }
 }

@@ -31,6 +31,12 @@ namespace Brasanix
 
         public Scene LastScene { get; private set; }
 
+        /// <summary>The shop clears it on every skin change.</summary>
+        public bool showDontShowAgain;
+
+        /// <summary>Starts the gameplay scene over.</summary>
+        public void LoadMainGame() => Show<GameplayScene>(null);
+
         public static SceneID IdOf(Type type) => ids[type.Name];
 
         public static SceneOpenType OpenType(SceneID id) =>

@@ -23,6 +23,7 @@ namespace Brasanix
         {
             button.image.sprite = CharacterSkin.downloadedSprite;
             lockIcon.SetActive(!Profile.IsSkinUnlocked(CharacterSkin));
+            SetSelected(false);
             button.onClick.RemoveAllListeners();
             button.onClick.AddListener(() => select(this));
         }
