@@ -26,7 +26,9 @@ namespace Tests
             Directory.CreateDirectory(DataDir);
             File.WriteAllText(System.IO.Path.Combine(DataDir, "PlayerPrefs.json"), "{\"PolicyDate\":1}");
             Host.Start(DataDir);
-            return Scene.Open<AcademyGameplayScene>();
+            Scene.Open<UIHome>();
+            Host.Do("press Academy");
+            return SceneController.I.Find<AcademyGameplayScene>();
         }
 
         private static void Stroke()
@@ -55,13 +57,14 @@ namespace Tests
         }
 
         [Fact]
-        public void RestartOpensLevelISurfaceAfterSurface()
+        public void RestartOpensLevelISurfaceAfterSurfaceAndTheShotIsSaved()
         {
             var scene = Open();
+            scene.TakeScreenShot();
+            Assert.Single(Directory.GetFiles(DICommon.EmailPath, "*_1080x1920_*.png"));
             scene.Restart(1);
             Assert.Contains("Level 2", Host.Describe());
             Assert.Equal(2, G.Level.Cake.Surfaces.Length);
-            Stroke();
             G.CompleteDecoration();
             Assert.False(Shown("nextButton"));
             var before = Stamps(1);
@@ -79,7 +82,8 @@ namespace Tests
         {
             Open();
             Host.Do("key Escape");
-            Assert.Contains("Home", Engine.LoadedScenes);
+            Assert.True(SceneController.I.Top is UIHome && Gameplay.Instance && !G);
+            Assert.DoesNotContain(Debug.Messages, m => m.Contains("Exception"));
         }
     }
 }

@@ -16,6 +16,8 @@ namespace Brasanix
 
         public override void OnBackButtonPressed()
         {
+            // Home sits over the gameplay scene, which the academy replaced.
+            Scene.Switch<GameplayScene>();
             Scene.Switch<UIHome>();
         }
 
