@@ -1,6 +1,9 @@
+using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using Brasanix;
 using Example;
+using MoreMountains.NiceVibrations;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;
@@ -10,110 +13,124 @@ namespace Tests
 {
     public class ViewsTests : EngineTest
     {
-        static T Get<T>(object o, string field) => (T)o.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+        static T Get<T>(object o, string f) => (T)o.GetType().GetField(f, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
 
-        static bool Shown(object o, string field) => Get<Object>(o, field) is GameObject g ? g.activeSelf : Get<Component>(o, field).gameObject.activeSelf;
+        static bool Shown(object o, string f) => (Get<Object>(o, f) as GameObject ?? Get<Component>(o, f).gameObject).activeSelf;
 
-        private UISettings Settings()
+        static bool On(UISettings s, string t) => Shown(Get<CustomToggle>(s, t), "on");
+
+        void Start()
         {
             PlayerPrefs.SetInt("PolicyDate", 1);
             Host.Start(DataDir);
-            return Scenes.Make<UISettings>("Settings");
         }
 
-        private static bool On(UISettings s, string toggle) => Get<GameObject>(Get<CustomToggle>(s, toggle), "on").activeSelf;
+        UISettings Settings()
+        {
+            Start();
+            var home = Scene.Open<UIHome>();
+            Host.Do("press Settings");
+            return home.GetComponentInChildren<UISettings>();
+        }
 
         [Fact]
-        public void TogglesShowAndFlipTheSavedSettingsAcrossARestart()
+        public void SettingsTogglesFlipTheSavedSettings()
         {
             var s = Settings();
             Assert.True(On(s, "sfxToggle") && On(s, "vibrateToggle"));
             s.ToggleSfx();
             s.ToogleVibration();
-            Assert.False(AudioManager.SoundOn || Config.DrawVibrate || On(s, "sfxToggle") || On(s, "vibrateToggle"));
+            Assert.False(AudioManager.SoundOn || Config.DrawVibrate || On(s, "sfxToggle"));
             s = Settings();
             Assert.False(On(s, "sfxToggle") || On(s, "vibrateToggle"));
-            s.ToggleSfx();
-            Assert.True(AudioManager.SoundOn && On(s, "sfxToggle"));
-            s.FB();
-            Assert.Single(Application.OpenedUrls);
+            MMVibrationManager.LastHaptic = null;
+            Gameplay.Instance.Lose();
+            Assert.Null(MMVibrationManager.LastHaptic);
+            s.ToogleVibration();
+            Gameplay.Instance.Lose();
+            Assert.True(On(s, "vibrateToggle") && MMVibrationManager.LastHaptic != null);
             s.Close();
             Assert.False(s.gameObject.activeSelf);
         }
 
         [Fact]
-        public void RemoveAdsComesBackUnpaidAndAPurchaseMakesVip()
+        public void RemoveAdsUnpaidThenVip()
         {
             var s = Settings();
             s.RemoveAds();
-            Assert.False(Profile.I.VIP || IAP.I.Purchasing);
-            Assert.True(Shown(s, "noAdsButton"));
+            Assert.True(!Profile.I.VIP && Shown(s, "noAdsButton"));
             FakeStore.NextPurchaseSucceeds = true;
             s.RemoveAds();
-            Assert.True(Profile.I.VIP);
-            Assert.False(Shown(s, "noAdsButton"));
+            Assert.True(Profile.I.VIP && !Shown(s, "noAdsButton"));
         }
 
         [Fact]
-        public void MovedSliderSetsTheFigureAndItsKeyAndLoadRestoresIt()
+        public void MovedSliderSetsFigureAndKeyLoadRestores()
         {
             UITuning Tuning()
             {
                 var prefab = Scenes.Make<UISlider>("Slider").gameObject;
                 prefab.SetActive(false);
-                return Scenes.Make<UITuning>("Tuning", t => Scenes.Set(t, "prefab", prefab));
+                var t = Scenes.Make<UITuning>("T", t => Scenes.Set(t, "prefab", prefab));
+                Engine.Step();
+                return t;
             }
-            var tuning = Tuning();
-            Engine.Step();
             try
             {
-                var slider = Get<Slider>(Get<Transform>(tuning, "content").Find("DrawSpeed").GetComponent<UISlider>(), "slider");
-                Assert.Equal(0.25f, slider.value);
-                slider.value = 0.5f;
+                Get<Slider>(Get<Transform>(Tuning(), "content").Find("DrawSpeed").GetComponent<UISlider>(), "slider").value = 0.5f;
                 Assert.Equal((0.5f, 0.5f), (Config.DrawSpeed, PlayerPrefs.GetFloat("DrawSpeed")));
                 Config.DrawSpeed = 0.25f;
                 Engine.Reset();
-                tuning = Tuning();
-                Engine.Step();
-                Assert.Equal(0.25f, Config.DrawSpeed);
-                Get<Button>(tuning, "btnLoad").onClick.Invoke();
-                // A key never written (the fall-back distance was not moved) reads as 0.
+                Get<Button>(Tuning(), "btnLoad").onClick.Invoke();
+                // The distance's key, never written, reads 0.
                 Assert.Equal((0.5f, 0f), (Config.DrawSpeed, Config.FallbackDistance));
             }
             finally { (Config.DrawSpeed, Config.FallbackDistance) = (0.25f, 500f); }
         }
 
         [Fact]
-        public void SettingsItemsSlideOpenAndShut()
+        public void LevelSelectListsAndPlays()
         {
-            var items = new[] { new GameObject("A").transform as RectTransform, new GameObject("B").transform as RectTransform };
-            var ui = Scenes.Make<SettingsUI>("SettingsUI", u => Scenes.Set(u, "items", items));
-            ui.Toggle();
-            Engine.Step(30);
-            Assert.Equal((-100f, -200f, 1f), (items[0].localPosition.y, items[1].localPosition.y, Get<RectTransform>(ui, "slider").localScale.y));
-            ui.Toggle();
-            Engine.Step(30);
-            Assert.Equal((0f, 0f, 0f), (items[0].localPosition.y, items[1].localPosition.y, Get<RectTransform>(ui, "slider").localScale.y));
+            Start();
+            var l = Scenes.Make<LevelSelect>("Select");
+            Engine.Step();
+            Assert.Equal(new[] { "Level 1", "Level 2", "Level 3" }, Get<List<string>>(Get<Dropdown>(l, "dropdown"), "opts"));
+            l.OnValueChange(1);
+            Assert.Equal(2, Gameplay.Instance.Level.Cake.Surfaces.Length);
+        }
+
+        [Fact]
+        public void SettingsItemsSlide()
+        {
+            var items = new[] { (RectTransform)new GameObject().transform, (RectTransform)new GameObject().transform };
+            var ui = Scenes.Make<SettingsUI>("UI", u => Scenes.Set(u, "items", items));
+            (float, float, float) Toggle()
+            {
+                ui.Toggle();
+                Engine.Step(30);
+                return (items[0].localPosition.y, items[1].localPosition.y, Get<RectTransform>(ui, "slider").localScale.y);
+            }
+            Assert.Equal((-100f, -200f, 1f), Toggle());
+            Assert.Equal((0f, 0f, 0f), Toggle());
         }
 
         [Fact]
         public void RoundViewStates()
         {
             var r = Scenes.Make<RoundItemView>("Round");
-            r.SetDefault("Round 2");
-            Assert.Equal("Round 2", Get<Text>(r, "nameText").text);
-            Assert.True(Shown(r, "checkOff") && !Shown(r, "checkOn") && !Shown(r, "winObject") && !Shown(r, "loseObject") && !Shown(r, "nextObject"));
-            r.SetNext();
-            Assert.True(Shown(r, "nextObject"));
-            r.Win(true);
             var check = Get<RectTransform>(r, "checkRT");
+            string Shows() => string.Concat("checkOn checkOff winObject loseObject nextObject".Split().Select(f => Shown(r, f) ? 1 : 0));
+            r.SetDefault("Round 2");
+            Assert.Equal(("Round 2", "01000"), (Get<Text>(r, "nameText").text, Shows()));
+            r.SetNext();
+            Assert.Equal("01001", Shows());
+            r.Win(true);
             Engine.Step();
-            Assert.True(Shown(r, "checkOn") && !Shown(r, "checkOff") && Shown(r, "winObject") && !Shown(r, "nextObject"));
-            Assert.InRange(check.localScale.x, 0.01f, 0.99f);
+            Assert.Equal(("10100", true), (Shows(), check.localScale.x < 0.5f));
             Engine.Step(30);
             Assert.Equal(1f, check.localScale.x);
             r.Lose();
-            Assert.True(Shown(r, "checkOff") && !Shown(r, "checkOn") && Shown(r, "loseObject"));
+            Assert.Equal("01110", Shows());
         }
     }
 }

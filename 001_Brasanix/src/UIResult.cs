@@ -69,7 +69,8 @@ public class UIResult : Brasanix.Scene
 
     public override void AnimateIn()
     {
-        MMVibrationManager.Haptic(HapticTypes.HeavyImpact);
+        if (Config.DrawVibrate)
+            MMVibrationManager.Haptic(HapticTypes.HeavyImpact);
 
         if (won)
         {

@@ -12,13 +12,23 @@ namespace Brasanix
 
         private int count;
 
+        /// <summary>How many levels are shipped.</summary>
+        public int Count
+        {
+            get
+            {
+                while (Resources.Load<TextAsset>("Levels/" + count))
+                    count++;
+                return count;
+            }
+        }
+
         /// <summary>
         /// Any index: the list repeats.
         /// </summary>
         public Level GetLevel(int i)
         {
-            while (Resources.Load<TextAsset>("Levels/" + count))
-                count++;
+            var count = Count;
             if (current)
                 Destroy(current.gameObject);
             return current = Instantiate(Resources.Load<Level>("Levels/" + (i % count + count) % count));

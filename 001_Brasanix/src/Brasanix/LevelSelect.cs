@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -10,6 +11,8 @@ namespace Brasanix
         // Start is called before the first frame update
         void Start()
         {
+            dropdown.ClearOptions();
+            dropdown.AddOptions(Enumerable.Range(1, LevelList.I.Count).Select(n => Level.LevelPrefix + n).ToList());
         }
 
         /// <summary>
@@ -17,6 +20,8 @@ namespace Brasanix
         /// </summary>
         public void OnValueChange(int index)
         {
+            // Restart's numbers from 2 on index the level list (0 and 1 are the other modes).
+            SceneController.I.Find<GameplayScene>().Restart(index + 2);
         }
     }
 }
