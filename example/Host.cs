@@ -44,7 +44,7 @@ namespace Example
 
         private static float F(string s) => float.Parse(s, CultureInfo.InvariantCulture);
 
-        /// <summary>Calls the public method a button is bound to, on the topmost screen or object that has it.</summary>
+        /// <summary>Calls the public method a button is bound to, on the topmost screen or object that has it, else clicks the button of that name.</summary>
         private static void Press(string name, string[] args)
         {
             var targets = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().Reverse()
@@ -57,7 +57,10 @@ namespace Example
                 method.Invoke(target, values);
                 return;
             }
-            throw new ArgumentException("no button bound to " + name);
+            // A button wired in code rather than to a public method: press it by its object's name.
+            var button = UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.name == name)
+                ?? throw new ArgumentException("no button bound to " + name);
+            button.onClick.Invoke();
         }
 
         /// <summary>The open screens and the text of every active Text.</summary>

@@ -26,6 +26,8 @@ namespace Tests
         public void HomeShowsTheLevelAndBadgeAndItsButtonsWork()
         {
             Start();
+            Assert.True(Open<UIHome>());
+            SceneController.I.Hide(SceneController.I.Find<UIHome>());
             Profile.SpecialLevelNumber = 4;
             Profile.I.AddCharacterSkin(Game.GetModel<CharacterSkinModel>().Query(1).name);
             SceneController.I.Find<GameplayScene>().Next();

@@ -39,6 +39,7 @@ namespace Brasanix
             gameObject.AddComponent<AppsFlyerTrackerCallbacks>();
             Scene.Open<GameplayScene>();
             Scene.Open<UIGlobal>();
+            Scene.Open<UIHome>();
         }
 
         /// <summary>
