@@ -23,9 +23,7 @@ namespace Tests
 
         private AcademyGameplayScene Open()
         {
-            Directory.CreateDirectory(DataDir);
-            File.WriteAllText(System.IO.Path.Combine(DataDir, "PlayerPrefs.json"), "{\"PolicyDate\":1}");
-            Host.Start(DataDir);
+            StartGame();
             Scene.Open<UIHome>();
             Host.Do("press Academy");
             return SceneController.I.Find<AcademyGameplayScene>();

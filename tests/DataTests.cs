@@ -16,22 +16,16 @@ namespace Tests
 {
     public class DataTests : EngineTest
     {
-        private void Start()
-        {
-            PlayerPrefs.SetInt("PolicyDate", 1);
-            Host.Start(DataDir);
-        }
-
         [Fact]
         public void ProgressKeptAcrossRestart()
         {
-            Start();
+            StartGame();
             Profile.I.CoinAmount = 120;
             Profile.Key = 3;
             Profile.SpecialLevelNumber = 7;
             Profile.LevelBeaten = 6;
             Engine.Step();
-            Start();
+            StartGame();
             Assert.Equal((120, 3, 7, 7), (Profile.I.CoinAmount, Profile.I.KeyAmount, Profile.I.Level, Profile.CurrentLevelNumber));
             Assert.Equal(new[] { 6 }, Profile.BeatenLevels);
         }
@@ -39,7 +33,7 @@ namespace Tests
         [Fact]
         public void SkinsOwnedAddedAndRandomized()
         {
-            Start();
+            StartGame();
             var all = Game.GetModel<CharacterSkinModel>().Query();
             var p = Profile.I;
             Assert.Equal(all[0], p.CharacterSkin);
@@ -58,33 +52,33 @@ namespace Tests
         [Fact]
         public void BoxesUnlockedAndUpgraded()
         {
-            Start();
+            StartGame();
             var box = Profile.I.UnlockBox("gold");
             Assert.Same(box, Profile.I.UnlockBox("gold"));
             Profile.I.UpgradeBox(box);
             Profile.I.UnlockBox("silver");
             Engine.Step();
-            Start();
+            StartGame();
             Assert.Equal(new[] { ("gold", true), ("silver", false) }, Profile.I.OwnedBoxes.Select(b => (b.name, b.upgraded)));
         }
 
         [Fact]
         public void VipRaisedAndKept()
         {
-            Start();
+            StartGame();
             object seen = null;
             EventManager.I.AddListener(EVENT_TYPE.VIP_CHANGED, d => seen = d);
             Profile.I.VIP = true;
             Assert.Equal(true, seen);
             Engine.Step();
-            Start();
+            StartGame();
             Assert.True(Profile.I.VIP);
         }
 
         [Fact]
         public void EventsReachFirebaseAfterHalfASecondOneAFrame()
         {
-            Start();
+            StartGame();
             Events.Clear();
             Analytics.I.LogEvent("a");
             Analytics.I.LogEvent("b", "p", "v");
@@ -99,7 +93,7 @@ namespace Tests
         [Fact]
         public void EventsStayQueuedWhileFirebaseUnavailable()
         {
-            Start();
+            StartGame();
             Events.Clear();
             var checks = 0;
             EventManager.I.AddListener(EVENT_TYPE.FIREBASE_ANALYTICS_PROPERTIES_CHECK, d => checks++);
@@ -119,7 +113,7 @@ namespace Tests
             var file = Path.Combine(Application.persistentDataPath, "remote.json");
             File.WriteAllText(file, "{\"initialized\":true,\"games_for_rating\":3,\"interstitial_capping_time\":30.5,\"banner_enabled\":\"true\",\"ironsource_id_android\":\"null\"}");
             FirebaseRemoteConfig.FilePath = file;
-            Start();
+            StartGame();
             // The fetch continuation runs on a worker thread; NewLevelDesign is the last value it sets.
             Assert.True(SpinWait.SpinUntil(() => Config.I.NewLevelDesign, 5000));
             Assert.Equal((3, 30.5f, true, Config.IS_DEFAULT_ID), (Config.I.GamesForRating, Config.I.InterstitialCappingTime, Config.I.BannerEnabled, Config.I.IronSourceId));
@@ -131,7 +125,7 @@ namespace Tests
         [Fact]
         public void PurchaseComesBackUnpaid()
         {
-            Start();
+            StartGame();
             Assert.Contains("com.brasanix.sausage.dunk.noads True", UnityEngine.Debug.Messages);
             IAP.I.PurchaseVip();
             Assert.False(IAP.I.Purchasing);
@@ -154,7 +148,7 @@ namespace Tests
         [Fact]
         public void RestoreOnlyOnAppleSetsVipFromReceipt()
         {
-            Start();
+            StartGame();
             FakeStore.NextPurchaseSucceeds = true;
             IAP.I.PurchaseVip();
             Assert.True(Profile.I.VIP);

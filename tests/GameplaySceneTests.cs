@@ -10,9 +10,7 @@ namespace Tests
     {
         private GameplayScene Start()
         {
-            Directory.CreateDirectory(DataDir);
-            File.WriteAllText(System.IO.Path.Combine(DataDir, "PlayerPrefs.json"), "{\"PolicyDate\":1}");
-            Host.Start(DataDir);
+            StartGame();
             return SceneController.I.Find<GameplayScene>();
         }
 

@@ -16,16 +16,10 @@ namespace Tests
 
         private static bool Active(Component c, string child) => c.transform.Find(child).gameObject.activeSelf;
 
-        private void Start()
-        {
-            PlayerPrefs.SetInt("PolicyDate", 1);
-            Host.Start(DataDir);
-        }
-
         [Fact]
         public void HomeShowsTheLevelAndBadgeAndItsButtonsWork()
         {
-            Start();
+            StartGame();
             Assert.True(Open<UIHome>());
             SceneController.I.Hide(SceneController.I.Find<UIHome>());
             Profile.SpecialLevelNumber = 4;
@@ -66,7 +60,7 @@ namespace Tests
         [Fact]
         public void ResultShowsTheOutcomeFillsSavesAndGoesOn()
         {
-            Start();
+            StartGame();
             Profile.I.IsRated = true;
             var g = Gameplay.Instance;
             g.Lose();
@@ -104,7 +98,7 @@ namespace Tests
             Directory.CreateDirectory(DataDir);
             File.WriteAllText(file, "{\"games_for_rating\":2}");
             Firebase.RemoteConfig.FirebaseRemoteConfig.FilePath = file;
-            Start();
+            StartGame();
             var ok = System.Threading.SpinWait.SpinUntil(() => Config.I.GamesForRating == 2, 5000);
             Firebase.RemoteConfig.FirebaseRemoteConfig.FilePath = null;
             Assert.True(ok);

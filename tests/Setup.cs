@@ -16,5 +16,12 @@ namespace Tests
             UnityEngine.Engine.DataPath = DataDir;
             AdNetwork.Fill = true;
         }
+
+        /// <summary>Starts the game with the policy accepted.</summary>
+        protected void StartGame()
+        {
+            UnityEngine.PlayerPrefs.SetInt("PolicyDate", 1);
+            Example.Host.Start(DataDir);
+        }
     }
 }

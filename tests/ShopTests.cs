@@ -15,8 +15,7 @@ namespace Tests
 
         private (UIShop, ShopItemView[]) OpenShop(int selected = 0, int coins = 0, params int[] owned)
         {
-            PlayerPrefs.SetInt("PolicyDate", 1);
-            Host.Start(DataDir);
+            StartGame();
             Profile.SelectedIndex = selected;
             Profile.I.CoinAmount = coins;
             foreach (var i in owned)
@@ -80,8 +79,7 @@ namespace Tests
 
         private UIChestRoom OpenRoom(bool ignoreAds = false)
         {
-            PlayerPrefs.SetInt("PolicyDate", 1);
-            Host.Start(DataDir);
+            StartGame();
             AdsManager.I.IgnoreAds = ignoreAds;
             Profile.I.KeyAmount = 4;
             Brasanix.Scene.Open<UIResult>(true);

@@ -11,12 +11,6 @@ namespace Tests
 {
     public class StartTests : EngineTest
     {
-        private void AcceptPolicy()
-        {
-            Directory.CreateDirectory(DataDir);
-            File.WriteAllText(Path.Combine(DataDir, "PlayerPrefs.json"), "{\"PolicyDate\":1}");
-        }
-
         [Fact]
         public void WithoutThePolicyNothingOpens()
         {
@@ -29,11 +23,10 @@ namespace Tests
         [Fact]
         public void WithThePolicyTheFirstScreensOpen()
         {
-            AcceptPolicy();
-            Host.Start(DataDir);
-            Assert.Contains("GlobalUI", Engine.LoadedScenes);
-            Assert.True(SceneController.I.Find<UIGlobal>().Opened);
-            Assert.StartsWith("screens: ", Host.Describe());
+            StartGame();
+            Assert.Equal(new[] { "Gameplay", "GlobalUI", "Home" }, Engine.LoadedScenes);
+            Assert.True(SceneController.I.Find<UIHome>().Opened);
+            Assert.Equal("screens: GameplayScene, UIGlobal, UIHome\ntexts: Level 1 | Normal | 0 | Level 1", Host.Describe());
         }
 
         private class Probe : Brasanix.Scene
@@ -45,8 +38,7 @@ namespace Tests
         [Fact]
         public void BackKeyReachesTheTopScreen()
         {
-            AcceptPolicy();
-            Host.Start(DataDir);
+            StartGame();
             var below = new GameObject("below").AddComponent<Probe>();
             var top = new GameObject("top").AddComponent<Probe>();
             SceneController.I.Show(below, null);

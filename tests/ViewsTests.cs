@@ -19,15 +19,9 @@ namespace Tests
 
         static bool On(UISettings s, string t) => Shown(Get<CustomToggle>(s, t), "on");
 
-        void Start()
-        {
-            PlayerPrefs.SetInt("PolicyDate", 1);
-            Host.Start(DataDir);
-        }
-
         UISettings Settings()
         {
-            Start();
+            StartGame();
             var home = Scene.Open<UIHome>();
             Host.Do("press Settings");
             return home.GetComponentInChildren<UISettings>();
@@ -91,7 +85,7 @@ namespace Tests
         [Fact]
         public void LevelSelectListsAndPlays()
         {
-            Start();
+            StartGame();
             var l = Scenes.Make<LevelSelect>("Select");
             Engine.Step();
             Assert.Equal(new[] { "Level 1", "Level 2", "Level 3" }, Get<List<string>>(Get<Dropdown>(l, "dropdown"), "opts"));
