@@ -18,7 +18,6 @@ namespace UnityEngine
         string objectName;
         internal bool destroyed;
         public virtual string name { get => objectName; set => objectName = value; }
-        public int GetInstanceID() => id;
         public override string ToString() => name;
         public override int GetHashCode() => id;
         public override bool Equals(object o) => o is Object u ? this == u : o == null && !this;
@@ -153,7 +152,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
         public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
-        public T[] GetComponents<T>() => components.OfType<T>().ToArray();
         public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
@@ -188,12 +186,9 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
         public override string name { get => gameObject.name; set => gameObject.name = value; }
-        public string tag { get => gameObject.tag; set => gameObject.tag = value; }
         internal bool awoken;
-        public bool CompareTag(string t) => gameObject.tag == t;
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public Component GetComponent(Type type) => gameObject.GetComponent(type);
-        public T[] GetComponents<T>() => gameObject.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() { for (var t = transform; t != null; t = t.parent) { var c = t.GetComponent<T>(); if (c != null) return c; } return default; }
@@ -246,9 +241,6 @@ namespace UnityEngine
             return c;
         }
 
-        public void StopCoroutine(Coroutine c) { if (c != null) c.done = true; }
-        public void StopAllCoroutines() { foreach (var c in Engine.coroutines) if (c.owner == this) c.done = true; }
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class Transform : Component, IEnumerable
@@ -270,8 +262,6 @@ namespace UnityEngine
         public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
         public Vector3 lossyScale => parentT == null ? localScale : Vector3.Scale(parentT.lossyScale, localScale);
         public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
-        public Vector3 up => rotation * Vector3.up;
-        public Vector3 right => rotation * Vector3.right;
 
         public Vector3 TransformPoint(Vector3 p)
         {
@@ -286,12 +276,8 @@ namespace UnityEngine
         }
 
         static float Div(float a, float b) => b == 0 ? 0 : a / b;
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
         public void LookAt(Vector3 target) { if (target != position) rotation = Quaternion.LookRotation(target - position); }
-        public void LookAt(Transform target) => LookAt(target.position);
         public void Rotate(Vector3 eulers) => localRotation = localRotation * Quaternion.Euler(eulers);
-        public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
-        public void Translate(Vector3 v) => position += rotation * v;
 
         public void SetParent(Transform p, bool worldPositionStays = true)
         {
@@ -315,7 +301,6 @@ namespace UnityEngine
         public int GetSiblingIndex() => Siblings?.IndexOf(this) ?? 0;
         public void SetSiblingIndex(int i) { var s = Siblings; if (s == null) return; s.Remove(this); s.Insert(Math.Clamp(i, 0, s.Count), this); }
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
 
         public Transform Find(string path)
         {
@@ -358,23 +343,14 @@ namespace UnityEngine
     }
 
     public class BoxCollider : Collider { }
-    public class SphereCollider : Collider { public float radius { get => size.x / 2; set => size = Vector3.one * value * 2; } }
     public class MeshCollider : Collider { public Mesh sharedMesh; }
 
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject => (T)Activator.CreateInstance(typeof(T), true);
     }
 
     public class YieldInstruction { }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
     public sealed class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds(float s) => seconds = s; }
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        readonly float until;
-        public WaitForSecondsRealtime(float s) => until = Time.unscaledTime + s;
-        public override bool keepWaiting => Time.unscaledTime < until;
-    }
     public abstract class CustomYieldInstruction : IEnumerator
     {
         public abstract bool keepWaiting { get; }
@@ -383,14 +359,10 @@ namespace UnityEngine
         public void Reset() { }
     }
     public sealed class WaitUntil : CustomYieldInstruction { readonly Func<bool> f; public WaitUntil(Func<bool> f) => this.f = f; public override bool keepWaiting => !f(); }
-    public sealed class WaitWhile : CustomYieldInstruction { readonly Func<bool> f; public WaitWhile(Func<bool> f) => this.f = f; public override bool keepWaiting => f(); }
 
     public class AsyncOperation : YieldInstruction
     {
-        bool done;
-        public bool isDone { get => done; internal set { done = value; if (value) completed?.Invoke(this); } }
-        public float progress => done ? 1 : 0;
-        public event Action<AsyncOperation> completed;
+        public bool isDone { get; internal set; }
     }
 
     public sealed class Coroutine : YieldInstruction
@@ -426,15 +398,14 @@ namespace UnityEngine
         public static float timeScale { get; set; } = 1;
         public static float deltaTime => frame * timeScale;
         public static float unscaledDeltaTime => frame;
-        public static float fixedDeltaTime => 0.02f;
         public static float time { get; internal set; }
         public static float unscaledTime { get; internal set; }
         public static float realtimeSinceStartup => unscaledTime;
         public static int frameCount { get; internal set; }
     }
 
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
-    public enum SystemLanguage { Arabic = 1, ChineseSimplified = 40, ChineseTraditional = 41, English = 10, French = 14, German = 15, Japanese = 22, Korean = 23, Portuguese = 28, Russian = 30, Spanish = 34, Thai = 36, Vietnamese = 39, Unknown = 42 }
+    public enum RuntimePlatform { OSXPlayer = 1, IPhonePlayer = 8, Android = 11 }
+    public enum SystemLanguage { English = 10, Korean = 23 }
     public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, Mouse0 = 323 }
 
     public static class Application
@@ -442,10 +413,7 @@ namespace UnityEngine
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
         public static string identifier { get; set; } = "com.example.cakegame";
-        public static string version => "1.0";
         public static int targetFrameRate { get; set; }
-        public static bool isPlaying => true;
-        public static bool isEditor => false;
         public static readonly List<string> OpenedUrls = new List<string>();
         public static bool QuitRequested { get; internal set; }
         public static string persistentDataPath { get { Directory.CreateDirectory(Engine.DataPath); return Engine.DataPath; } }
@@ -459,7 +427,6 @@ namespace UnityEngine
     {
         public static int width { get; set; } = 1080;
         public static int height { get; set; } = 1920;
-        public static float dpi => 320;
         public static Resolution currentResolution => new Resolution { width = width, height = height, refreshRate = 60 };
     }
 
@@ -474,9 +441,7 @@ namespace UnityEngine
         public static void SetPointer(Vector2 position, bool down) { nextPointer = position; nextHeld = down; }
         public static bool GetButtonDown(string name) => buttons.Contains(name);
         public static bool GetKeyDown(KeyCode key) => keys.Contains(key);
-        public static bool GetKey(KeyCode key) => keys.Contains(key);
         public static bool GetMouseButton(int b) => b == 0 && held;
-        public static bool GetMouseButtonDown(int b) => b == 0 && held && !wasHeld;
         public static bool GetMouseButtonUp(int b) => b == 0 && !held && wasHeld;
         public static Vector3 mousePosition => pointer;
 
@@ -516,10 +481,6 @@ namespace UnityEngine
         public static void SetString(string key, string v) => Set(key, v);
         public static int GetInt(string key, int d = 0) => Values.TryGetValue(key, out var v) && !(v is string) ? Convert.ToInt32(v) : d;
         public static float GetFloat(string key, float d = 0) => Values.TryGetValue(key, out var v) && !(v is string) ? Convert.ToSingle(v) : d;
-        public static string GetString(string key, string d = "") => Values.TryGetValue(key, out var v) && v is string s ? s : d;
-        public static bool HasKey(string key) => Values.ContainsKey(key);
-        public static void DeleteKey(string key) { Values.Remove(key); Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
         public static void Save() => File.WriteAllText(FilePath, JsonSerializer.Serialize(Values));
     }
 
@@ -533,7 +494,6 @@ namespace UnityEngine
     public static class Resources
     {
         public static string Root = System.IO.Path.Combine(AppContext.BaseDirectory, "Resources");
-        public static Object Load(string path) => Load<Object>(path);
 
         public static T Load<T>(string path) where T : Object
         {
@@ -557,10 +517,8 @@ namespace UnityEngine
         static readonly bool echo = Environment.GetEnvironmentVariable("GAME_LOG") == "1";
         static void Add(string m) { Messages.Add(m); if (echo) Console.Error.WriteLine(m); }
         public static void Log(object m) => Add("" + m);
-        public static void Log(object m, Object context) => Add("" + m);
         public static void LogWarning(object m) => Add("" + m);
         public static void LogError(object m) => Add("" + m);
-        public static void LogFormat(string f, params object[] a) => Add(string.Format(f, a));
         public static void LogException(Exception e) { Messages.Add(e.ToString()); Console.Error.WriteLine(e); }
     }
 
@@ -581,7 +539,6 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
     [AttributeUsage(AttributeTargets.Field)] public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string t) { } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string t) { } }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public sealed class RequireComponent : Attribute { public Type m_Type; public RequireComponent(Type t) => m_Type = t; }
     [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
     [AttributeUsage(AttributeTargets.Class)] public sealed class CreateAssetMenuAttribute : Attribute { public string menuName, fileName; public int order; }
@@ -600,7 +557,6 @@ namespace UnityEngine
         internal static string currentScene;
         static int fillDepth;
         public static string DataPath = Environment.GetEnvironmentVariable("GAME_DATA_DIR") ?? System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-data");
-        public static IEnumerable<GameObject> Objects => objects.ToList();
         public static IReadOnlyList<string> LoadedScenes => loadedScenes;
         public static void RegisterScene(string name, Action builder) => scenes[name] = builder;
         internal static void After(float seconds, Action a) => timers.Add((Time.time + seconds, a));
@@ -755,21 +711,8 @@ namespace UnityEngine.SceneManagement
 {
     public enum LoadSceneMode { Single, Additive }
 
-    public struct Scene
-    {
-        public string name { get; internal set; }
-        public bool isLoaded => Engine.loadedScenes.Contains(name);
-        public bool IsValid() => name != null;
-        public GameObject[] GetRootGameObjects() { var n = name; return Engine.objects.Where(g => g.transform.parent == null && g.sceneName == n).ToArray(); }
-    }
-
     public static class SceneManager
     {
-        public static int sceneCount => Engine.loadedScenes.Count;
         public static void LoadScene(string name, LoadSceneMode mode = LoadSceneMode.Single) => Engine.LoadScene(name, mode == LoadSceneMode.Single);
-        public static AsyncOperation LoadSceneAsync(string name, LoadSceneMode mode = LoadSceneMode.Single) { LoadScene(name, mode); return new AsyncOperation { isDone = true }; }
-        public static AsyncOperation UnloadSceneAsync(string name) { Engine.UnloadScene(name); return new AsyncOperation { isDone = true }; }
-        public static Scene GetActiveScene() => new Scene { name = Engine.currentScene };
-        public static Scene GetSceneByName(string name) => new Scene { name = Engine.loadedScenes.Contains(name) ? name : null };
     }
 }
