@@ -43,7 +43,7 @@ namespace Tests
             FirebaseRemoteConfig.FilePath = remote;
             Host.Start(DataDir);
             Assert.True(SpinWait.SpinUntil(() => { Engine.Step(); return Config.I.MiniXPromoUrl == url; }, 5000));
-            Engine.Step(2);
+            Engine.Step(10);
         }
 
         [Fact]
