@@ -83,17 +83,21 @@ namespace Brasanix
         public T Switch<T>() where T : Scene
         {
             if (OpenType(IdOf(typeof(T))) == SceneOpenType.Additive)
-                foreach (var s in opened.ToList())
-                    if (s && OpenType(IdOf(s.GetType())) == SceneOpenType.Additive && !(s is UIGlobal) && !(s is T))
-                        Hide(s);
+                HideAdditive(s => s is T);
             return Show<T>(null);
         }
 
         /// <summary>Hides the additive screens under the top one, the global overlay aside.</summary>
         public void CloseScreens()
         {
+            var top = Top;
+            HideAdditive(s => s == top);
+        }
+
+        private void HideAdditive(Func<Scene, bool> keep)
+        {
             foreach (var s in opened.ToList())
-                if (s && s != Top && OpenType(IdOf(s.GetType())) == SceneOpenType.Additive && !(s is UIGlobal))
+                if (s && OpenType(IdOf(s.GetType())) == SceneOpenType.Additive && !(s is UIGlobal) && !keep(s))
                     Hide(s);
         }
 
