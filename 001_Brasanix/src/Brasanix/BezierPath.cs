@@ -25,6 +25,7 @@ namespace Brasanix
         private float time;
         private float lastTime;
         private float rate;
+        private Vector2[] flatLine;
         public PathPoint[] points;
         public Vector2 Offset;
         public float Scale = 1, Spacing, Speed = 1, StartFloat, Jitter;
@@ -60,6 +61,7 @@ namespace Brasanix
 
         protected override void InitInternal()
         {
+            flatLine = null;
             // Both arrays are sized by count and indexed in step, so each point keeps the command
             // at the same index.
             svgPoints = new Vector2d[count];
@@ -210,9 +212,14 @@ namespace Brasanix
         /// </summary>
         private void PositionAtInternal(Vector3 position, float t, Vector3[] output)
         {
-            setSpacing(0);
-            Vector2[] line = new Vector2[makePolyline(svgPoints, svgCommands, count, 0, 0, 0, 1, 1)];
-            getPolyline(line);
+            // The path is flattened once per Init and kept.
+            if (flatLine == null)
+            {
+                setSpacing(0);
+                flatLine = new Vector2[makePolyline(svgPoints, svgCommands, count, 0, 0, 0, 1, 1)];
+                getPolyline(flatLine);
+            }
+            var line = flatLine;
             float left = 0;
             for (int k = 1; k < line.Length; k++)
                 left += Vector2.Distance(line[k - 1], line[k]);

@@ -279,9 +279,15 @@ namespace Brasanix
 
         private static UserData D => I.data;
 
+        private static void Set(ref int field, int value)
+        {
+            field = value;
+            I.modifed = true;
+        }
+
         // The level progress that Gameplay and GameplayScene read and write, saved with the user data.
-        public static int LevelNumber { get => D.levelNumber; set { D.levelNumber = value; I.modifed = true; } }
-        public static int DefaultLevelNumber { get => D.defaultLevelNumber; set { D.defaultLevelNumber = value; I.modifed = true; } }
+        public static int LevelNumber { get => D.levelNumber; set => Set(ref D.levelNumber, value); }
+        public static int DefaultLevelNumber { get => D.defaultLevelNumber; set => Set(ref D.defaultLevelNumber, value); }
         public static int SpecialLevelNumber { get => I.Level; set => I.Level = value; }
         public static int CurrentLevelNumber => I.Level;
         /// <summary>The last level beaten; setting it adds it to BeatenLevels.</summary>
@@ -297,16 +303,16 @@ namespace Brasanix
             }
         }
         public static List<int> BeatenLevels => D.beatenLevels;
-        public static int LastLevel { get => D.lastLevel; set { D.lastLevel = value; I.modifed = true; } }
-        public static int TutorialStep { get => D.tutorialStep; set { D.tutorialStep = value; I.modifed = true; } }
-        public static int BuffLevelNumber { get => D.buffLevelNumber; set { D.buffLevelNumber = value; I.modifed = true; } }
-        public static int PastryLevelNumber { get => D.pastryLevelNumber; set { D.pastryLevelNumber = value; I.modifed = true; } }
-        public static int PastryLevel { get => D.pastryLevel; set { D.pastryLevel = value; I.modifed = true; } }
+        public static int LastLevel { get => D.lastLevel; set => Set(ref D.lastLevel, value); }
+        public static int TutorialStep { get => D.tutorialStep; set => Set(ref D.tutorialStep, value); }
+        public static int BuffLevelNumber { get => D.buffLevelNumber; set => Set(ref D.buffLevelNumber, value); }
+        public static int PastryLevelNumber { get => D.pastryLevelNumber; set => Set(ref D.pastryLevelNumber, value); }
+        public static int PastryLevel { get => D.pastryLevel; set => Set(ref D.pastryLevel, value); }
         /// <summary>Coins of the level being played.</summary>
-        public static int Coin { get => D.coin; set { D.coin = value; I.modifed = true; } }
+        public static int Coin { get => D.coin; set => Set(ref D.coin, value); }
         public static int Key { get => I.KeyAmount; set => I.KeyAmount = value; }
-        public static int RemendedKey { get => D.remendedKey; set { D.remendedKey = value; I.modifed = true; } }
-        public static int CakeSpawn { get => D.cakeSpawn; set { D.cakeSpawn = value; I.modifed = true; } }
+        public static int RemendedKey { get => D.remendedKey; set => Set(ref D.remendedKey, value); }
+        public static int CakeSpawn { get => D.cakeSpawn; set => Set(ref D.cakeSpawn, value); }
         public static List<string> UnlockedItems => D.unlockedItems;
         public static DeckData Deck => D.deck;
 

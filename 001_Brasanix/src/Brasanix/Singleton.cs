@@ -15,8 +15,9 @@ namespace Brasanix
         {
             get
             {
-                if (!instance)
-                    instance = FindObjectOfType<T>();
+                if (instance)
+                    return instance;
+                instance = FindObjectOfType<T>();
                 if (!instance)
                 {
                     // Inactive while the component is added, so Awake already finds the instance.
