@@ -6,6 +6,7 @@ using System.Linq;
 using Brasanix;
 using UnityEngine;
 using UnityEngine.UI;
+using UnityEngine.Video;
 
 namespace Example
 {
@@ -18,6 +19,15 @@ namespace Example
             Engine.Reset();
             Engine.DataPath = dataDir;
             Scenes.Register();
+            // The first scene's managers, wired as its file sets them.
+            Scenes.Make<AudioManager>("AudioManager", a =>
+            {
+                a.WinSource = a.gameObject.AddComponent<AudioSource>();
+                a.OopsClip = Resources.Load<AudioClip>("Sounds/Oops");
+                Scenes.Set(a, "music", a.gameObject.AddComponent<AudioSource>());
+                Scenes.Set(a, "sfx", a.gameObject.AddComponent<AudioSource>());
+            });
+            Scenes.Make<MiniXPromoManager>("MiniXPromoManager", m => Scenes.Set(m, "videoPlayer", m.gameObject.AddComponent<VideoPlayer>()));
             new GameObject("GameManager").AddComponent<GameManager>();
             Engine.Step();
         }

@@ -82,13 +82,14 @@ namespace Example
             return Make<Text>(name, null, panel.transform);
         }
 
-        /// <summary>Makes an object inactive, adds the component and lets the builder set it before it wakes.</summary>
+        /// <summary>Makes an object inactive, adds the component as a scene file holds it and lets the builder set it before it wakes.</summary>
         public static T Make<T>(string name, Action<T> set = null, Transform parent = null) where T : Component
         {
             var go = new GameObject(name);
             go.SetActive(false);
             if (parent) go.transform.SetParent(parent, false);
-            var c = go.AddComponent<T>();
+            T c = null;
+            Engine.Build(() => c = go.AddComponent<T>());
             set?.Invoke(c);
             go.SetActive(true);
             return c;

@@ -14,7 +14,7 @@ namespace Tests
         static CakeSurface Surface(Transform cake, int order, params float[] radii) => Scenes.Make<CakeSurface>("surface", s =>
         {
             Set(s, "order", order);
-            var brush = new GameObject("brush").AddComponent<Brush>();
+            var brush = Scenes.Make<Brush>("brush");
             foreach (var r in radii)
                 Scenes.Make<CirclePath>("path", c => { c.Radius = r; c.SetDecorator(brush); }, s.transform);
         }, cake);

@@ -11,7 +11,7 @@ namespace Tests
 
         static T Brush<T>(params TipShapeSegment[] tip) where T : Brush
         {
-            var brush = new GameObject("brush").AddComponent<T>();
+            var brush = Example.Scenes.Make<T>("brush");
             brush.tipShape.segments = tip.Length > 0 ? tip : new[] { Seg(1, -1, 0), Seg(1, 0, 1), Seg(1, 1, 0) };
             return brush;
         }

@@ -10,7 +10,7 @@ namespace Tests
     {
         private Gameplay Level(int defaultLevelNumber = 2)
         {
-            Scenes.Register();
+            Host.Start(DataDir);
             Scene.Open<UIGlobal>();
             Profile.DefaultLevelNumber = defaultLevelNumber;
             var g = Scenes.Make<Gameplay>("Gameplay");

@@ -93,6 +93,7 @@ namespace Tests
         [Fact]
         public void RotateSkipsUnshowableAndViewPlaysClicksStops()
         {
+            Host.Start(DataDir);
             MiniXPromoManager.I.Init(Serve("video0", null, "video2"), 3);
             Engine.Step(2);
             Assert.Equal("Game 2", Rotated().title);

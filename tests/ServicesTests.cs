@@ -50,6 +50,7 @@ namespace Tests
         [Fact]
         public void SoundOffMutesAndPlaysNothing()
         {
+            Example.Host.Start(DataDir);
             var sources = AudioManager.I.GetComponentsInChildren<AudioSource>(true);
             AudioManager.SoundOn = false;
             AudioManager.Play("Win");

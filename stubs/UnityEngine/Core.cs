@@ -73,7 +73,7 @@ namespace UnityEngine
             t.sizeDelta = s.sizeDelta; t.pivot = s.pivot; t.anchorMin = s.anchorMin; t.anchorMax = s.anchorMax;
             map[s] = t;
             foreach (var c in source.components)
-                if (!(c is Transform)) { var copy = (Component)Activator.CreateInstance(c.GetType(), true); go.Attach(copy); map[c] = copy; }
+                if (!(c is Transform)) { var copy = (Component)Activator.CreateInstance(c.GetType(), true); copy.made = c.made; go.Attach(copy); map[c] = copy; }
             foreach (Transform child in s)
                 Clone(child.gameObject, t, map).active = child.gameObject.activeSelf;
             return go;
@@ -145,6 +145,7 @@ namespace UnityEngine
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
                 if (!GetComponent(r.m_Type)) AddComponent(r.m_Type);
             var c = (Component)Activator.CreateInstance(type, true);
+            c.made = Engine.making;
             Attach(c);
             if (activeInHierarchy) Engine.Wake(c);
             return c;
@@ -187,6 +188,8 @@ namespace UnityEngine
         public Transform transform => gameObject.transform;
         public override string name { get => gameObject.name; set => gameObject.name = value; }
         internal bool awoken;
+        // Made by a scene builder or a prefab (what Unity's scene and prefab files assign), not by the game's code.
+        internal bool made;
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public Component GetComponent(Type type) => gameObject.GetComponent(type);
         public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
@@ -556,9 +559,19 @@ namespace UnityEngine
         internal static readonly List<string> loadedScenes = new List<string>();
         internal static string currentScene;
         static int fillDepth;
+        internal static bool making;
         public static string DataPath = Environment.GetEnvironmentVariable("GAME_DATA_DIR") ?? System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-data");
         public static IReadOnlyList<string> LoadedScenes => loadedScenes;
         public static void RegisterScene(string name, Action builder) => scenes[name] = builder;
+        // A scene or prefab file's part: the components it adds have their unset references filled when they wake.
+        public static void Build(Action build)
+        {
+            var wasMaking = making;
+            making = true;
+            try { build(); }
+            finally { making = wasMaking; }
+        }
+
         internal static void After(float seconds, Action a) => timers.Add((Time.time + seconds, a));
 
         public static void Reset()
@@ -644,8 +657,10 @@ namespace UnityEngine
         // Stands in for what a scene file would have assigned: unset serialized references get objects of their type.
         internal static void Fill(Component c)
         {
-            if (fillDepth > 3 || c.GetType().Assembly == typeof(Object).Assembly) return;
+            if (fillDepth > 3 || !c.made || c.GetType().Assembly == typeof(Object).Assembly) return;
             fillDepth++;
+            var wasMaking = making;
+            making = true;
             try
             {
                 foreach (var f in Fields(c.GetType()).Where(Serialized))
@@ -667,7 +682,7 @@ namespace UnityEngine
                     if (made != null) f.SetValue(c, made);
                 }
             }
-            finally { fillDepth--; }
+            finally { fillDepth--; making = wasMaking; }
         }
 
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
@@ -683,8 +698,11 @@ namespace UnityEngine
                 methods[key] = m;
             }
             if (m == null) return null;
+            var wasMaking = making;
+            making = false;
             try { return m.Invoke(c, args); }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException); return null; }
+            finally { making = wasMaking; }
         }
 
         internal static void UnloadScene(string name)
@@ -701,7 +719,7 @@ namespace UnityEngine
             currentScene = name;
             loadedScenes.Remove(name);
             loadedScenes.Add(name);
-            try { build(); }
+            try { Build(build); }
             finally { if (!single) currentScene = previous ?? name; }
         }
     }

@@ -20,7 +20,7 @@ namespace UnityEngine
             if (loaded.TryGetValue(path, out var go) && go) return go;
             if (!holder) { holder = new GameObject("[Prefabs]"); holder.SetActive(false); Object.DontDestroyOnLoad(holder); }
             var links = new List<Action>();
-            go = Build(JsonDocument.Parse(json).RootElement, holder.transform, null, links);
+            Engine.Build(() => go = Build(JsonDocument.Parse(json).RootElement, holder.transform, null, links));
             foreach (var link in links) link();
             // As the editor saves a prefab, its unset references filled.
             foreach (var c in go.GetComponentsInChildren<MonoBehaviour>(true)) Engine.Fill(c);

@@ -23,6 +23,7 @@ namespace Brasanix
             for (int i = 0; i < segments.Length; i++)
                 segments[i].Next = segments[(i + 1) % segments.Length];
             drawing = new GameObject("Drawing").AddComponent<Drawing>();
+            BrasanixUtils.CreateMeshRendererObject(drawing.transform, out drawing.meshFilter, out drawing.meshRenderer);
             drawing.meshRenderer.sharedMaterial = material.Material;
             return drawing.gameObject;
         }

@@ -101,7 +101,13 @@ namespace Brasanix
         {
             guidelineWidth = GUIDELINE_WIDTH;
             if (!guideline)
+            {
                 guideline = new GameObject("Guideline").AddComponent<Guideline>();
+                BrasanixUtils.CreateMeshRendererObject(guideline.transform, out guideline.back, out guideline.renderer);
+                var front = new GameObject("Front").transform;
+                front.SetParent(guideline.transform, false);
+                BrasanixUtils.CreateMeshRendererObject(front, out guideline.front, out _);
+            }
             guideline.transform.SetParent(transform, false);
         }
         /// <summary>
