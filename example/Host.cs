@@ -23,7 +23,7 @@ namespace Example
         }
 
         /// <summary>
-        /// press NAME [ARG] | key NAME | button NAME | down X Y | move X Y | up | wait N
+        /// press NAME [ARG] | key NAME | button NAME | down X Y | move X Y | up | wait N | attribution JSON
         /// </summary>
         public static void Do(string line)
         {
@@ -37,12 +37,20 @@ namespace Example
                 case "down": case "move": pointer = new Vector2(F(w[1]), F(w[2])); Input.SetPointer(pointer, true); break;
                 case "up": Input.SetPointer(pointer, false); break;
                 case "wait": Engine.Step(int.Parse(w[1]) - 1); break;
+                case "attribution": Attribution(line.Substring(line.IndexOf("attribution") + 12)); break;
                 default: throw new ArgumentException("unknown command: " + w[0]);
             }
             Engine.Step();
         }
 
         private static float F(string s) => float.Parse(s, CultureInfo.InvariantCulture);
+
+        /// <summary>The attribution SDKs' native side: the attribution is reported, then the install's conversion data arrives.</summary>
+        private static void Attribution(string json)
+        {
+            UnityEngine.Object.FindObjectOfType<AppsFlyerTrackerCallbacks>().OnKochavaAttribution();
+            AppsFlyerSDK.AppsFlyer.Arrive(json);
+        }
 
         /// <summary>Calls the public method a button is bound to, on the topmost screen or object that has it, else clicks the button of that name.</summary>
         private static void Press(string name, string[] args)

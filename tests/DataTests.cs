@@ -2,7 +2,6 @@ using Path = System.IO.Path;
 using System.IO;
 using System.Linq;
 using System.Threading;
-using AppsFlyerSDK;
 using Brasanix;
 using Example;
 using Firebase;
@@ -123,6 +122,22 @@ namespace Tests
         }
 
         [Fact]
+        public void BrokenRemoteConfigRunsOnTheDefaults()
+        {
+            var file = Path.Combine(Application.persistentDataPath, "remote.json");
+            File.WriteAllText(file, "{}");
+            FirebaseRemoteConfig.FilePath = file;
+            FirebaseRemoteConfig.DefaultInstance.FetchAndActivateAsync().Wait();
+            File.WriteAllText(file, "{\"games_for_rating\": 3,");
+            StartGame();
+            FirebaseRemoteConfig.FilePath = null;
+            Assert.True(SceneController.I.Find<UIHome>().Opened);
+            Gameplay.Instance.Lose();
+            Host.Do("wait 30");
+            Assert.True(SceneController.I.Find<UIRate>().Opened);
+        }
+
+        [Fact]
         public void PurchaseComesBackUnpaid()
         {
             StartGame();
@@ -162,26 +177,17 @@ namespace Tests
         }
 
         [Fact]
-        public void AttributionSetWhenBothDataAndCallbackAreIn()
+        public void AttributionLineSetsUserAfOnce()
         {
-            UserProperties.Clear();
-            var late = new GameObject().AddComponent<AppsFlyerTrackerCallbacks>();
-            Engine.Step();
-            late.OnKochavaAttribution();
-            Engine.Step();
-            Assert.Empty(UserProperties);
-            AppsFlyer.Arrive("{\"source_media\":\"m\",\"source_campaign\":\"c\"}");
-            Assert.Empty(UserProperties);
-            Engine.Step();
-            Assert.Equal(("m", "c", "m"), (UserProperties["source_media"], UserProperties["source_campaign"], Profile.I.UserAf));
-
-            var early = new GameObject().AddComponent<AppsFlyerTrackerCallbacks>();
-            Engine.Step();
-            AppsFlyer.Arrive("{\"source_media\":\"n\"}");
-            Engine.Step();
-            Assert.Equal("m", UserProperties["source_media"]);
-            early.OnKochavaAttribution();
-            Assert.Equal("n", UserProperties["source_media"]);
+            StartGame();
+            string Props() => string.Join(" ", new[] { "media", "campaign", "creative_set", "creative" }.Select(k => UserProperties["source_" + k]));
+            Host.Do("attribution {\"source_media\":\"m1\",\"source_campaign\":\"c1\",\"source_creative_set\":\"s1\",\"source_creative\":\"k1\"}");
+            Host.Do("wait 2");
+            Assert.Contains("\"userAf\":\"m1\"", File.ReadAllText(Path.Combine(DataDir, "save.dat")));
+            Assert.Equal("m1 c1 s1 k1", Props());
+            Assert.ThrowsAny<System.Text.Json.JsonException>(() => Host.Do("attribution {\"source_media\":"));
+            Host.Do("attribution {\"source_media\":\"m2\",\"source_campaign\":\"c2\"}");
+            Assert.Equal(("m1 c1 s1 k1", "m1"), (Props(), Profile.I.UserAf));
         }
     }
 }

@@ -60,8 +60,13 @@ namespace Firebase.RemoteConfig
             var path = FilePath ?? Environment.GetEnvironmentVariable("REMOTE_CONFIG_FILE");
             if (string.IsNullOrEmpty(path) || !File.Exists(path)) return Task.FromResult(false);
             var read = new Dictionary<string, string>();
-            foreach (var p in JsonDocument.Parse(File.ReadAllText(path)).RootElement.EnumerateObject())
-                read[p.Name] = p.Value.ValueKind == JsonValueKind.String ? p.Value.GetString() : p.Value.GetRawText();
+            // A file that is not valid JSON fails the task; the last activated values stay.
+            try
+            {
+                foreach (var p in JsonDocument.Parse(File.ReadAllText(path)).RootElement.EnumerateObject())
+                    read[p.Name] = p.Value.ValueKind == JsonValueKind.String ? p.Value.GetString() : p.Value.GetRawText();
+            }
+            catch (JsonException e) { return Task.FromException<bool>(e); }
             values = read;
             return Task.FromResult(true);
         }
