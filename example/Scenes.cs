@@ -16,7 +16,12 @@ namespace Example
             Engine.RegisterScene(nameof(SceneID.GlobalUI), () => Make<UIGlobal>("UIGlobal", g => Make<SceneShield>("SceneShield", null, g.transform)));
             Engine.RegisterScene(nameof(SceneID.Gameplay), () => Make<GameplayScene>("GameplayScene").GetComponentInChildren<PastryBag>().gameObject.AddComponent<BoxCollider>().size = Vector3.one * 0.01f);
             Engine.RegisterScene(nameof(SceneID.Home), () => Make<UIHome>("UIHome", h => Set(h, "settingsGO", Make<UISettings>("UISettings", null, h.transform).gameObject)));
-            Engine.RegisterScene(nameof(SceneID.Result), () => Make<UIResult>("UIResult"));
+            // Next and restart are bound to the result's one action: the next level after a win, the same one after a loss.
+            Engine.RegisterScene(nameof(SceneID.Result), () => Make<UIResult>("UIResult", r =>
+            {
+                foreach (var button in new[] { "nextButton", "restartButton" })
+                    Set(r, button, Make<Button>(button, b => b.onClick.AddListener(r.Next), r.transform));
+            }));
             Engine.RegisterScene(nameof(SceneID.Rate), () => Make<UIRate>("UIRate", r => Set(r, "buttons", Enumerable.Range(0, 5).Select(i => Hidden("Stars" + i, r.transform)).ToArray())));
             Engine.RegisterScene(nameof(SceneID.Exit), () => Make<UIExit>("UIExit"));
             Engine.RegisterScene(nameof(SceneID.Shop), Shop);

@@ -2,6 +2,7 @@ using System.IO;
 using Brasanix;
 using Example;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Tests
@@ -14,18 +15,50 @@ namespace Tests
             return SceneController.I.Find<GameplayScene>();
         }
 
+        private static string Label() => Gameplay.Instance.GetComponentInChildren<Text>().text;
+
         [Fact]
-        public void NavigationMovesTheLevelNumbers()
+        public void WinThenNextLoadsAndLabelsTheNextLevel()
+        {
+            StartGame();
+            Host.Do("down 0 0");
+            Host.Do("wait 300");
+            Assert.Contains("YOU WON!", Host.Describe());
+            Host.Do("press Next");
+            Assert.Equal(("Level 2", 2), (Label(), Gameplay.Instance.Level.Cake.Surfaces.Length));
+        }
+
+        [Fact]
+        public void RestartAfterAnObstaclesLossPlaysOn()
+        {
+            AdNetwork.Fill = false;
+            StartGame();
+            Host.Do("press Restart 4");
+            Host.Do("down 0 0");
+            Host.Do("wait 200");
+            Host.Do("up");
+            Assert.Contains("WATCH OUT", Host.Describe());
+            Host.Do("press restartButton");
+            Host.Do("down 0 0");
+            Host.Do("wait 10");
+            Assert.DoesNotContain("WATCH OUT", Host.Describe());
+            Assert.True(Gameplay.Instance.Level.CurrentSurface.CurrentPath.TraveledDistance > 0);
+        }
+
+        [Fact]
+        public void NavigationLoadsTheLevelsItNames()
         {
             var scene = Start();
             Assert.True(scene.Opened && Gameplay.Instance.Level);
-            Profile.LevelNumber = 1;
             scene.Restart(1);
-            Assert.Equal((1, LevelModel.Start), (Profile.DefaultLevelNumber, Profile.SpecialLevelNumber));
+            Assert.Equal((1, "Level 2"), (Profile.DefaultLevelNumber, Label()));
             scene.Next();
-            Assert.Equal((2, "New_Pastry_Tut"), (Profile.SpecialLevelNumber, AdsManager.PlacementName));
+            Assert.Equal(("Level 3", "New_Pastry_Tut"), (Label(), AdsManager.PlacementName));
             scene.Skip();
-            Assert.Equal(5, Profile.SpecialLevelNumber);
+            Assert.Equal("Level 6", Label());
+            scene.Prev();
+            Assert.Equal("Level 5", Label());
+            Profile.LevelNumber = 1;
             scene.Prev();
             Assert.Equal((0, LevelModel.Start, ""), (Profile.DefaultLevelNumber, Profile.SpecialLevelNumber, AdsManager.PlacementName));
             Profile.LevelNumber = -1;

@@ -43,8 +43,9 @@ namespace Tests
             Assert.Contains("YOU WON!", Host.Describe());
             Assert.Equal(g.TotalLength, g.FinishedLength);
             Assert.Equal((1, 1), (Profile.SpecialLevelNumber, Profile.BeatenLevels.Count));
+            Profile.LevelNumber = 0;
             g.Win();
-            Assert.Equal((1, 1), (Profile.SpecialLevelNumber, Profile.BeatenLevels.Count));
+            Assert.Equal((0, 1), (Profile.SpecialLevelNumber, Profile.BeatenLevels.Count));
         }
 
         [Fact]

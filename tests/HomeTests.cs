@@ -24,8 +24,7 @@ namespace Tests
             SceneController.I.Hide(SceneController.I.Find<UIHome>());
             Profile.SpecialLevelNumber = 4;
             Profile.I.AddCharacterSkin(Game.GetModel<CharacterSkinModel>().Query(1).name);
-            SceneController.I.Find<GameplayScene>().Next();
-            var home = SceneController.I.Find<UIHome>();
+            var home = Scene.Open<UIHome>();
             Assert.Equal("Level 5", home.GetComponentInChildren<Text>().text);
             Assert.False(Active(home, "notification"));
             SceneController.I.Hide(home);
@@ -82,7 +81,7 @@ namespace Tests
             Host.Do("wait 120");
             Assert.True(File.Exists(save) && Active(result, "nextButton") && !Active(result, "restartButton"));
             Assert.Equal(0.5f, result.transform.Find("fill").GetComponent<Image>().fillAmount, 3);
-            Assert.Contains(("level_complete", "level", "0"), Events);
+            Assert.Contains(("level_complete", "level", "1"), Events);
             Assert.Contains("Level 2", Host.Describe());
 
             result.Next();

@@ -54,6 +54,11 @@ namespace Brasanix
 		public float TotalLength { get; private set; }
 
 		/// <summary>
+		/// Where the bag's tip is on the current path.
+		/// </summary>
+		private Vector3 BagPosition => CurrentPath.transform.TransformPoint(new Vector3(CurrentPath.CurrentPosition.x, 0, CurrentPath.CurrentPosition.y));
+
+		/// <summary>
 		/// Takes the paths and obstacles below the surface and readies each path; keys on the
 		/// surface show only with addKey.
 		/// </summary>
@@ -107,6 +112,7 @@ namespace Brasanix
 			ProgressListener = listener;
 			ShowObstacles();
 			pastryBag.Begin();
+			pastryBag.Follow(BagPosition);
 			CurrentPath.BeginDecoration();
 		}
 
@@ -150,7 +156,7 @@ namespace Brasanix
 			// Only the path at iPath advances per call, so iPath must stay within Paths.
 			Paths[iPath].DoFrame();
 			var path = CurrentPath;
-			PastryBag.Follow(path.transform.TransformPoint(new Vector3(path.CurrentPosition.x, 0, path.CurrentPosition.y)));
+			PastryBag.Follow(BagPosition);
 			ProgressListener.CurrentPathLength = path.TraveledDistance;
 			if (!path.Finished)
 				return;

@@ -365,7 +365,7 @@ namespace Brasanix
 			var defaultLevelNumber = Profile.DefaultLevelNumber;
 			if (defaultLevelNumber == 1)
 			{
-				// A DefaultLevelNumber of 1 picks the level by buff count. Any other value indexes
+				// A DefaultLevelNumber of 1 picks the player's level, carried on by the buff count. Any other value indexes
 				// the level list at value minus 2.
 				Level = LevelList.I.GetLevelf(BuffManager.I.BuffCount);
 			}

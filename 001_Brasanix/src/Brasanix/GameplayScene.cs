@@ -88,6 +88,7 @@ namespace Brasanix
 				// 15, and level 15 jumps to 20.
 				var nextAutoLevel = Profile.CurrentLevelNumber / 5 * 5 + 5;
 				Profile.SpecialLevelNumber = nextAutoLevel;
+				Scene.Switch<GameplayScene>();
 			}
 		}
 

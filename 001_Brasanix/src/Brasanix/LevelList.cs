@@ -35,8 +35,8 @@ namespace Brasanix
         }
 
         /// <summary>
-        /// The more buffs in force, the further on the level.
+        /// The player's level; the more buffs in force, the further on the level.
         /// </summary>
-        public Level GetLevelf(int buffCount) => GetLevel(buffCount);
+        public Level GetLevelf(int buffCount) => GetLevel(Profile.I.Level + buffCount);
     }
 }

@@ -286,7 +286,7 @@ namespace Brasanix
         }
 
         // The level progress that Gameplay and GameplayScene read and write, saved with the user data.
-        public static int LevelNumber { get => D.levelNumber; set => Set(ref D.levelNumber, value); }
+        public static int LevelNumber { get => I.Level; set => I.Level = value; }
         public static int DefaultLevelNumber { get => D.defaultLevelNumber; set => Set(ref D.defaultLevelNumber, value); }
         public static int SpecialLevelNumber { get => I.Level; set => I.Level = value; }
         public static int CurrentLevelNumber => I.Level;
@@ -337,7 +337,6 @@ namespace Brasanix
             public List<BoxItem> boxes;
             public int buyCount;
             public bool vip;
-            public int levelNumber;
             // 1 plays the levels in order (GameplayScene's start-over sets it too).
             public int defaultLevelNumber = 1;
             public int levelBeaten;
