@@ -43,7 +43,12 @@ namespace Tests
             Assert.Contains("Level 1", Host.Describe());
             Assert.False(Shown("completeDecorationButton") || Shown("nextButton"));
             var before = Stamps(0);
-            Stroke();
+            var icing = G.PastryBag.GetComponentInChildren<ParticleSystem>();
+            Host.Do("down 200 400");
+            Assert.True(icing.isPlaying);
+            Host.Do("move 900 1600");
+            Host.Do("up");
+            Assert.False(icing.isPlaying);
             var drawn = Stamps(0);
             Assert.True(drawn > before + 5);
             Assert.True(Shown("completeDecorationButton"));
@@ -73,6 +78,7 @@ namespace Tests
             ((Button)Field("nextButton")).onClick.Invoke();
             Assert.Contains("Level 3", Host.Describe());
             Assert.False(Shown("nextButton"));
+            Assert.Equal(0, Profile.I.Level);
         }
 
         [Fact]

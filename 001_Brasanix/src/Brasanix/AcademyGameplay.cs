@@ -64,6 +64,10 @@ namespace Brasanix
         /// </summary>
         private CakeSurface[] surfaces;
         private int iSurface;
+        /// <summary>
+        /// The academy's own level, which its next button raises.
+        /// </summary>
+        private int level;
 
 
         public PastryBag PastryBag
@@ -87,15 +91,15 @@ namespace Brasanix
         /// </summary>
         public void Restart()
         {
-            Init();
+            Init(level);
         }
         /// <summary>
-        /// Opens the level of Profile.LevelNumber at its first surface, set up as Gameplay's first state does.
+        /// Opens level i at its first surface, set up as Gameplay's first state does.
         /// </summary>
-        public void Init()
+        public void Init(int i)
         {
-            Level = LevelList.I.GetLevel(Profile.LevelNumber);
-            levelName.text = Level.LevelPrefix + (Profile.LevelNumber + 1);
+            Level = LevelList.I.GetLevel(level = i);
+            levelName.text = Level.LevelPrefix + (level + 1);
             Level.Init();
             surfaces = Level.Cake.Surfaces;
             currentSurface = surfaces[iSurface = 0];
@@ -119,7 +123,7 @@ namespace Brasanix
         /// </summary>
         private void Start()
         {
-            nextButton.onClick.AddListener(() => { Profile.LevelNumber++; Restart(); });
+            nextButton.onClick.AddListener(() => { level++; Restart(); });
         }
         /// <summary>
         /// Set only inside this class, so other code reads the scene's gameplay through it but
@@ -147,6 +151,7 @@ namespace Brasanix
                 return;
             if (!Path.Touched)
             {
+                pastryBag.Follow(pastryBag.transform.position);
                 currentSurface.lastPoint = Vector3.zero;
                 return;
             }

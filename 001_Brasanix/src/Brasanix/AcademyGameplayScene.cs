@@ -11,7 +11,7 @@ namespace Brasanix
         /// </summary>
         public override void Init(object data)
         {
-            AcademyGameplay.Instance.Init();
+            AcademyGameplay.Instance.Init((int)(data ?? 0));
         }
 
         public override void OnBackButtonPressed()
@@ -26,8 +26,7 @@ namespace Brasanix
         /// </summary>
         public void Restart(int i)
         {
-            Profile.LevelNumber = i;
-            Scene.Push<AcademyGameplayScene>();
+            Scene.Open<AcademyGameplayScene>(i);
         }
 
         /// <summary>
