@@ -14,7 +14,18 @@ namespace Example
         public static void Register()
         {
             Engine.RegisterScene(nameof(SceneID.GlobalUI), () => Make<UIGlobal>("UIGlobal", g => Make<SceneShield>("SceneShield", null, g.transform)));
-            Engine.RegisterScene(nameof(SceneID.Gameplay), () => Make<GameplayScene>("GameplayScene").GetComponentInChildren<PastryBag>().gameObject.AddComponent<BoxCollider>().size = Vector3.one * 0.01f);
+            Engine.RegisterScene(nameof(SceneID.Gameplay), () =>
+            {
+                // As the academy's: the camera with its controller on it, and the background behind the cake.
+                var camera = Make<Camera>("Camera");
+                camera.transform.position = new Vector3(0, 1, -1);
+                Make<GradientBackground>("Background", b => Set(b, "camera", camera));
+                Make<GameplayScene>("GameplayScene", s => Set(s, "gameplay", Make<Gameplay>("Gameplay", g =>
+                {
+                    Set(g, "camera", camera);
+                    Set(g, "cameraController", camera.gameObject.AddComponent<CameraController>());
+                }, s.transform))).GetComponentInChildren<PastryBag>().gameObject.AddComponent<BoxCollider>().size = Vector3.one * 0.01f;
+            });
             Engine.RegisterScene(nameof(SceneID.Home), () => Make<UIHome>("UIHome", h => Set(h, "settingsGO", Make<UISettings>("UISettings", null, h.transform).gameObject)));
             Engine.RegisterScene(nameof(SceneID.Result), () => Make<UIResult>("UIResult"));
             Engine.RegisterScene(nameof(SceneID.Rate), () => Make<UIRate>("UIRate", r => Set(r, "buttons", Enumerable.Range(0, 5).Select(i => Hidden("Stars" + i, r.transform)).ToArray())));

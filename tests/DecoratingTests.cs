@@ -1,5 +1,6 @@
 using System.Linq;
 using Brasanix;
+using Example;
 using UnityEngine;
 using Xunit;
 
@@ -92,6 +93,17 @@ namespace Tests
             line.Init();
             Assert.Equal(4, line.Length, 4);
             Assert.All(Enumerable.Range(1, line.Points.Length - 2), i => Assert.Equal(0.392f, Vector2.Distance(line.Points[i - 1], line.Points[i]), 3));
+        }
+
+        [Fact]
+        public void AShippedLevelLaysIcingWhileHeld()
+        {
+            StartGame();
+            var path = Gameplay.Instance.Level.CurrentSurface.CurrentPath;
+            int before = Mesh(path).vertexCount;
+            Host.Do("down 0 0");
+            Host.Do("wait 30");
+            Assert.True(Mesh(path).vertexCount > before);
         }
 
         [Fact]

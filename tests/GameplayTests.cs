@@ -74,6 +74,19 @@ namespace Tests
         }
 
         [Fact]
+        public void TheBezierLevelsKeyIsCollectedWhereTheBagPasses()
+        {
+            StartGame();
+            Host.Do("press Restart 5");
+            Assert.IsType<BezierPath>(Gameplay.Instance.Level.CurrentSurface.CurrentPath);
+            Host.Do("down 0 0");
+            Host.Do("wait 5");
+            Assert.Equal(0, Profile.I.KeyAmount);
+            Host.Do("wait 60");
+            Assert.Equal(1, Profile.I.KeyAmount);
+        }
+
+        [Fact]
         public void ToggleTypeFlipsAndRestartsAndPlayFillsTheBox()
         {
             var g = Level();

@@ -88,7 +88,7 @@ namespace Tests
             StartGame();
             var l = Scenes.Make<LevelSelect>("Select");
             Engine.Step();
-            Assert.Equal(new[] { "Level 1", "Level 2", "Level 3" }, Get<List<string>>(Get<Dropdown>(l, "dropdown"), "opts"));
+            Assert.Equal(new[] { "Level 1", "Level 2", "Level 3", "Level 4" }, Get<List<string>>(Get<Dropdown>(l, "dropdown"), "opts"));
             l.OnValueChange(1);
             Assert.Equal(2, Gameplay.Instance.Level.Cake.Surfaces.Length);
         }

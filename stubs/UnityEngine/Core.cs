@@ -596,7 +596,8 @@ namespace UnityEngine
 
         static void Triggers()
         {
-            var all = objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Collider>()).Where(c => c.enabled).ToList();
+            // A mesh collider meets nothing without a mesh to collide with.
+            var all = objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Collider>()).Where(c => c.enabled && !(c is MeshCollider m && !(m.sharedMesh && m.sharedMesh.vertexCount > 0))).ToList();
             var now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < all.Count; i++)
                 for (int j = i + 1; j < all.Count; j++)

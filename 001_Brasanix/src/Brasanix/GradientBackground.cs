@@ -173,7 +173,7 @@ namespace Brasanix
             }
             // Applies the start colours immediately, before the 0.35 s tween's first update.
             mq(0);
-            DOTween.To(mq, 0f, 1f, 0.35f);
+            DOTween.To(mq, 0f, 1f, 0.35f).SetTarget(this);
         }
 
         /// <summary>
