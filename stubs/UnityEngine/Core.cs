@@ -609,12 +609,13 @@ namespace UnityEngine
 
         static void Triggers()
         {
-            // A mesh collider meets nothing without a mesh to collide with.
+            // A mesh collider meets nothing without a mesh to collide with; a trigger meets only a solid collider (two
+            // triggers meet through a rigidbody, which nothing here has).
             var all = objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Collider>()).Where(c => c.enabled && !(c is MeshCollider m && !(m.sharedMesh && m.sharedMesh.vertexCount > 0))).ToList();
             var now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < all.Count; i++)
                 for (int j = i + 1; j < all.Count; j++)
-                    if ((all[i].isTrigger || all[j].isTrigger) && all[i].gameObject != all[j].gameObject && all[i].bounds.Intersects(all[j].bounds))
+                    if (all[i].isTrigger != all[j].isTrigger && all[i].gameObject != all[j].gameObject && all[i].bounds.Intersects(all[j].bounds))
                         now.Add((all[i], all[j]));
             foreach (var (a, b) in now.Where(p => !touching.Contains(p)).ToList())
             {
