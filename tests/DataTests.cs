@@ -38,7 +38,7 @@ namespace Tests
             Assert.Equal(all[0], p.CharacterSkin);
             p.AddCharacterSkin(all[1].name);
             p.AddCharacterSkin(all[1].name);
-            Assert.Equal(new[] { all[1] }, p.GetAvailableSkins());
+            Assert.Equal(new[] { all[0], all[1] }, p.GetAvailableSkins());
             var picked = p.RandomizeRewardedSkin();
             Assert.Contains(picked, all);
             Assert.False(p.CharacterSkinOwned(picked.name));

@@ -28,7 +28,7 @@ namespace Tests
             Assert.Equal("Level 5", home.GetComponentInChildren<Text>().text);
             Assert.False(Active(home, "notification"));
             SceneController.I.Hide(home);
-            Profile.I.CoinAmount = 10;
+            Profile.I.CoinAmount = 20;
             home = Scene.Open<UIHome>();
             Assert.True(Active(home, "notification"));
 

@@ -49,7 +49,7 @@ namespace Tests
             Assert.True(button.gameObject.activeSelf && button.interactable);
             Assert.Equal("", Get<Text>(shop, "priceText").text);
             items[^1].button.onClick.Invoke();
-            Assert.Equal("10", Get<Text>(shop, "priceText").text);
+            Assert.Equal("20", Get<Text>(shop, "priceText").text);
             Assert.False(button.interactable);
         }
 
@@ -58,7 +58,7 @@ namespace Tests
         {
             OpenShop(5, 0, 1);
             Host.Do("press UnlockRandom");
-            Assert.Equal((10, 4), (Profile.I.CoinAmount, Profile.LockedSkinIndex.Count));
+            Assert.Equal((20, 4), (Profile.I.CoinAmount, Profile.LockedSkinIndex.Count));
             Host.Do("press UnlockRandom");
             Host.Do("wait 60");
             Assert.Equal((0, 3), (Profile.I.CoinAmount, Profile.LockedSkinIndex.Count));
@@ -77,10 +77,10 @@ namespace Tests
             Assert.True(!shop.Opened && UIHome.Instance.Opened);
         }
 
-        private UIChestRoom OpenRoom(bool ignoreAds = false)
+        private UIChestRoom OpenRoom(bool vip = false)
         {
             StartGame();
-            AdsManager.I.IgnoreAds = ignoreAds;
+            Profile.I.VIP = vip;
             Profile.I.KeyAmount = 4;
             Brasanix.Scene.Open<UIResult>(true);
             Host.Do("press Next");
@@ -106,13 +106,18 @@ namespace Tests
         }
 
         [Fact]
-        public void IgnoreAdsPaysTheBestRewardAtOnce()
+        public void VipPaysTheBestRewardAtOnceAndClosesWithoutAnAd()
         {
-            var chests = Get<ChestItemView[]>(OpenRoom(true), "chestArray");
+            var room = OpenRoom(true);
+            Firebase.Analytics.FirebaseAnalytics.Events.Clear();
             AdNetwork.Fill = false;
             var locked = Profile.LockedSkinIndex.Count;
-            chests[4].Open();
+            Get<ChestItemView[]>(room, "chestArray")[4].Open();
             Assert.Equal(locked - 1, Profile.LockedSkinIndex.Count);
+            AdNetwork.Fill = true;
+            Engine.Step(60);
+            room.Close();
+            Assert.DoesNotContain(Firebase.Analytics.FirebaseAnalytics.Events, e => e.Name == "ad_impression");
         }
 
         [Fact]

@@ -13,7 +13,8 @@ namespace Brasanix
     {
         public static string PlacementName;
 
-        public bool IgnoreAds { get; set; }
+        /// <summary>The saved no-ads purchase (VIP).</summary>
+        public bool IgnoreAds { get => Profile.I.VIP; set => Profile.I.VIP = value; }
 
         private void Awake()
         {

@@ -218,8 +218,8 @@ namespace Brasanix
 
         public static List<int> LockedSkinIndex => Game.GetModel<CharacterSkinModel>().Query().FindAll(s => !IsSkinUnlocked(s)).ConvertAll(s => s.index);
 
-        /// <summary>The first skin is the player's from the start.</summary>
-        public static bool IsSkinUnlocked(CharacterSkin skin) => skin.index == 0 || I.CharacterSkinOwned(skin.name);
+        /// <summary>The skins the player owns; a new profile owns the first.</summary>
+        public static bool IsSkinUnlocked(CharacterSkin skin) => I.CharacterSkinOwned(skin.name);
 
         public static void UnlockSkin(CharacterSkin skin) => I.AddCharacterSkin(skin.name);
 
@@ -368,7 +368,7 @@ namespace Brasanix
                 data = new UserData()
                 {
                     firstOpenTime = DateTime.Now,
-                    characterSkins = new List<string>(),
+                    characterSkins = new List<string> { Game.GetModel<CharacterSkinModel>().Query(0).name },
                     boxes = new List<BoxItem>()
                 };
             }
