@@ -661,8 +661,6 @@ namespace UnityEngine
         {
             if (fillDepth > 3 || !c.made || c.GetType().Assembly == typeof(Object).Assembly) return;
             fillDepth++;
-            var wasMaking = making;
-            making = true;
             try
             {
                 foreach (var f in Fields(c.GetType()).Where(Serialized))
@@ -675,7 +673,7 @@ namespace UnityEngine
                     {
                         var go = new GameObject(f.Name);
                         go.transform.SetParent(c.transform, false);
-                        made = t == typeof(GameObject) ? go : typeof(Transform).IsAssignableFrom(t) ? go.transform : go.GetComponent(t) ?? go.AddComponent(t);
+                        Build(() => made = t == typeof(GameObject) ? go : typeof(Transform).IsAssignableFrom(t) ? go.transform : go.GetComponent(t) ?? go.AddComponent(t));
                     }
                     else if (t.IsArray) made = Array.CreateInstance(t.GetElementType(), 0);
                     else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) made = Activator.CreateInstance(t);
@@ -684,7 +682,7 @@ namespace UnityEngine
                     if (made != null) f.SetValue(c, made);
                 }
             }
-            finally { fillDepth--; making = wasMaking; }
+            finally { fillDepth--; }
         }
 
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
