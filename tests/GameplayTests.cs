@@ -55,7 +55,6 @@ namespace Tests
             var jelly = g.Level.GetComponentInChildren<Jelly>();
             Host.Do("down 0 0");
             for (int i = 0; i < 100 && g.FailCount == 0; i++) Host.Do("wait 1");
-            Host.Do("up");
             Assert.True(g.Level.CurrentSurface.CurrentPath.TraveledDistance < 0.01f);
             Host.Do("wait 150");
             Assert.Equal(1, g.FailCount);
