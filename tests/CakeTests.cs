@@ -31,6 +31,7 @@ namespace Tests
             Scenes.Make<GradientBackground>("bg");
             CakeSurface a = null, b = null;
             Obstacle rock = null;
+            RayFire.RayfireRigid piece = null;
             var level = Scenes.Make<Level>("level", l =>
             {
                 Set(l, "backgroundColor", Color.red);
@@ -46,6 +47,7 @@ namespace Tests
                     Set(o, "collider", o.gameObject.AddComponent<BoxCollider>());
                     o.GetComponent<Collider>().isTrigger = true;
                 }, a.transform);
+                piece = Scenes.Make<RayFire.RayfireRigid>("piece", null, Scenes.Make<Obstacle>("jelly", null, b.transform).transform);
             });
             var bag = Scenes.Make<PastryBag>("bag", g => g.gameObject.AddComponent<BoxCollider>().size = Vector3.one * 0.01f);
             var progress = Scenes.Make<ProgressListener>("progress");
@@ -69,6 +71,7 @@ namespace Tests
             Assert.True(level.NextSurface());
             Assert.Same(b, level.CurrentSurface);
             while (!b.Finished) Frame();
+            Assert.True(piece.Exploded);
             Path.Touched = false;
             Assert.False(level.NextSurface());
             Assert.Equal(1f, progress.GetComponentInChildren<Foundation.UI.UIProgress>().Progress, 4);
@@ -125,6 +128,7 @@ namespace Tests
             var bg = Scenes.Make<GradientBackground>("bg", b => b.transform.position = new Vector3(0, 0, -10));
             var quad = GameObject.Find("BackgroundGradient");
             Assert.Equal(23.09f, quad.transform.localScale.y, 2);
+            Assert.Equal(23.09f * bg.GetComponentInChildren<Camera>().aspect, quad.transform.localScale.x, 2);
             Assert.Equal(Color.white, quad.GetComponent<MeshFilter>().mesh.colors[0]);
             var to = new Gradient();
             to.SetKeys(new[] { new GradientColorKey(Color.red, 0), new GradientColorKey(Color.blue, 1) }, new GradientAlphaKey[0]);

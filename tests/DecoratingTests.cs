@@ -84,9 +84,9 @@ namespace Tests
             for (int i = 0; i < Game.I.CirclePoints; i++) circle.DoFrame();
             Path.Touched = false;
             Assert.Equal(2 * (circle.Points.Length - (int)(circle.TraveledDistance / circle.Length * Game.I.CirclePoints)), circle.Line.front.mesh.vertexCount);
-            // Spacing spreads a Bezier path's points evenly over its scaled length.
+            // Spacing spreads a Bezier path's points evenly over its scaled length, wherever it starts.
             var line = new GameObject("line").AddComponent<BezierPath>();
-            line.points = new[] { P(0, 0, PointType.Line), P(1, 0, PointType.Line), P(2, 0, PointType.Line) };
+            line.points = new[] { P(1, 0, PointType.Line), P(2, 0, PointType.Line), P(3, 0, PointType.Line) };
             line.Scale = 2;
             line.Spacing = 0.1f;
             line.SetDecorator(Brush<Brush>());

@@ -100,6 +100,14 @@ namespace Tests
             g.Play();
             g.Play();
             Assert.Equal(2, Profile.CakeSpawn);
+            // A winning player's last slot takes a key-locked pastry for a key, and that pastry goes into the box.
+            PlayerPrefs.SetInt("Wins", 1);
+            var locked = new GameObject("locked").AddComponent<Pastry>();
+            locked.gameObject.AddComponent<AntiPastryBuff>().Count = 6;
+            int keys = g.KeyAmount;
+            g.Play();
+            Assert.Equal(keys - 1, g.KeyAmount);
+            Assert.Contains(locked, ((Profile.BoxItem)typeof(Gameplay).GetField("boxItem", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(g)).pastries);
         }
     }
 }

@@ -36,6 +36,9 @@ namespace Tests
             Assert.True(Active(home, "UISettings") && Time.timeScale == 0);
             Host.Do("button Start");
             Assert.True(!Active(home, "UISettings") && Time.timeScale == 1);
+            Host.Do("button Start");
+            Host.Do("key Escape");
+            Assert.True(!Active(home, "UISettings") && Time.timeScale == 1);
             home.Settings();
             Host.Do("key Escape");
             Assert.False(Active(home, "UISettings") || Open<UIExit>());

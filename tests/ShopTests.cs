@@ -37,6 +37,8 @@ namespace Tests
             Engine.Step();
             Assert.Equal(3, Profile.SelectedIndex);
             Assert.Equal(new[] { 3 }, items.Where(Selected).Select(i => i.CharacterSkin.index));
+            // Each dot keeps the one scroll sequence: the next scroll stops the last.
+            Assert.Equal(1, DG.Tweening.DOTween.Kill(Get<Image[]>(shop, "dots")[0]));
         }
 
         [Fact]
@@ -91,18 +93,32 @@ namespace Tests
         [Fact]
         public void ChestsPayAfterTheAdTheFifthASkinFromTheSeventhTheStoredRewardWithoutAd()
         {
-            var chests = Get<ChestItemView[]>(OpenRoom(), "chestArray");
+            var room = OpenRoom();
+            var chests = Get<ChestItemView[]>(room, "chestArray");
+            Assert.True(Get<GameObject>(room, "keyGroup").activeSelf && !Get<GameObject>(room, "watchAdsGroup").activeSelf);
+            Assert.All(chests, c => Assert.True(c.gameObject.activeSelf));
+            var best = Get<RewardItem>(room, "rewardItem").characterSkin;
             var locked = Profile.LockedSkinIndex.Count;
             for (int open = 1; open <= 7; open++)
             {
+                // Three keys a round: with none left a chest stays shut until the keys are got again.
+                if (open % 3 == 1 && open > 1)
+                {
+                    chests[0].Open();
+                    Assert.False(Get<ParticleSystem>(chests[0], "particle").isPlaying);
+                    room.GetKey();
+                }
                 AdNetwork.Fill = open != 2 && open != 7;
                 int coins = Profile.I.CoinAmount, bonus = Profile.I.GetBonusCoin();
-                var chest = chests[open % 6 + 3];
+                var chest = chests[open];
                 chest.Open();
                 Assert.True(Get<GameObject>(chest, "OpenedGO").activeSelf && Get<ParticleSystem>(chest, "particle").isPlaying);
-                Assert.Equal(coins + (open == 2 || open == 5 ? 0 : bonus), Profile.I.CoinAmount);
-                Assert.Equal(open >= 5 ? locked - 1 : locked, Profile.LockedSkinIndex.Count);
+                Assert.Equal(coins + (open == 2 || open == 5 || open == 7 ? 0 : bonus), Profile.I.CoinAmount);
+                if (open < 7)
+                    Assert.Equal(open >= 5 ? locked - 1 : locked, Profile.LockedSkinIndex.Count);
             }
+            // The seventh pays the stored best reward, whatever the ads paid before it.
+            Assert.True(Profile.IsSkinUnlocked(best));
         }
 
         [Fact]

@@ -123,6 +123,10 @@ internal class UIHome : Brasanix.Scene
     {
         AudioManager.Play("UIButton");
         settingsGO.SetActive(!settingsGO.activeSelf);
+
+        // Closing settings resumes the time that opening them with Start froze.
+        if (!settingsGO.activeSelf)
+            Time.timeScale = 1.0f;
     }
 
     public override void OnBackButtonPressed()

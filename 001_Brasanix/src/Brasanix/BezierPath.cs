@@ -46,6 +46,9 @@ namespace Brasanix
 
             Vector3 position = new Vector3();
             Vector3[] positionArray = new Vector3[1];
+            // The first chord starts at the path's own start, not at the origin.
+            PositionAtInternal(position, 0, positionArray);
+            position = positionArray[0];
             // Parameters run from 0 to 0.98, so the last chord stops short of the end of the
             // curve.
             for (int n = 0; n < 50; n++)
@@ -193,17 +196,18 @@ namespace Brasanix
             /* Check if the damn bristles got drawn so fast, we'll never get a next frame */
             if (time + Time.deltaTime * Speed < 1)
             {
+                lastTime = time;
                 time += Time.deltaTime * Speed;
             }
             else
             {
                 // This branch is taken when a whole frame's step would pass 1; it advances by the
-                // distance covered since lastTime, normalised by arc length.
+                // distance covered since lastTime (the start of the last whole step), normalised by
+                // arc length, so each jump is longer than the one before.
                 float distance = rate * time - (rate * lastTime);
                 double advance = distance / CalculateLength();
 
                 time += (float)advance;
-                lastTime = time;
             }
         }
 

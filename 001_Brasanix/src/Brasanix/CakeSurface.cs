@@ -128,7 +128,6 @@ namespace Brasanix
 		{
 			foreach (var obstacle in obstacles)
 			{
-				obstacle.gameObject.SetActive(false);
 				// Copy into a local so the delayed fade lambda targets this obstacle rather than a
 				// shared loop variable.
 				var n = obstacle;
@@ -137,6 +136,8 @@ namespace Brasanix
 				{
 					desObj.Explode(0.1F);
 				}
+				// Hidden once its pieces are found, as the lookup skips inactive objects.
+				obstacle.gameObject.SetActive(false);
 				// Explode first, then after 3 seconds fade Alpha to zero over half a second so the
 				// debris lingers before vanishing.
 				DOVirtual.DelayedCall(3f, () => DOTween.To(() => n.Alpha, delegate (float f) { n.Alpha = f; }, 0f, 0.5f));

@@ -190,7 +190,7 @@ namespace Brasanix
 					{
 						// Each anti-pastry taken here costs one key from KeyAmount.
 						KeyAmount--;
-						pastry = pas.Keyless().GetComponent<Pastry>();
+						pastry = PastryProducer.Instance.Draw(pas.Keyless().GetComponent<Pastry>());
 					}
 					else if (Profile.CurrentLevelNumber > 200)
 					{

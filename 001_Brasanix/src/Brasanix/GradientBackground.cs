@@ -91,7 +91,7 @@ namespace Brasanix
                 aspect = camera.aspect;
             }
             bgObj.transform.rotation = Quaternion.Euler(0, 0, 180);
-            bgObj.transform.localScale = new Vector3(aspect, height, 0);
+            bgObj.transform.localScale = new Vector3(height * aspect, height, 0);
             return bgObj;
         }
 
@@ -145,7 +145,7 @@ namespace Brasanix
             if (canvas != null && canvas.renderMode == RenderMode.WorldSpace && canvas.worldCamera != null)
             {
                 var rt = bgObj.transform.localScale;
-                float height = Vector3.Distance(canvas.worldCamera.transform.position, Vector3.zero) * 2 * Mathf.Tan(camera.fieldOfView * Mathf.Deg2Rad * 0.5f);
+                float height = Vector3.Distance(canvas.worldCamera.transform.position, Vector3.zero) * 2 * Mathf.Tan(canvas.worldCamera.fieldOfView * Mathf.Deg2Rad * 0.5f);
                 float aspect = canvas.worldCamera.aspect;
                 rt.x = height * aspect/ transform.localScale.x;
                 rt.y = height / transform.localScale.y;

@@ -89,6 +89,11 @@ namespace Brasanix
 
         public Pastry RandomNonAntiPastry() => drawn = PastryHouse.I.Take() ?? Make();
 
+        /// <summary>
+        /// A pastry picked elsewhere, such as a key-locked one taken, is the one handed out next.
+        /// </summary>
+        public Pastry Draw(Pastry pastry) => drawn = pastry;
+
         public static bool PassBuff(Pastry pastry) => !pastry.GetComponent<AntiPastryBuff>();
 
         public Result Pastry(out Pastry pastry)

@@ -165,9 +165,9 @@ namespace Brasanix
             this.bestSkin.enabled = false;
             this.cointext.enabled = false;
 
-            this.chestArray[0].gameObject.SetActive(false);
-            this.chestArray[1].gameObject.SetActive(false);
-            this.chestArray[2].gameObject.SetActive(false);
+            this.chestArray[0].gameObject.SetActive(true);
+            this.chestArray[1].gameObject.SetActive(true);
+            this.chestArray[2].gameObject.SetActive(true);
 
             // The fifth open gives the skin after a rewarded ad; from the seventh open on, the
             // stored reward is granted without an ad.
@@ -181,6 +181,10 @@ namespace Brasanix
 
         public void OpenChest(ChestItemView chest)
         {
+            // Each open takes a key; without one the chest stays shut.
+            if (keyAmount == 0)
+                return;
+            keyAmount--;
             AudioManager.I.PlaySound(AudioManager.SOUND_TYPE.RANDOM_BOX_OPEN);
 
             chest.OpenEffect();
@@ -202,9 +206,10 @@ namespace Brasanix
                     {
                         // The reward is picked only after the ad completes, so a skipped ad grants
                         // nothing even though the chest already played its open effect.
-                        this.rewardItem = (this.openCount == this.openCountToSpecial1) ? new RewardItem(this.randomSkin) : new RewardItem(Profile.I.GetBonusCoin());
-                        CollectRewardItem(this.rewardItem);
-                        Analytics.I.ChestOpened(openCount, this.rewardItem);
+                        // Kept apart from the stored reward, which the seventh open still grants.
+                        var reward = (this.openCount == this.openCountToSpecial1) ? new RewardItem(this.randomSkin) : new RewardItem(Profile.I.GetBonusCoin());
+                        CollectRewardItem(reward);
+                        Analytics.I.ChestOpened(openCount, reward);
                     }
                 });
             }
@@ -280,6 +285,7 @@ namespace Brasanix
         public void GetKey()
         {
             RewardHelper.GetReward(new RewardItem());
+            keyAmount = 3;
 
             for (int i = 0; i < keyAmount; i++)
             {
@@ -289,7 +295,7 @@ namespace Brasanix
 
         private void Refresh()
         {
-            keyGroup.SetActive(keyAmount == 0);
+            keyGroup.SetActive(keyAmount > 0);
             watchAdsGroup.SetActive(keyAmount == 0);
 
             closeGroup.SetActive(false);

@@ -235,8 +235,9 @@ namespace Brasanix
                 colors.a = 0.5f;
                 dots[i].color = colors;
 
+                // The sequence is the dot's, so that the next scroll's Kill stops it.
                 DOTween.Kill(dots[i]);
-                var sequence = DOTween.Sequence();
+                var sequence = DOTween.Sequence().SetTarget(dots[i]);
                 sequence.Insert(0f, dots[i].transform.DOScale(1f, 0.25f));
                 sequence.Insert(0.25f, dots[i].transform.DOScale(0.66f, 0.25f));
 
@@ -288,8 +289,9 @@ namespace Brasanix
                 pastryBag.enabled = true;
             }
 
+            // The shrink is done at once, so the popup grows from zero.
             var popupScale = animation.DOScale(0f, 0.2f);
-            popupScale.Play();
+            popupScale.Goto(0.2f);
             var sequence = DOTween.Sequence();
             sequence.Insert(0f, animation.DOScale(1.1f, 0.2f));
             sequence.Insert(0.2f, animation.DOScale(1, 0.1f));

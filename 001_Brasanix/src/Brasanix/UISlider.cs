@@ -39,8 +39,9 @@ namespace Brasanix
         public void Init(string name, float value, float min, float max, Action<float> onValueChanged)
         {
             this.onValueChanged = onValueChanged;
-            // Kept before the slider moves, so that showing the first value writes and calls nothing.
-            _curvalue = value;
+            // Kept before the slider moves, within the range as the slider keeps it, so that
+            // showing the first value writes and calls nothing.
+            _curvalue = Mathf.Clamp(value, min, max);
             this.minValue = min;
             this.maxValue = max;
             this.txtName.text = name;
