@@ -128,6 +128,9 @@ namespace Brasanix
 		{
 			foreach (var obstacle in obstacles)
 			{
+				// One cleared by a revive is destroyed already.
+				if (!obstacle)
+					continue;
 				// Copy into a local so the delayed fade lambda targets this obstacle rather than a
 				// shared loop variable.
 				var n = obstacle;
