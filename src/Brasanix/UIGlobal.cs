@@ -5,7 +5,6 @@ using UnityEngine.UI;
 
 namespace Brasanix
 {
-    // Token: 0x02000074 RID: 116
     /// <summary>
     /// The coin overlay over every screen: shows the player's coins, adds to them and offers coins for a rewarded ad.
     /// </summary>
