@@ -1,18 +1,20 @@
+using UnityEngine;
+
 namespace Brasanix
 {
 	/// <summary>
 	/// Holds the guide line's back and front meshes and their renderer; Length can be set from
 	/// outside.
 	/// </summary>
-	public class Guideline : global::UnityEngine.MonoBehaviour
+	public class Guideline : MonoBehaviour
 	{
 		public float Length { get; set; }
 
-		public global::UnityEngine.MeshFilter back;
+		public MeshFilter back;
 
-		public global::UnityEngine.MeshFilter front;
+		public MeshFilter front;
 
-		public global::UnityEngine.MeshRenderer renderer;
+		public MeshRenderer renderer;
 
 		private float t;
 
@@ -31,7 +33,7 @@ namespace Brasanix
 		/// </summary>
 		public void UpdatePoints()
 		{
-			back.mesh = front.mesh = new global::UnityEngine.Mesh { vertices = Path.vertices.ToArray(), normals = Path.normals.ToArray(), uv = Path.uvs.ToArray(), triangles = Path.indices.ToArray() };
+			back.mesh = front.mesh = new Mesh { vertices = Path.vertices.ToArray(), normals = Path.normals.ToArray(), uv = Path.uvs.ToArray(), triangles = Path.indices.ToArray() };
 		}
 	}
 }

@@ -3,21 +3,21 @@ using UnityEngine;
 
 namespace Brasanix
 {
-	public class Obstacle : global::UnityEngine.MonoBehaviour
+	public class Obstacle : MonoBehaviour
 	{
 		/// <summary>
 		/// Assigned in the inspector; color and tweener are not serialized and hold runtime state
 		/// only.
 		/// </summary>
-		[global::UnityEngine.SerializeField]
-		private global::UnityEngine.Collider collider;
+		[SerializeField]
+		private Collider collider;
 
-		[global::UnityEngine.SerializeField]
-		private global::UnityEngine.MeshRenderer meshRenderer;
+		[SerializeField]
+		private MeshRenderer meshRenderer;
 
-		private global::UnityEngine.Color color;
+		private Color color;
 
-		private global::DG.Tweening.Tweener tweener;
+		private Tweener tweener;
 
 		public float Alpha
 		{
@@ -43,13 +43,13 @@ namespace Brasanix
 		/// <summary>
 		/// The bag's tip entering the obstacle pushes the surface's current path back.
 		/// </summary>
-		private void OnTriggerEnter(global::UnityEngine.Collider other)
+		private void OnTriggerEnter(Collider other)
 		{
-			if (other.GetComponentInParent<global::Brasanix.PastryBag>())
+			if (other.GetComponentInParent<PastryBag>())
 			{
-				var surface = GetComponentInParent<global::Brasanix.CakeSurface>();
+				var surface = GetComponentInParent<CakeSurface>();
 				surface.CurrentPath.FallBack(this);
-				(surface.ProgressListener as global::Brasanix.Gameplay)?.Obstacle(this);
+				(surface.ProgressListener as Gameplay)?.Obstacle(this);
 			}
 		}
 	}

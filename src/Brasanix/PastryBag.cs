@@ -7,25 +7,25 @@ namespace Brasanix
 	/// <summary>
 	/// A bag's look: its brush tip sprites, one per skin index.
 	/// </summary>
-	[global::System.Serializable]
+	[System.Serializable]
 	public class PastrySkin
 	{
-		public global::UnityEngine.Sprite[] brushTipSprites;
+		public Sprite[] brushTipSprites;
 	}
 
-	public class PastryBag : global::UnityEngine.MonoBehaviour
+	public class PastryBag : MonoBehaviour
 	{
 		/// <summary>
 		/// The tips of the first four skins.
 		/// </summary>
-		public static readonly global::Brasanix.PastrySkin DEFAULT_BRUSH_TIP = new global::Brasanix.PastrySkin { brushTipSprites = new global::UnityEngine.Sprite[4] };
+		public static readonly PastrySkin DEFAULT_BRUSH_TIP = new PastrySkin { brushTipSprites = new Sprite[4] };
 
 		/// <summary>
 		/// Skin can only be assigned from inside this class: Begin takes brushTipData.
 		/// </summary>
-		public global::Brasanix.PastrySkin Skin { get; private set; }
+		public PastrySkin Skin { get; private set; }
 
-		public global::Brasanix.PastrySkin brushTipData = DEFAULT_BRUSH_TIP;
+		public PastrySkin brushTipData = DEFAULT_BRUSH_TIP;
 
 		public int brushTipDataIndex;
 
@@ -33,23 +33,23 @@ namespace Brasanix
 		/// These four references are assigned in the inspector; finished, anim and color are not
 		/// serialized and hold runtime state.
 		/// </summary>
-		[global::UnityEngine.SerializeField]
-		private global::UnityEngine.Transform bagTransform;
+		[SerializeField]
+		private Transform bagTransform;
 
-		[global::UnityEngine.SerializeField]
-		private global::UnityEngine.ParticleSystem fx;
+		[SerializeField]
+		private ParticleSystem fx;
 
-		[global::UnityEngine.SerializeField]
-		private global::UnityEngine.GameObject tip;
+		[SerializeField]
+		private GameObject tip;
 
-		[global::UnityEngine.SerializeField]
-		private global::UnityEngine.Transform rotateTransform;
+		[SerializeField]
+		private Transform rotateTransform;
 
 		private bool finished;
 
-		private global::DG.Tweening.Sequence anim;
+		private Sequence anim;
 
-		private global::UnityEngine.Color color;
+		private Color color;
 
 		/// <summary>
 		/// Takes up the tip picked last and comes back down, ready to draw.
