@@ -1,13 +1,5 @@
-using System.CodeDom.Compiler;
-using System.Diagnostics.CodeAnalysis;
-using System.Runtime.CompilerServices;
-using DG.Tweening;
-using Firebase.Analytics;
 using UnityEngine;
-using UnityEngine.Purchasing;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using UnityEngine.Video;
 
 /// <summary>
 /// Frame-rate readout written to fpsText; time, seconds and frames are fields, so they keep their

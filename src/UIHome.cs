@@ -42,7 +42,7 @@ internal class UIHome : Brasanix.Scene
         active = true;
 
         // The level is zero-based, so level 0 shows "Level 1".
-        levelText.text = "Level " + (Profile.I.Level + 1);
+        levelText.text = Level.LevelPrefix + (Profile.I.Level + 1);
         // The animation and the badge use the same check, so the alert appears only while a new
         // item is available.
         shopButtonAnim.enabled = Game.GetModel<CharacterSkinModel>().IsNewItemAvailable();
@@ -85,7 +85,7 @@ internal class UIHome : Brasanix.Scene
         canvasGroup.DOFade(1, 0.2f).From(0).OnComplete(
             delegate
             {
-                base.Manager.Show<GameplayScene>(null);
+                Manager.Show<GameplayScene>(null);
             }
         );
     }
@@ -110,13 +110,13 @@ internal class UIHome : Brasanix.Scene
     public void Shop()
     {
         AudioManager.Play("UIButton");
-        base.Manager.Show<UIShop>(null);
+        Manager.Show<UIShop>(null);
     }
 
     public void Academy()
     {
         AudioManager.Play("UIButton");
-        base.Manager.Show<AcademyGameplayScene>(null);
+        Manager.Show<AcademyGameplayScene>(null);
     }
 
     public void Settings()

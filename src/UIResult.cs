@@ -64,7 +64,7 @@ public class UIResult : Brasanix.Scene
 
         fill.fillAmount = 0;
 
-        nextLevelText.text = "Level " + (Profile.I.Level + 1);
+        nextLevelText.text = Level.LevelPrefix + (Profile.I.Level + 1);
     }
 
     public override void AnimateIn()
@@ -122,7 +122,7 @@ public class UIResult : Brasanix.Scene
     {
         SceneShield.Instance.Blur(false);
 
-        canvasGroup.DOFade(0, 0.15f).OnComplete(delegate { base.Manager.Hide<UIResult>(); });
+        canvasGroup.DOFade(0, 0.15f).OnComplete(delegate { Manager.Hide<UIResult>(); });
     }
 
     public void Next()
@@ -133,7 +133,7 @@ public class UIResult : Brasanix.Scene
         finished = true;
 
         Close();
-        base.Manager.Show<GameplayScene>(null);
+        Manager.Show<GameplayScene>(null);
 
         // Three keys collected open the chest room over the next level.
         if (Profile.I.KeyAmount >= 3)

@@ -112,7 +112,7 @@ namespace Brasanix
         }
         public void ShowWinFx()
         {
-            var fx = winFx.Clone<GameObject>(default(GameObject), false);
+            var fx = winFx.Clone<GameObject>(null, false);
             fx.SetActive(true);
             AudioManager.I.PlayWinSoundDelayed();
             DOVirtual.DelayedCall(5, () => DestroyImmediate(fx)).SetTarget(this);

@@ -13,18 +13,14 @@ namespace Brasanix
         /// </summary>
         public void LogEvent(string name)
         {
-            FirebaseEvent firebaseEvent = new FirebaseEvent(0f, name);
-            firebaseEvents.Enqueue(firebaseEvent);
-            FacebookEvent facebookEvent = new FacebookEvent(0f, name);
-            facebookEvents.Enqueue(facebookEvent);
+            firebaseEvents.Enqueue(new FirebaseEvent(0f, name));
+            facebookEvents.Enqueue(new FacebookEvent(0f, name));
         }
 
         public void LogEvent(string name, string paramName, string paramValue)
         {
-            FirebaseEvent firebaseEvent = new FirebaseEvent(0f, name, paramName, paramValue);
-            firebaseEvents.Enqueue(firebaseEvent);
-            FacebookEvent facebookEvent = new FacebookEvent(0f, name, paramName, paramValue);
-            facebookEvents.Enqueue(facebookEvent);
+            firebaseEvents.Enqueue(new FirebaseEvent(0f, name, paramName, paramValue));
+            facebookEvents.Enqueue(new FacebookEvent(0f, name, paramName, paramValue));
         }
 
         // The other trackers' calls (level, first-time, action, shop and chest events), each logged as an event.
@@ -52,8 +48,7 @@ namespace Brasanix
                 // check message is sent every frame.
                 if (Firebase.FirebaseApp.CheckDependencies() == Firebase.DependencyStatus.Available)
                 {
-                    float diff = firebaseEvent.GetElapsedSeconds();
-                    if (diff > 0.5f)
+                    if (firebaseEvent.GetElapsedSeconds() > 0.5f)
                     {
                         // A null parameter name selects the overload without a parameter.
                         if(firebaseEvent.Param_Name == null)
@@ -73,8 +68,7 @@ namespace Brasanix
             FacebookEvent facebookEvent = facebookEvents.Count > 0 ? facebookEvents.Peek() : null;
             if (facebookEvent != null)
             {
-                float diff = facebookEvent.GetElapsedSeconds();
-                if (diff > 0.5f)
+                if (facebookEvent.GetElapsedSeconds() > 0.5f)
                 {
                     facebookEvents.Dequeue();
                 }

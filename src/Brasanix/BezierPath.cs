@@ -97,8 +97,8 @@ namespace Brasanix
             rate = CalculateLength() * Scale * Radius;
             setSpacing(rate * Spacing);
             // The stroke follows the flattened path, placed by Scale and Offset as a frame is.
-            base.Points = new Vector2[makePolyline(svgPoints, svgCommands, count, Offset.x, Offset.y, 0, Scale, Scale)];
-            getPolyline(base.Points);
+            Points = new Vector2[makePolyline(svgPoints, svgCommands, count, Offset.x, Offset.y, 0, Scale, Scale)];
+            getPolyline(Points);
             time = 0;
             lastTime = 0;
         }

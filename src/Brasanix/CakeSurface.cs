@@ -131,19 +131,15 @@ namespace Brasanix
 				// One cleared by a revive is destroyed already.
 				if (!obstacle)
 					continue;
-				// Copy into a local so the delayed fade lambda targets this obstacle rather than a
-				// shared loop variable.
-				var n = obstacle;
-				var destroyObjects = obstacle.GetComponentsInChildren<RayfireRigid>();
-				foreach(var desObj in destroyObjects)
+				foreach (var rigid in obstacle.GetComponentsInChildren<RayfireRigid>())
 				{
-					desObj.Explode(0.1F);
+					rigid.Explode(0.1F);
 				}
 				// Hidden once its pieces are found, as the lookup skips inactive objects.
 				obstacle.gameObject.SetActive(false);
 				// Explode first, then after 3 seconds fade Alpha to zero over half a second so the
 				// debris lingers before vanishing.
-				DOVirtual.DelayedCall(3f, () => DOTween.To(() => n.Alpha, delegate (float f) { n.Alpha = f; }, 0f, 0.5f));
+				DOVirtual.DelayedCall(3f, () => DOTween.To(() => obstacle.Alpha, delegate (float f) { obstacle.Alpha = f; }, 0f, 0.5f));
 			}
 		}
 

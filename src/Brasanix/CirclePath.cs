@@ -9,20 +9,20 @@ namespace Brasanix
 		/// </summary>
 		protected override void InitInternal()
 		{
-			base.Points = new Vector2[Game.I.CirclePoints + 1];
-			for (int i = 0; i < base.Points.Length; i++)
+			Points = new Vector2[Game.I.CirclePoints + 1];
+			for (int i = 0; i < Points.Length; i++)
 			{
 				float a = 2f * Mathf.PI * i / Game.I.CirclePoints;
-				base.Points[i] = new Vector2(Mathf.Cos(a), Mathf.Sin(a)) * Radius;
+				Points[i] = new Vector2(Mathf.Cos(a), Mathf.Sin(a)) * Radius;
 			}
 		}
 
 		protected override void DoFrameInternal()
 		{
-			float num = base.iFrames / Game.I.CirclePoints;
+			float num = iFrames / Game.I.CirclePoints;
 			// With iFrames at half of CirclePoints, num is 0.5 and Max is (0.5 + LengthAt(0.5))
 			// times MaximumLength.
-			base.Line.Max = (num + Line.LengthAt(Mathf.Min(num, 1f))) * Game.I.MaximumLength;
+			Line.Max = (num + Line.LengthAt(Mathf.Min(num, 1f))) * Game.I.MaximumLength;
 		}
 	}
 }

@@ -7,11 +7,6 @@ namespace Brasanix
     public static class DICommon
     {
         /// <summary>
-        /// A serialized reference handed out read-only.
-        /// </summary>
-        public static T RO<T>(T value) => value;
-
-        /// <summary>
         /// The folder for what the player sends by mail (screenshots), made on first use.
         /// </summary>
         public static string EmailPath => Directory.CreateDirectory(Application.persistentDataPath + "/Email").FullName;

@@ -11,11 +11,11 @@ namespace Brasanix
 	{
 		[SerializeField]
 		private Camera camera;
-		public Camera Camera => DICommon.RO(camera);
+		public Camera Camera => camera;
 
 		[SerializeField]
 		private CameraController cameraController;
-		public CameraController CameraController => DICommon.RO(cameraController);
+		public CameraController CameraController => cameraController;
 
 		[SerializeField]
 		private GameObject winFx;
@@ -28,7 +28,7 @@ namespace Brasanix
 
 		[SerializeField]
 		private Light light;
-		public Light Light => DICommon.RO(light);
+		public Light Light => light;
 
 		[SerializeField]
 		private Vector3 lightRotation;
@@ -36,7 +36,7 @@ namespace Brasanix
 
 		[SerializeField]
 		private PastryBag pastryBag;
-		public PastryBag PastryBag => DICommon.RO(pastryBag);
+		public PastryBag PastryBag => pastryBag;
 
 		[SerializeField]
 		private Transform pastryBagHolder;
@@ -183,14 +183,14 @@ namespace Brasanix
 				// pastries.
 				if (boxItem.pastries.Count >= count - 1 - BuffManager.I.GetNotSaveBoxMemoryCount())
 				{
-					var pas = all
+					var antiPastry = all
 						.With(a => Profile.CurrentLevelNumber <= 75 && (pastryByAutolevel || Profile.RemendedKey >= a.Count - 30) && LevelModel.ExpectedPass >= 50 && a.Count > 5)
 						.Next();
-					if (pas)
+					if (antiPastry)
 					{
 						// Each anti-pastry taken here costs one key from KeyAmount.
 						KeyAmount--;
-						pastry = PastryProducer.Instance.Draw(pas.Keyless().GetComponent<Pastry>());
+						pastry = PastryProducer.Instance.Draw(antiPastry.Keyless().GetComponent<Pastry>());
 					}
 					else if (Profile.CurrentLevelNumber > 200)
 					{
@@ -327,16 +327,15 @@ namespace Brasanix
 
 		public bool PutCakeInBox()
 		{
-			var e = PastryProducer.Instance.Pastry(out Pastry pastry);
-			var result = e is PastryProducer.Result.Found;
+			var result = PastryProducer.Instance.Pastry(out Pastry pastry);
 			// A NoMatch result adds nothing to the box. Any other result adds the pastry, but only
 			// Found returns true.
-			if (e is PastryProducer.Result.NoMatch)
+			if (result is PastryProducer.Result.NoMatch)
 			{
 				return false;
 			}
 			boxItem.pastries.Add(pastry);
-			return result;
+			return result is PastryProducer.Result.Found;
 		}
 
 		public bool Playing => stateManager.CurrentState is PlayState;
@@ -381,7 +380,7 @@ namespace Brasanix
 
 		public void ShowWinFx()
 		{
-			var fx = winFx.Clone<GameObject>(default(GameObject), false);
+			var fx = winFx.Clone<GameObject>(null, false);
 			fx.SetActive(true);
 			AudioManager.I.PlayWinSoundDelayed();
 			DOVirtual.DelayedCall(5, delegate

@@ -188,12 +188,7 @@ namespace Brasanix
 
 		public static string ScreenShotName(int width, int height)
 		{
-			return string.Format(DICommon.EmailPath + "/BakeTheCake_{0}x{1}_{2}.png", new object[]
-			{
-				width,
-				height,
-				DateTime.Now.ToString("dd-MM-yy")
-			});
+			return string.Format(DICommon.EmailPath + "/BakeTheCake_{0}x{1}_{2}.png", width, height, DateTime.Now.ToString("dd-MM-yy"));
 		}
 
 		private void LateUpdate()
@@ -216,8 +211,7 @@ namespace Brasanix
 				Destroy(renderTexture);
 				byte[] bytes = texture2D.EncodeToPNG();
 				Destroy(texture2D);
-				string path = ScreenShotName(resWidth, resHeight);
-				System.IO.File.WriteAllBytes(path, bytes);
+				System.IO.File.WriteAllBytes(ScreenShotName(resWidth, resHeight), bytes);
 				takeHiResShot = false;
 			}
 		}

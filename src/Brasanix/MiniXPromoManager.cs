@@ -34,7 +34,7 @@ namespace Brasanix
         /// <summary>
         /// Tracks the search for an item that can be shown, so the search runs once at a time.
         /// </summary>
-        private MiniXPromoManager.RotateState rotateState = RotateState.None;
+        private RotateState rotateState = RotateState.None;
         private MiniXPromoItem showableOne = null;
 
         private enum RotateState
@@ -46,7 +46,7 @@ namespace Brasanix
         /// Seconds allowed for video preparation before giving up.
         /// </summary>
         private const float PREPARE_TIMEOUT = 2f;
-        private MiniXPromoManager.VideoState videoState = VideoState.None;
+        private VideoState videoState = VideoState.None;
 
         /// <summary>
         /// Resolved on every access from the app's persistent data folder, so the cached config and
@@ -67,7 +67,7 @@ namespace Brasanix
                 LoadLocal(localVersion);
         }
 
-        private System.Collections.IEnumerator DownloadConfig(string url, int version, int localVersion)
+        private IEnumerator DownloadConfig(string url, int version, int localVersion)
         {
             using (var request = UnityWebRequest.Get(url))
             {

@@ -104,7 +104,7 @@ namespace Brasanix
         private RewardItem rewardItem;
         private CharacterSkin randomSkin;
 
-        private DG.Tweening.Sequence mySequence;
+        private Sequence mySequence;
 
         private void OnEnable()
         {

@@ -165,9 +165,7 @@ namespace Brasanix
 
             // Reads the selected index before it is overwritten below, so previousSkin holds the
             // skin that was active before this change.
-            int playerCCS = Profile.SelectedIndex;
-            ShopItemView previousShopItem = characterItems[playerCCS];
-            this.previousSkin = previousShopItem.CharacterSkin;
+            this.previousSkin = characterItems[Profile.SelectedIndex].CharacterSkin;
             Profile.SelectedIndex = this.selectedSkin.CharacterSkin.index;
 
             surface.skinRenderer.color = newActiveSkin.color;
@@ -176,9 +174,8 @@ namespace Brasanix
             // other skins keep the current tip.
             if (newActiveSkin.index < PastryBag.DEFAULT_BRUSH_TIP.brushTipSprites.Length)
             {
-                int index1 = newActiveSkin.index;
                 pastryBag.brushTipData = PastryBag.DEFAULT_BRUSH_TIP;
-                pastryBag.brushTipDataIndex = index1;
+                pastryBag.brushTipDataIndex = newActiveSkin.index;
             }
 
             Analytics.I.ChangedSkinTo(newActiveSkin.index);
@@ -364,7 +361,7 @@ namespace Brasanix
                             shopItemView.Unlock(true);
                             characterItems[Profile.SelectedIndex].SetSelected(false);
 
-                            DG.Tweening.Sequence mySequence = DG.Tweening.DOTween.Sequence();
+                            Sequence mySequence = DOTween.Sequence();
                             // count moves each later scroll target 10 units along, so several
                             // unlocks in one round land on different positions.
                             mySequence.Append((this.scroll.content.DOMoveX(-shopItemView.transform.localPosition.x - shopItemView.button.image.rectTransform.sizeDelta.x + count, 0.5f)));
@@ -432,7 +429,7 @@ namespace Brasanix
 
                                 characterItems[Profile.SelectedIndex].SetSelected(false);
 
-                                DG.Tweening.Sequence mySequence = DG.Tweening.DOTween.Sequence();
+                                Sequence mySequence = DOTween.Sequence();
                                 mySequence.Append((this.scroll.content.DOMoveX(-characterItems[i].transform.localPosition.x - characterItems[i].button.image.rectTransform.sizeDelta.x, 0.5f)));
 
                                 mySequence.onPlay += () =>
