@@ -19,10 +19,10 @@ namespace Brasanix
 
 		protected override void DoFrameInternal()
 		{
-			float num = iFrames / Game.I.CirclePoints;
-			// With iFrames at half of CirclePoints, num is 0.5 and Max is (0.5 + LengthAt(0.5))
+			float progress = iFrames / Game.I.CirclePoints;
+			// With iFrames at half of CirclePoints, progress is 0.5 and Max is (0.5 + LengthAt(0.5))
 			// times MaximumLength.
-			Line.Max = (num + Line.LengthAt(Mathf.Min(num, 1f))) * Game.I.MaximumLength;
+			Line.Max = (progress + Line.LengthAt(Mathf.Min(progress, 1f))) * Game.I.MaximumLength;
 		}
 	}
 }

@@ -171,7 +171,7 @@ namespace Brasanix
 					.Round(0.8f), pastryLimit);
 			}
 			cameraController.ZoomToDefault();
-			var all = BuffManager.I.Only<AntiPastryBuff>();
+			var antiPastries = BuffManager.I.Only<AntiPastryBuff>();
 			var cakeInBox = 0;
 			// This loop runs until the box holds count pastries, so if pastries are never added to
 			// boxItem it does not end.
@@ -183,7 +183,7 @@ namespace Brasanix
 				// pastries.
 				if (boxItem.pastries.Count >= count - 1 - BuffManager.I.GetNotSaveBoxMemoryCount())
 				{
-					var antiPastry = all
+					var antiPastry = antiPastries
 						.With(a => Profile.CurrentLevelNumber <= 75 && (pastryByAutolevel || Profile.RemendedKey >= a.Count - 30) && LevelModel.ExpectedPass >= 50 && a.Count > 5)
 						.Next();
 					if (antiPastry)
@@ -347,7 +347,7 @@ namespace Brasanix
 			PastryProducer.Instance.AntiPastryLimit = PastryProducer.Instance.MaxLayer / 5 * 6;
 			// An ObtainedLevel outside 0..3 throws. A level of 0 gives null, which hides the
 			// upgrade button and shows noUpgrade.
-			var state = BuffManager.I.ObtainedLevel.With(i => i switch
+			var upgradeItem = BuffManager.I.ObtainedLevel.With(i => i switch
 			{
 				0 => null,
 				1 => upgradeBoxUI.Find("Canvas").Find("Item Parent").Find("Item 1"),
@@ -355,8 +355,8 @@ namespace Brasanix
 				3 => upgradeBoxUI.Find("Canvas").Find("Item Parent").Find("Item 3"),
 				_ => throw new ArgumentException($"unknown obtained level {i}")
 			});
-			upgradeButton.gameObject.SetActive(state);
-			noUpgrade.gameObject.SetActive(!state);
+			upgradeButton.gameObject.SetActive(upgradeItem);
+			noUpgrade.gameObject.SetActive(!upgradeItem);
 			SetBackUI(true);
 			KeyAmount = Profile.Key;
 			BuffManager.I.ResetProxy();

@@ -35,7 +35,7 @@ namespace Brasanix
 			Profile.DefaultLevelNumber = i;
 			if (Profile.DefaultLevelNumber == 1)
 			{
-				var results = new[]
+				var obstacleTutorials = new[]
 				{
 					"Level 4-1",
 					"Level 7-1",
@@ -54,7 +54,7 @@ namespace Brasanix
 				{
 					// These placement names mark the obstacle tutorial levels, which fire the
 					// first-try-obstacle events.
-					if (results.Contains(AdsManager.PlacementName))
+					if (obstacleTutorials.Contains(AdsManager.PlacementName))
 					{
 						Analytics.SendAction("first_try_obstacle");
 						Analytics.SendKey();

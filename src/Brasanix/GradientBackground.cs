@@ -167,13 +167,13 @@ namespace Brasanix
             var newColor1 = gradient.Evaluate(1);
             var color1 = this.color1;
            
-            void mq(float t)
+            void fade(float t)
             {
                 SetGradientColor(Color.Lerp(color0, newColor0, t), Color.Lerp(color1, newColor1, t));
             }
             // Applies the start colours immediately, before the 0.35 s tween's first update.
-            mq(0);
-            DOTween.To(mq, 0f, 1f, 0.35f).SetTarget(this);
+            fade(0);
+            DOTween.To(fade, 0f, 1f, 0.35f).SetTarget(this);
         }
 
         /// <summary>

@@ -96,7 +96,7 @@ namespace Brasanix
 
         private int keyAmount;
         private int openCount;
-        private bool special1ads;
+        private bool ignoreAds;
 
         private int openCountToSpecial1;
         private int openCountToSpecial2;
@@ -176,7 +176,7 @@ namespace Brasanix
 
             // When IgnoreAds is set, chests skip the rewarded ad and grant the stored reward
             // straight away.
-            this.special1ads = AdsManager.I.IgnoreAds;
+            this.ignoreAds = AdsManager.I.IgnoreAds;
         }
 
         public void OpenChest(ChestItemView chest)
@@ -198,7 +198,7 @@ namespace Brasanix
                 return;
             }
 
-            if (!this.special1ads)
+            if (!this.ignoreAds)
             {
                 UIGlobal.Instance.GetCoinRewardPopup((state) =>
                 {

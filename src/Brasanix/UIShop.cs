@@ -188,7 +188,7 @@ namespace Brasanix
         /// Finds the item whose centre lies closest to the viewport centre, restyles every dot,
         /// then selects that item. This runs on every scroll change.
         /// </summary>
-        void OnScroll(Vector2 arg0)
+        void OnScroll(Vector2 scrollPosition)
         {
             ShopItemView itemView = null;
             float distanceFromCenter = float.MaxValue;
@@ -308,11 +308,11 @@ namespace Brasanix
             sequence.Insert(timeAnim, animation.DOScale(1.1f, 0.2f));
             sequence.Insert(timeAnim + 0.2f, animation.DOScale(0, 0.1f));
 
-            // The map behind the shop is reopened at the start of the closing animation, not once
-            // it finishes.
-            if (SceneController.I.LastScene is UIHome map)
+            // The home screen behind the shop is reopened at the start of the closing animation, not
+            // once it finishes.
+            if (SceneController.I.LastScene is UIHome home)
             {
-                map.Open(false);
+                home.Open(false);
             }
 
             sequence.onComplete = () =>
