@@ -205,9 +205,7 @@ namespace Brasanix
                 // distance covered since lastTime (the start of the last whole step), normalised by
                 // arc length, so each jump is longer than the one before.
                 float distance = rate * time - (rate * lastTime);
-                double advance = distance / CalculateLength();
-
-                time += (float)advance;
+                time += distance / CalculateLength();
             }
         }
 

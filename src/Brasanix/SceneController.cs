@@ -108,7 +108,7 @@ namespace Brasanix
                 return scene;
             var single = OpenType(id) == SceneOpenType.Single;
             SceneManager.LoadScene(id.ToString(), single ? LoadSceneMode.Single : LoadSceneMode.Additive);
-            scene = (Scene)FindObjectsOfType<Scene>().First(type.IsInstanceOfType);
+            scene = FindObjectsOfType<Scene>().First(type.IsInstanceOfType);
             // The global overlay stays open over every other scene.
             if (scene is UIGlobal)
                 DontDestroyOnLoad(scene);

@@ -5,7 +5,7 @@ using System;
 
 namespace Brasanix
 {
-    partial class SceneShield : MonoBehaviour
+    class SceneShield : MonoBehaviour
     {
         [SerializeField] private Image image;
         [SerializeField] private RectTransform rectTransform;
