@@ -12,7 +12,7 @@ namespace Brasanix
         [SerializeField] private Transform cap;
         [SerializeField] private CakeSurface surface;
         public CakeSurface Surface => surface;
-        public PastryBag Pencil { get; private set; }
+        public PastryBag PastryBag { get; private set; }
         public CakeBoxUpgrade cakeBoxUpgrade;
 
         /// <summary>
@@ -70,7 +70,7 @@ namespace Brasanix
                 // Order decides which layer leaves first; the highest Order goes. This throws if
                 // Surfaces is empty, which the outer check rules out.
                 cake.Surfaces.OrderBy(delegate (CakeSurface a) { return a.Order; }).Last().MoveToCakeBox(surface, this);
-                Pencil = surface.PastryBag;
+                PastryBag = surface.PastryBag;
                 if (cake.Surfaces.Length <= 1)
                 {
                     sequence.Insert(2.0f, transform.DORotate(new Vector3(0, 0, -300), 0, RotateMode.FastBeyond360).SetEase(Ease.Linear));

@@ -161,21 +161,21 @@ namespace Brasanix
         public CharacterSkin RandomizeRewardedSkin()
         {
             var model = Game.GetModel<CharacterSkinModel>();
-            var mall = model.Query();
-            if (mall.Count == 0)
+            var skins = model.Query();
+            if (skins.Count == 0)
                 return null;
             var list = data.characterSkins;
             var idx = new List<int>();
-            for (int i = 0; i < mall.Count; i++)
+            for (int i = 0; i < skins.Count; i++)
             {
-                var item = mall[i];
+                var item = skins[i];
                 if (!list.Contains(item.name))
                     idx.Add(i);
             }
             if (idx.Count == 0)
                 return null;
             var n = idx[UnityEngine.Random.Range(0, idx.Count)];
-            return mall[n];
+            return skins[n];
         }
 
         private void UpdateCharacterSkin()
